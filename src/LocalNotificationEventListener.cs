@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty Start method; the component has no behaviour.
+/// </summary>
+public class LocalNotificationEventListener : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+}

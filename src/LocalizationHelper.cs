@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Localization Helper Class.
+/// </summary>
+public class LocalizationHelper : MonoBehaviour
+{
+
+}

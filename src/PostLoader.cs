@@ -1,0 +1,44 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PostLoader : MonoSingleton<PostLoader>
+{
+		public bool IsEditor
+		{
+				get;
+				set;
+		}
+
+		private List<PostLoadObject> objs = new List<PostLoadObject>(8);
+
+		/// <summary>
+		/// Starts every registered setup at once, then waits until each reports done; objects added
+		/// during the wait are also awaited because Count is read each pass.
+		/// </summary>
+		public IEnumerator Setup()
+		{
+				for(int i = 0;i<objs.Count;++i)
+				{
+						StartCoroutine(objs[i].Setup());
+				}
+
+				for(int i = 0;i<objs.Count;++i)
+				{
+						while(objs[i].IsLoading)
+						{
+								yield return null;
+						}
+				}
+				// Registrations are one-shot: the list is emptied after a full setup pass.
+				objs.Clear();
+				objs.TrimExcess();
+
+				yield return null;
+		}
+
+		public void Add(PostLoadObject obj)
+		{
+				objs.Add(obj);
+		}
+}
