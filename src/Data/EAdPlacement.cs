@@ -1,0 +1,11 @@
+namespace Data
+{
+	/// <summary>
+	/// Where an ad shows.
+	/// </summary>
+	public enum EAdPlacement : byte
+	{
+		defaultPlacement = 0,
+		startup = 1
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Data
+{
+	/// <summary>
+	/// Patterns that the level generator builds new levels from.
+	/// </summary>
+	[Serializable]
+	public class PatternCollection
+	{
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Where units spawn on the lanes; the data names it by number.
+/// </summary>
+public enum ELaneSpawnPosition : byte
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A unit statistic; its number indexes the base stat arrays.
+/// </summary>
+public enum EUnitStat : byte
+{
+}

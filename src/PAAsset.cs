@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// An inspector hint for the editor; it does nothing at run time.
+/// </summary>
+[AttributeUsage(AttributeTargets.Field)]
+public class PAAsset : Attribute
+{
+}
