@@ -62,4 +62,20 @@ public static class Prefs
 		return name + worldId + "_" + levelId;
 	}
 	#endregion
+
+
+	#region Settings
+	/// <summary>
+	/// The language the player chose, or Unknown before a choice.
+	/// </summary>
+	public static ELanguage GetLanguage()
+	{
+		return (ELanguage)CPlayerPrefs.GetInt("Language", (int)ELanguage.Unknown);
+	}
+
+	public static void SetLanguage(ELanguage language)
+	{
+		CPlayerPrefs.SetInt("Language", (int)language);
+	}
+	#endregion
 }

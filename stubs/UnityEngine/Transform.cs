@@ -44,6 +44,8 @@ namespace UnityEngine
 			return null;
 		}
 
+		public Transform FindChild(string name) { return Find(name); }
+
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }

@@ -1,0 +1,225 @@
+// Stand-in for Unity's rendering and audio parts that the scripts touch (Material, Shader, Renderer,
+// SpriteRenderer, Camera, RenderTexture, Graphics, Font, Canvas, CanvasGroup, AudioSource): they hold
+// their values and draw or play nothing.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		private static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+
+		public bool isSupported { get { return true; } }
+
+		public static Shader Find(string name) { return new Shader { name = name }; }
+
+		public static int PropertyToID(string name)
+		{
+			if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1;
+			return id;
+		}
+	}
+
+	public class Material : Object
+	{
+		private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source)
+		{
+			shader = source?.shader;
+			if (source == null) return;
+			color = source.color;
+			foreach (KeyValuePair<int, float> pair in source.floats) floats[pair.Key] = pair.Value;
+		}
+
+		public Shader shader { get; set; }
+		public Color color { get; set; } = Color.white;
+		public Texture mainTexture { get; set; }
+
+		public void SetFloat(string property, float value) { SetFloat(Shader.PropertyToID(property), value); }
+		public void SetFloat(int id, float value) { floats[id] = value; }
+		public float GetFloat(string property) { return GetFloat(Shader.PropertyToID(property)); }
+		public float GetFloat(int id) { return floats.TryGetValue(id, out float value) ? value : 0F; }
+	}
+
+	public class RenderTexture : Texture
+	{
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+	}
+
+	public static class Graphics
+	{
+		public static void Blit(Texture source, RenderTexture dest, Material material) { }
+		public static void Blit(Texture source, RenderTexture dest) { }
+	}
+
+	public class Renderer : Component
+	{
+		private Material shared;
+		private bool instanced;
+		public bool enabled { get; set; } = true;
+		public int sortingOrder { get; set; }
+		public string sortingLayerName { get; set; } = "Default";
+		public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
+		public Material material
+		{
+			get
+			{
+				if (!instanced) shared = new Material(shared);
+				instanced = true;
+				return shared;
+			}
+			set { shared = value; instanced = true; }
+		}
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+		public bool flipX { get; set; }
+	}
+
+	public class Camera : Behaviour
+	{
+		public static Camera main
+		{
+			get
+			{
+				foreach (Camera c in FindObjectsOfType<Camera>()) if (c.tag == "MainCamera") return c;
+				return null;
+			}
+		}
+
+		public float orthographicSize { get; set; } = 5F;
+		public bool orthographic { get; set; } = true;
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		public RenderTexture targetTexture { get; set; }
+		public Color backgroundColor { get; set; }
+
+		/// <summary>
+		/// An orthographic camera: the screen's height spans twice orthographicSize.
+		/// </summary>
+		public Vector3 ScreenToWorldPoint(Vector3 screen)
+		{
+			float unitsPerPixel = orthographicSize * 2F / Screen.height;
+			Vector3 p = transform.position;
+			return new Vector3(p.x + (screen.x - Screen.width / 2F) * unitsPerPixel, p.y + (screen.y - Screen.height / 2F) * unitsPerPixel, screen.z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 world)
+		{
+			float pixelsPerUnit = Screen.height / (orthographicSize * 2F);
+			Vector3 p = transform.position;
+			return new Vector3((world.x - p.x) * pixelsPerUnit + Screen.width / 2F, (world.y - p.y) * pixelsPerUnit + Screen.height / 2F, world.z - p.z);
+		}
+	}
+
+	public struct CharacterInfo
+	{
+		public int advance;
+	}
+
+	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+
+	/// <summary>
+	/// A font whose every glyph advances half its size.
+	/// </summary>
+	public class Font : Object
+	{
+		public bool dynamic { get; set; } = true;
+		public int fontSize { get; set; } = 32;
+
+		public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, fontSize); }
+		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size)
+		{
+			info = new CharacterInfo { advance = Mathf.RoundToInt((size > 0 ? size : fontSize) * 0.5F) };
+			return true;
+		}
+	}
+
+	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+	public class Canvas : Behaviour
+	{
+		public RenderMode renderMode { get; set; }
+		public Camera worldCamera { get; set; }
+		public float scaleFactor { get; set; } = 1F;
+		public int sortingOrder { get; set; }
+	}
+
+	public class CanvasRenderer : Component
+	{
+	}
+
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha { get; set; } = 1F;
+		public bool interactable { get; set; } = true;
+		public bool blocksRaycasts { get; set; } = true;
+	}
+
+	public class AudioClip : Object
+	{
+		public float length { get; private set; }
+
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+		}
+	}
+
+	/// <summary>
+	/// Plays nothing; it keeps the clip, a playing flag that lasts for the clip's length unless it
+	/// loops, and the list of what it was asked to play.
+	/// </summary>
+	public class AudioSource : Behaviour
+	{
+		private float startTime;
+		private bool playing;
+
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1F;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public List<string> Played { get; } = new List<string>();
+
+		public bool isPlaying { get { return playing && clip != null && (loop || Time.time - startTime < clip.length); } }
+
+		public void Play()
+		{
+			playing = true;
+			startTime = Time.time;
+			if (clip != null) Played.Add(clip.name);
+		}
+
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
+
+		public void PlayOneShot(AudioClip oneShot)
+		{
+			if (oneShot != null) Played.Add(oneShot.name);
+		}
+		public void PlayOneShot(AudioClip oneShot, float volumeScale) { PlayOneShot(oneShot); }
+	}
+}
+
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+	}
+
+	public class Collider2D : Behaviour
+	{
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point;
+	}
+}
