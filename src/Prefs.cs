@@ -3,6 +3,22 @@
 /// </summary>
 public static class Prefs
 {
+	#region Currency
+	/// <summary>
+	/// The configuration's start currency until the player has any saved.
+	/// </summary>
+	public static int GetSoftCurrency()
+	{
+		return CPlayerPrefs.GetInt("SoftCurrency", DataStorage.Configuration.DefaultStartCurrency.Soft);
+	}
+
+	public static int GetHardCurrency()
+	{
+		return CPlayerPrefs.GetInt("HardCurrency", DataStorage.Configuration.DefaultStartCurrency.Hard);
+	}
+	#endregion
+
+
 	#region Equipment
 	public static bool GetEquipmentUnlocked(int equipmentId, bool defaultValue)
 	{

@@ -16,12 +16,13 @@ namespace Data
 		[SerializeField] private WaveLayerInformation _waves = new WaveLayerInformation();
 
 		private int worldId;
+		private bool isUnlocked;
 		private int stars;
 		private int points;
 
 		public int WorldId { get { return worldId; } }
 		public int LevelId { get { return _levelId; } }
-		public bool IsUnlocked { get { return _isUnlocked; } }
+		public bool IsUnlocked { get { return isUnlocked; } }
 		public bool RequiresEnergy { get { return _requiresEnergy; } }
 		public WaveLayerInformation Waves { get { return _waves; } }
 		public int Stars { get { return stars; } }
@@ -33,7 +34,7 @@ namespace Data
 		public void LoadPrefsData(int worldId)
 		{
 			this.worldId = worldId;
-			_isUnlocked = Prefs.GetLevelUnlocked(worldId, _id, _isUnlocked);
+			isUnlocked = Prefs.GetLevelUnlocked(worldId, _id, _isUnlocked);
 			stars = Prefs.GetLevelStars(worldId, _id);
 			points = Prefs.GetLevelPoints(worldId, _id);
 		}

@@ -13,8 +13,10 @@ namespace Data
 		[SerializeField] private bool _isUnlocked;
 		[SerializeField] private LevelInfo[] _levels = new LevelInfo[0];
 
+		private bool isUnlocked;
+
 		public string Title { get { return _title; } }
-		public bool IsUnlocked { get { return _isUnlocked; } }
+		public bool IsUnlocked { get { return isUnlocked; } }
 		public int Count { get { return _levels.Length; } }
 
 		/// <summary>
@@ -41,7 +43,7 @@ namespace Data
 		/// </summary>
 		public void LoadPrefsData()
 		{
-			_isUnlocked = Prefs.GetWorldUnlocked(_id, _isUnlocked);
+			isUnlocked = Prefs.GetWorldUnlocked(_id, _isUnlocked);
 			for (int index = 0; index < _levels.Length; index++)
 			{
 				_levels[index].LoadPrefsData(_id);

@@ -55,6 +55,7 @@ namespace UnityEngine
 			foreach (GameObject go in Objects) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear();
 			destroyQueue.Clear();
+			SceneManagement.SceneManager.ClearPending();
 		}
 
 		private static void Frame(float deltaTime)

@@ -99,6 +99,7 @@ namespace UnityEngine
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public RenderTexture targetTexture { get; set; }
 		public Color backgroundColor { get; set; }
+		public int cullingMask { get; set; } = -1;
 
 		/// <summary>
 		/// An orthographic camera: the screen's height spans twice orthographicSize.
@@ -221,5 +222,20 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
+	}
+}
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// Draws nothing: it keeps a playing flag and the list of its particles.
+	/// </summary>
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public void Clear() { }
 	}
 }

@@ -323,6 +323,8 @@ namespace UnityEngine.SceneManagement
 			return operation;
 		}
 
+		internal static void ClearPending() { pending.Clear(); }
+
 		internal static void ProcessPending()
 		{
 			while (pending.Count > 0)

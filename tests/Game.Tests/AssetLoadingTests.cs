@@ -74,7 +74,7 @@ public class AssetLoadingTests
 	{
 		GameObject rock = new GameObject("Rock");
 		GameObject atlasPrefab = Prefab("Props/PropAtlas1");
-		Scene.Set(atlasPrefab.AddComponent<PropAtlasBehaviour>(), "prefabs", new[] { rock });
+		Loader.Set(atlasPrefab.AddComponent<PropAtlasBehaviour>(), "prefabs", new[] { rock });
 		PropList props = FFJson.Json.Deserialize<PropList>(
 			"{ \"atlases\": [ { \"_id\": 7, \"_assetId\": 2, \"assets\": [ { \"_id\": 40, \"_prefabIndex\": 0 }, { \"_id\": 41, \"_prefabIndex\": 3 } ] } ] }");
 		PropAtlas atlas = props.GetAtlas(7);

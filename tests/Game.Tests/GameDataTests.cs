@@ -54,11 +54,11 @@ public class GameDataTests
 	{
 		WaveObjectLayer first = new WaveObjectLayer(new[] { new WaveObject(0, 1, 0) });
 		WaveObjectLayer second = new WaveObjectLayer(new[] { new WaveObject(1, 2, 0) });
-		Scene.Set(first, "_id", 1);
-		Scene.Set(second, "_id", 2);
+		Loader.Set(first, "_id", 1);
+		Loader.Set(second, "_id", 2);
 		LayerInformation information = new LayerInformation();
-		LayerInformation.Information on2 = Scene.Set(new LayerInformation.Information(), "_id", 2);
-		LayerInformation.Information on1 = Scene.Set(new LayerInformation.Information(), "_id", 1);
+		LayerInformation.Information on2 = Loader.Set(new LayerInformation.Information(), "_id", 2);
+		LayerInformation.Information on1 = Loader.Set(new LayerInformation.Information(), "_id", 1);
 		on2.IsActive = true;
 		on1.IsActive = true;
 		information.SetLayers(new[] { on2, on1 });

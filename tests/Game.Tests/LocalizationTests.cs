@@ -20,7 +20,7 @@ public class LocalizationTests
 		GameObject go = new GameObject("Title", typeof(RectTransform));
 		go.SetActive(false);
 		Text label = go.AddComponent<Text>();
-		Scene.Set(go.AddComponent<UILocalizedText>(), "_key", "TAP_TO_START");
+		Loader.Set(go.AddComponent<UILocalizedText>(), "_key", "TAP_TO_START");
 		go.SetActive(true);
 		Assert.Equal("Tap to start", label.text);
 
@@ -93,8 +93,8 @@ public class LocalizationTests
 		go.SetActive(false);
 		TextMeshBend bend = go.AddComponent<TextMeshBend>();
 		LocalizedBendText text = go.AddComponent<LocalizedBendText>();
-		Scene.Set(text, "_label", bend);
-		Scene.Set(text, "_key", "WORLD_1_TITLE");
+		Loader.Set(text, "_label", bend);
+		Loader.Set(text, "_key", "WORLD_1_TITLE");
 		go.SetActive(true);
 		Assert.Equal("Viking Shores", bend.Text);
 

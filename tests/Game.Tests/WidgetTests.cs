@@ -72,7 +72,7 @@ public class WidgetTests
 	[Fact]
 	public void ModifiersWaitAnimateReverseAndComplete()
 	{
-		GameObject go = Widgets.Child("Panel");
+		GameObject go = Loader.Create("Panel");
 		CanvasGroup group = go.AddComponent<CanvasGroup>();
 		UICanvasGroupModifier fade = Widgets.Modifier<UICanvasGroupModifier>(go, 1F, 0.5F);
 		go.SetActive(true);
@@ -108,9 +108,9 @@ public class WidgetTests
 	[Fact]
 	public void PingPongRunsUntilReset()
 	{
-		GameObject go = Widgets.Child("Chest");
+		GameObject go = Loader.Create("Chest");
 		UIPingPongModifier bob = Widgets.Modifier<UIPingPongModifier>(go, 1F);
-		Scene.Set(bob, "_to", new Vector3(0, 10, 0));
+		Loader.Set(bob, "_to", new Vector3(0, 10, 0));
 		go.SetActive(true);
 		bool completed = false;
 		bob.onComplete = modifier => completed = true;
@@ -130,12 +130,12 @@ public class WidgetTests
 		UIButton unused;
 		UIForm form = Widgets.Form<UIForm>(out unused);
 		form.SetVisibility(true, true);
-		GameObject go = Widgets.Child("Play", form.gameObject);
+		GameObject go = Loader.Create("Play", form.gameObject);
 		UIButtonBehaviour button = go.AddComponent<UIButtonBehaviour>();
-		Image image = Widgets.Child("Icon", go).AddComponent<Image>();
+		Image image = Loader.Create("Icon", go).AddComponent<Image>();
 		Material disabled = new Material(Shader.Find("UI/Grayscale"));
-		Scene.Set(button, "graphics", new Graphic[] { image });
-		Scene.Set(button, "disabledMaterial", disabled);
+		Loader.Set(button, "graphics", new Graphic[] { image });
+		Loader.Set(button, "disabledMaterial", disabled);
 		go.SetActive(true);
 		int clicks = 0;
 		button.onClicked += parameters => clicks++;
@@ -163,7 +163,7 @@ public class WidgetTests
 	[Fact]
 	public void GrayscaleButtonSetsItsOwnMaterial()
 	{
-		GameObject go = Widgets.Child("Shop");
+		GameObject go = Loader.Create("Shop");
 		Image image = go.AddComponent<Image>();
 		UIButtonGrayscale button = go.AddComponent<UIButtonGrayscale>();
 		go.SetActive(true);
@@ -177,27 +177,27 @@ public class WidgetTests
 	[Fact]
 	public void SmallPartsSetWhatTheyAreGiven()
 	{
-		GameObject canvas = Widgets.Child("Canvas");
+		GameObject canvas = Loader.Create("Canvas");
 		canvas.AddComponent<Canvas>();
 		((RectTransform)canvas.transform).sizeDelta = new Vector2(1000, 500);
-		GameObject fillObject = Widgets.Child("Fill", canvas);
+		GameObject fillObject = Loader.Create("Fill", canvas);
 		UIFill fill = fillObject.AddComponent<UIFill>();
-		Scene.Set(fill, "canvas", canvas.GetComponent<Canvas>());
-		Scene.Set(fill, "size", new Vector2(100, 100));
+		Loader.Set(fill, "canvas", canvas.GetComponent<Canvas>());
+		Loader.Set(fill, "size", new Vector2(100, 100));
 		fillObject.SetActive(true);
 		fill.Refresh();
 		Assert.Equal(new Vector2(1000, 1000), ((RectTransform)fillObject.transform).sizeDelta);
 
-		GameObject flareObject = Widgets.Child("Flare", canvas);
+		GameObject flareObject = Loader.Create("Flare", canvas);
 		UIFlarePosition flare = flareObject.AddComponent<UIFlarePosition>();
-		Scene.Set(flare, "originalAnchoredPosition", new Vector2(10, 10));
-		Scene.Set(flare, "originalSize", new Vector2(20, 20));
-		Scene.Set(flare, "originalParentSize", new Vector2(500, 500));
+		Loader.Set(flare, "originalAnchoredPosition", new Vector2(10, 10));
+		Loader.Set(flare, "originalSize", new Vector2(20, 20));
+		Loader.Set(flare, "originalParentSize", new Vector2(500, 500));
 		flare.Refresh();
 		Assert.Equal(new Vector2(20, 10), ((RectTransform)flareObject.transform).anchoredPosition);
 		Assert.Equal(new Vector2(40, 40), ((RectTransform)flareObject.transform).sizeDelta);
 
-		GameObject cut = Widgets.Child("Cut");
+		GameObject cut = Loader.Create("Cut");
 		Image image = cut.AddComponent<Image>();
 		UIImageCutter cutter = cut.AddComponent<UIImageCutter>();
 		cut.SetActive(true);
@@ -207,12 +207,12 @@ public class WidgetTests
 		Assert.Equal(-25F, image.vertices[2].position.x);
 		Assert.Equal(-25F, image.vertices[0].position.x);
 
-		GameObject badge = Widgets.Child("Badge");
+		GameObject badge = Loader.Create("Badge");
 		UINotification notification = badge.AddComponent<UINotification>();
 		Text count = badge.AddComponent<Text>();
-		Scene.Set(notification, "notificationText", count);
-		Scene.Set(notification, "background", Widgets.Child("Background", badge).AddComponent<Image>());
-		Scene.Set(notification, "useNumbers", true);
+		Loader.Set(notification, "notificationText", count);
+		Loader.Set(notification, "background", Loader.Create("Background", badge).AddComponent<Image>());
+		Loader.Set(notification, "useNumbers", true);
 		notification.Show(3);
 		Assert.Equal("3", count.text);
 		Assert.True(count.enabled);
@@ -220,17 +220,17 @@ public class WidgetTests
 		Assert.False(count.enabled);
 		Assert.False(notification.IsVisible);
 
-		GameObject label = Widgets.Child("Label");
+		GameObject label = Loader.Create("Label");
 		Text text = label.AddComponent<Text>();
 		text.font = new Font();
 		text.fontSize = 20;
 		text.text = "GOLD";
-		GameObject coin = Widgets.Child("Coin", label);
+		GameObject coin = Loader.Create("Coin", label);
 		((RectTransform)coin.transform).sizeDelta = new Vector2(30, 30);
 		((RectTransform)coin.transform).anchoredPosition = new Vector2(5, 0);
 		UICustomFitter fitter = label.AddComponent<UICustomFitter>();
-		Scene.Set(fitter, "text", text);
-		Scene.Set(fitter, "elements", new[] { (RectTransform)coin.transform });
+		Loader.Set(fitter, "text", text);
+		Loader.Set(fitter, "elements", new[] { (RectTransform)coin.transform });
 		label.SetActive(true);
 		Assert.Equal(75F, ((RectTransform)label.transform).sizeDelta.x);
 	}
@@ -238,11 +238,11 @@ public class WidgetTests
 	[Fact]
 	public void ContinueTextShowsAtFullAndHidesAtEmpty()
 	{
-		GameObject go = Widgets.Child("Continue");
+		GameObject go = Loader.Create("Continue");
 		go.AddComponent<CanvasGroup>();
 		UICanvasGroupModifier fade = Widgets.Modifier<UICanvasGroupModifier>(go, 1F);
 		UIContinueText text = go.AddComponent<UIContinueText>();
-		Scene.Set(text, "textModifier", fade);
+		Loader.Set(text, "textModifier", fade);
 		go.SetActive(true);
 
 		text.DoUpdate(0.5F);

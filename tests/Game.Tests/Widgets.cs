@@ -7,38 +7,19 @@ using UnityEngine.UI;
 public static class Widgets
 {
 	/// <summary>
-	/// An inactive object under the parent; the caller sets its fields, then activates it.
-	/// </summary>
-	public static GameObject Child(string name, GameObject parent = null)
-	{
-		GameObject go = new GameObject(name, typeof(RectTransform));
-		go.SetActive(false);
-		if (parent != null) go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
-	/// <summary>
-	/// The UI manager and the audio controller, with a clip for each sound.
+	/// The UI manager and the audio controller.
 	/// </summary>
 	public static UIAudioController Managers()
 	{
 		new GameObject("UIManager").AddComponent<UIManager>();
-		GameObject audio = Child("Audio");
-		UIAudioController controller = audio.AddComponent<UIAudioController>();
-		Scene.Set(controller, "_sfxSource", audio.AddComponent<AudioSource>());
-		Scene.Set(controller, "_ambienceSource", audio.AddComponent<AudioSource>());
-		AudioClip[] clips = new AudioClip[9];
-		for (int i = 1; i < clips.Length; i++) clips[i] = AudioClip.Create(((EAudioClip)i).ToString(), 44100, 1, 44100, false);
-		Scene.Set(controller, "_clips", clips);
-		audio.SetActive(true);
-		return controller;
+		return MainScene.BuildAudio();
 	}
 
 	public static T Modifier<T>(GameObject go, float duration, float delay = 0F) where T : UIModifier
 	{
 		T modifier = go.AddComponent<T>();
-		Scene.Set(modifier, "_duration", duration);
-		Scene.Set(modifier, "_delay", delay);
+		Loader.Set(modifier, "_duration", duration);
+		Loader.Set(modifier, "_delay", delay);
 		return modifier;
 	}
 
@@ -47,14 +28,14 @@ public static class Widgets
 	/// </summary>
 	public static T Form<T>(out UIButton button) where T : UIForm
 	{
-		GameObject go = Child(typeof(T).Name);
+		GameObject go = Loader.Create(typeof(T).Name);
 		T form = go.AddComponent<T>();
 		UIScaleModifier show = Modifier<UIScaleModifier>(go, 0.3F);
-		Scene.Set(show, "_from", Vector3.zero);
-		Scene.Set(form, "_showModifiers", new[] { new UIForm.VModifier { modifier = show } });
-		Scene.Set(form, "_hideModifiers", new[] { new UIForm.VModifier { modifier = show, isReverse = true } });
-		Scene.Set(form, "_isVisible", false);
-		GameObject buttonObject = Child("Button", go);
+		Loader.Set(show, "_from", Vector3.zero);
+		Loader.Set(form, "_showModifiers", new[] { new UIForm.VModifier { modifier = show } });
+		Loader.Set(form, "_hideModifiers", new[] { new UIForm.VModifier { modifier = show, isReverse = true } });
+		Loader.Set(form, "_isVisible", false);
+		GameObject buttonObject = Loader.Create("Button", go);
 		button = buttonObject.AddComponent<UIButton>();
 		buttonObject.SetActive(true);
 		go.SetActive(true);

@@ -1,0 +1,98 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The Main scene's title part: the camera, the UI manager and audio, the character, the title,
+/// overlay, map and currency forms, and the start world prefab that the title loads.
+/// </summary>
+public static class MainScene
+{
+	public const int StartWorldAssetId = 5;
+
+	public static UIFormMain Title { get; private set; }
+	public static UIButton TapToStart { get; private set; }
+	public static UIButton DevUnlock { get; private set; }
+	public static UIButton DevClear { get; private set; }
+	public static UIForm[] Forms { get; private set; }
+	public static AudioSource Sfx { get; private set; }
+
+	public static void Build()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		new GameObject("UIManager").AddComponent<UIManager>();
+		BuildAudio();
+		BuildCharacter();
+		Resources.Add("UI/StartWorld", StartWorld());
+
+		GameObject canvas = Loader.Create("Canvas");
+		canvas.AddComponent<Canvas>();
+		Title = Loader.Form<UIFormMain>(canvas, true, 0.5F);
+		TapToStart = Loader.Button("TapToStart", Title.gameObject, "TAP_TO_START");
+		DevUnlock = Loader.Button("DevUnlock", Title.gameObject, "UNLOCK");
+		DevClear = Loader.Button("DevClear", Title.gameObject, "CLEAR");
+		Loader.Set(Title, "buttonTapToStart", TapToStart);
+		Loader.Set(Title, "devButtonUnlock", DevUnlock);
+		Loader.Set(Title, "devButtonClear", DevClear);
+		Loader.Set(Title, "assetWorldId", StartWorldAssetId);
+
+		UIFormMainOverlay overlay = Loader.Form<UIFormMainOverlay>(canvas, false, 0F);
+		UIFormMap map = Loader.Form<UIFormMap>(canvas, false, 0.3F);
+		UIFormBase bar = Loader.Form<UIFormBase>(canvas, false, 0.3F);
+		Loader.Set(bar, "_softCurrencyText", Loader.Text("Coins", bar.gameObject));
+		Loader.Set(bar, "_hardCurrencyText", Loader.Text("Gems", bar.gameObject));
+		Loader.Set(bar, "_iapButton", Loader.Button("Shop", bar.gameObject, "SHOP"));
+		Loader.Set(bar, "_energyButton", Loader.Button("Energy", bar.gameObject, "ENERGY"));
+		Forms = new UIForm[] { Title, overlay, map, bar };
+		foreach (UIForm form in Forms) form.gameObject.SetActive(true);
+		canvas.SetActive(true);
+	}
+
+	/// <summary>
+	/// The audio controller, with a clip for each sound.
+	/// </summary>
+	public static UIAudioController BuildAudio()
+	{
+		GameObject go = Loader.Create("UIAudioController");
+		UIAudioController controller = go.AddComponent<UIAudioController>();
+		Sfx = go.AddComponent<AudioSource>();
+		Loader.Set(controller, "_sfxSource", Sfx);
+		Loader.Set(controller, "_ambienceSource", go.AddComponent<AudioSource>());
+		AudioClip[] clips = new AudioClip[9];
+		for (int i = 1; i < clips.Length; i++) clips[i] = AudioClip.Create(((EAudioClip)i).ToString(), 44100, 1, 44100, false);
+		Loader.Set(controller, "_clips", clips);
+		go.SetActive(true);
+		return controller;
+	}
+
+	private static void BuildCharacter()
+	{
+		GameObject character = Loader.Create("Redbeard");
+		character.AddComponent<UICharacter>();
+		GameObject body = Loader.Create("Body", character);
+		body.AddComponent<SpineAnimationController>();
+		SpriteAttacher attacher = body.AddComponent<SpriteAttacher>();
+		Loader.Set(attacher, "_target", body.AddComponent<SpriteRenderer>());
+		body.SetActive(true);
+		character.SetActive(true);
+	}
+
+	/// <summary>
+	/// The prefab behind the title: the logo animation, which the character joins, and its sound.
+	/// </summary>
+	private static GameObject StartWorld()
+	{
+		GameObject world = Loader.Create("StartWorld");
+		UIStartWorld startWorld = world.AddComponent<UIStartWorld>();
+		GameObject logo = Loader.Create("Logo", world);
+		Loader.Set(logo.AddComponent<SpineAnimationController>(), "_clipLength", 1.5F);
+		Loader.Set(startWorld, "logoAnimation", logo.GetComponent<SpineAnimationController>());
+		Loader.Set(startWorld, "audioController", world.AddComponent<AudioController>());
+		Loader.Set(startWorld, "hideModifiers", new UIModifier[] { Loader.Fade(logo, 0.5F) });
+		Loader.Set(startWorld, "redbeardClips", new[] { "wave", "laugh" });
+		Loader.Set(startWorld, "redbeardStartTime", 0.5F);
+		logo.SetActive(true);
+		return world;
+	}
+}
