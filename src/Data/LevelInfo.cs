@@ -4,8 +4,8 @@ using UnityEngine;
 namespace Data
 {
 	/// <summary>
-	/// A level on the map: the level layout it plays, the layers of it that are active, and the
-	/// player's saved progress.
+	/// A level on the map: the level layout it plays, the layers of it that are active, its
+	/// objectives, and the player's saved progress.
 	/// </summary>
 	[Serializable]
 	public class LevelInfo : AData
@@ -14,6 +14,7 @@ namespace Data
 		[SerializeField] private bool _isUnlocked;
 		[SerializeField] private bool _requiresEnergy = true;
 		[SerializeField] private WaveLayerInformation _waves = new WaveLayerInformation();
+		[SerializeField] private ObjectiveInfo[] _objectives = new ObjectiveInfo[0];
 
 		private int worldId;
 		private bool isUnlocked;
@@ -25,6 +26,7 @@ namespace Data
 		public bool IsUnlocked { get { return isUnlocked; } }
 		public bool RequiresEnergy { get { return _requiresEnergy; } }
 		public WaveLayerInformation Waves { get { return _waves; } }
+		public ObjectiveInfo[] ObjectiveInfo { get { return _objectives; } }
 		public int Stars { get { return stars; } }
 		public int Points { get { return points; } }
 

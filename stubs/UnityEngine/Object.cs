@@ -62,7 +62,7 @@ namespace UnityEngine
 				if (go.destroyed || !go.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.components)
-					if (!c.destroyed && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) found.Add(c);
+					if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
 			}
 			return found.ToArray();
 		}

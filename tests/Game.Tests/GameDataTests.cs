@@ -28,6 +28,8 @@ public class GameDataTests
 		LevelInfo info = DataStorage.Worlds.Get(1).Get(1);
 		Level level = DataStorage.GetLevel(info.LevelId);
 		Assert.Equal(1, info.WorldId);
+		Assert.Equal(1000F, info.ObjectiveInfo[1].Value);
+		Assert.NotNull(DataStorage.Objectives.Get(info.ObjectiveInfo[2].Id));
 		Assert.Equal(5, level.GetUnitCount(info.Waves));
 		Assert.Null(DataStorage.GetLevel(99));
 	}

@@ -41,16 +41,20 @@ public class StartTests
 
 		List<string> texts = new List<string>();
 		float bar = 0F;
+		bool flame = false;
 		while (SceneChanger.Instance.Current == EScene.Start)
 		{
 			if (!texts.Contains(screen.GetComponentInChildren<UnityEngine.UI.Text>().text)) texts.Add(screen.GetComponentInChildren<UnityEngine.UI.Text>().text);
 			float width = screen.GetComponentInChildren<UnityEngine.UI.Image>().rectTransform.sizeDelta.x;
 			Assert.True(width >= bar);
 			bar = width;
+			flame |= UIParticles.Instance.Flame.IsPlaying;
 			EngineLoop.Run(1, 0.03F);
 		}
 		Assert.Equal(new[] { "Downloading (2 / 3)", "Downloading (3 / 3)", "Loading" }, texts);
 		Assert.True(bar > 0.5F * 365F);
 		Assert.Equal(1F, WebBackendFileHistory.Instance.Progress);
+		Assert.True(flame);
+		Assert.True(EngineLoop.RunUntil(() => LoadingScreenStart.Instance == null, 0.03F, 200));
 	}
 }
