@@ -12,30 +12,14 @@ public static class CPlayerPrefs
 		Important = 1
 	}
 
-	public static bool HasKey(string key)
-	{
-		return PlayerPrefs.HasKey(key);
-	}
-
 	public static int GetInt(string key, int defaultValue = 0)
 	{
 		return PlayerPrefs.GetInt(key, defaultValue);
 	}
 
-	public static string GetString(string key, string defaultValue = "")
-	{
-		return PlayerPrefs.GetString(key, defaultValue);
-	}
-
 	public static void SetInt(string key, int value, EPriority priority = EPriority.Normal)
 	{
 		PlayerPrefs.SetInt(key, value);
-		Saved(priority);
-	}
-
-	public static void SetString(string key, string value, EPriority priority = EPriority.Normal)
-	{
-		PlayerPrefs.SetString(key, value);
 		Saved(priority);
 	}
 

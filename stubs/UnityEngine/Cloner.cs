@@ -70,7 +70,7 @@ namespace UnityEngine
 			to.localScale = from.localScale;
 			if (from is RectTransform a && to is RectTransform b)
 			{
-				b.sizeDelta = a.sizeDelta; b.pivot = a.pivot; b.anchorMin = a.anchorMin; b.anchorMax = a.anchorMax;
+				b.sizeDelta = a.sizeDelta; b.pivot = a.pivot;
 			}
 		}
 

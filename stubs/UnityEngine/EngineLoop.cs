@@ -202,27 +202,18 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get; private set; }
 		public static float timeScale { get; set; } = 1F;
-		public static float fixedDeltaTime { get; set; } = 0.02F;
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			unscaledTime += dt;
 			realtimeSinceStartup += dt;
-			timeSinceLevelLoad += deltaTime;
 		}
-
-		internal static void LevelLoaded() { timeSinceLevelLoad = 0; }
 	}
 
 	public class YieldInstruction
@@ -247,19 +238,10 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public abstract class CustomYieldInstruction : YieldInstruction
-	{
-		public abstract bool keepWaiting { get; }
-		internal override bool KeepWaiting { get { return keepWaiting; } }
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; } = true;
 		public float progress { get { return isDone ? 1F : 0.9F; } }
-		public bool allowSceneActivation { get; set; } = true;
 		internal override bool KeepWaiting { get { return !isDone; } }
 	}
 

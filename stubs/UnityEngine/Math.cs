@@ -23,7 +23,6 @@ namespace UnityEngine
 		public Vector2 normalized { get { float m = magnitude; return m > 1E-05F ? this / m : zero; } }
 
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDelta)
 		{
@@ -181,7 +180,6 @@ namespace UnityEngine
 			float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
 			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return Lerp(a, b, t); }
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
@@ -240,8 +238,6 @@ namespace UnityEngine
 
 	public static class ColorUtility
 	{
-		public static string ToHtmlStringRGBA(Color c) { return RGBAToHex(c); }
-
 		/// <summary>
 		/// Eight hex digits, two for each channel: red, green, blue, alpha.
 		/// </summary>
@@ -263,9 +259,6 @@ namespace UnityEngine
 		public float yMin { get { return y; } }
 		public float xMax { get { return x + width; } }
 		public float yMax { get { return y + height; } }
-		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
-		public Vector2 size { get { return new Vector2(width, height); } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
 	}
 
 	[Serializable]
@@ -285,16 +278,6 @@ namespace UnityEngine
 		public Vector3 size { get { return extents * 2F; } set { extents = value * 0.5F; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
-
-		public void Encapsulate(Vector3 point)
-		{
-			Vector3 lo = new Vector3(Math.Min(min.x, point.x), Math.Min(min.y, point.y), Math.Min(min.z, point.z));
-			Vector3 hi = new Vector3(Math.Max(max.x, point.x), Math.Max(max.y, point.y), Math.Max(max.z, point.z));
-			center = (lo + hi) * 0.5F;
-			extents = (hi - lo) * 0.5F;
-		}
-		public void Encapsulate(Bounds bounds) { Encapsulate(bounds.min); Encapsulate(bounds.max); }
-		public bool Contains(Vector3 p) { return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z; }
 	}
 
 	public static class Mathf
@@ -309,18 +292,11 @@ namespace UnityEngine
 		public static int Abs(int v) { return Math.Abs(v); }
 		public static float Sin(float v) { return (float)Math.Sin(v); }
 		public static float Cos(float v) { return (float)Math.Cos(v); }
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		public static float Sqrt(float v) { return (float)Math.Sqrt(v); }
-		public static float Pow(float v, float p) { return (float)Math.Pow(v, p); }
 		public static float Sign(float v) { return v >= 0F ? 1F : -1F; }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static float Max(params float[] values) { float m = values[0]; foreach (float v in values) m = Math.Max(m, v); return m; }
-		public static float Floor(float v) { return (float)Math.Floor(v); }
-		public static float Ceil(float v) { return (float)Math.Ceiling(v); }
-		public static float Round(float v) { return (float)Math.Round(v, MidpointRounding.ToEven); }
 		public static int FloorToInt(float v) { return (int)Math.Floor(v); }
 		public static int CeilToInt(float v) { return (int)Math.Ceiling(v); }
 		public static int RoundToInt(float v) { return (int)Math.Round(v, MidpointRounding.ToEven); }
@@ -329,7 +305,6 @@ namespace UnityEngine
 		public static float Clamp01(float v) { return Clamp(v, 0F, 1F); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
-		public static float InverseLerp(float a, float b, float v) { return a != b ? Clamp01((v - a) / (b - a)) : 0F; }
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
@@ -345,7 +320,6 @@ namespace UnityEngine
 			float m = t % (length * 2F);
 			return length - Math.Abs(m - length);
 		}
-		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0F, length); }
 		public static bool Approximately(float a, float b)
 		{
 			return Math.Abs(b - a) < Math.Max(1E-06F * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8F);
@@ -354,9 +328,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		private static System.Random generator = new System.Random();
-
-		public static void InitState(int seed) { generator = new System.Random(seed); }
+		private static readonly System.Random generator = new System.Random();
 
 		/// <summary>
 		/// The maximum is excluded, unless it equals the minimum.
@@ -403,11 +375,6 @@ namespace UnityEngine
 		{
 			float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, slope), new Keyframe(timeEnd, valueEnd, slope, 0));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 		}
 
 		public int length { get { return keys.Length; } }

@@ -198,15 +198,6 @@ namespace UnityEngine
 			if (!children) return;
 			foreach (Transform child in go.transform.Children) Walk(child.gameObject, true, includeInactive, visit);
 		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in EngineLoop.Objects)
-				if (!go.destroyed && go.activeInHierarchy && go.name == name) return go;
-			return null;
-		}
-
-		public void SendMessage(string methodName) { foreach (Component c in components.ToArray()) Messages.Send(c, methodName); }
 	}
 
 	/// <summary>
@@ -233,7 +224,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return owner.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 	}
 
 	/// <summary>
@@ -271,8 +261,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		public bool useGUILayout { get; set; }
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) return null;
@@ -304,8 +292,6 @@ namespace UnityEngine
 			yield return new WaitForSeconds(time);
 			Messages.Send(this, methodName);
 		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	/// <summary>

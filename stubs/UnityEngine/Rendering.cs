@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		public Shader shader { get; set; }
 		public Color color { get; set; } = Color.white;
-		public Texture mainTexture { get; set; }
 
 		public void SetFloat(string property, float value) { SetFloat(Shader.PropertyToID(property), value); }
 		public void SetFloat(int id, float value) { floats[id] = value; }
@@ -61,7 +60,6 @@ namespace UnityEngine
 		private bool instanced;
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 		public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
 		public Material material
 		{
@@ -80,7 +78,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
 	}
 
 	public class Camera : Behaviour
@@ -98,7 +95,6 @@ namespace UnityEngine
 		public bool orthographic { get; set; } = true;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public RenderTexture targetTexture { get; set; }
-		public Color backgroundColor { get; set; }
 		public int cullingMask { get; set; } = -1;
 
 		/// <summary>
@@ -110,21 +106,12 @@ namespace UnityEngine
 			Vector3 p = transform.position;
 			return new Vector3(p.x + (screen.x - Screen.width / 2F) * unitsPerPixel, p.y + (screen.y - Screen.height / 2F) * unitsPerPixel, screen.z);
 		}
-
-		public Vector3 WorldToScreenPoint(Vector3 world)
-		{
-			float pixelsPerUnit = Screen.height / (orthographicSize * 2F);
-			Vector3 p = transform.position;
-			return new Vector3((world.x - p.x) * pixelsPerUnit + Screen.width / 2F, (world.y - p.y) * pixelsPerUnit + Screen.height / 2F, world.z - p.z);
-		}
 	}
 
 	public struct CharacterInfo
 	{
 		public int advance;
 	}
-
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
 
 	/// <summary>
 	/// A font whose every glyph advances half its size.
@@ -142,13 +129,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
 	public class Canvas : Behaviour
 	{
-		public RenderMode renderMode { get; set; }
-		public Camera worldCamera { get; set; }
-		public float scaleFactor { get; set; } = 1F;
 		public int sortingOrder { get; set; }
 	}
 
@@ -160,7 +142,6 @@ namespace UnityEngine
 	{
 		public float alpha { get; set; } = 1F;
 		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 	}
 
 	public class AudioClip : Object
@@ -185,7 +166,6 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1F;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public List<string> Played { get; } = new List<string>();
 
 		public bool isPlaying { get { return playing && clip != null && (loop || Time.time - startTime < clip.length); } }
@@ -198,7 +178,6 @@ namespace UnityEngine
 		}
 
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 
 		public void PlayOneShot(AudioClip oneShot)
 		{

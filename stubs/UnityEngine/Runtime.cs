@@ -20,14 +20,9 @@ namespace UnityEngine
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
-	public enum RuntimePlatform { Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 	public enum SystemLanguage { English = 10, French = 14, German = 15, Spanish = 34, Dutch = 9, Italian = 21, Unknown = 42 }
 
@@ -35,37 +30,24 @@ namespace UnityEngine
 	{
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static string persistentDataPath { get { return AppContext.BaseDirectory; } }
 		public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
-		public static string version { get { return "1.0"; } }
-		public static int targetFrameRate { get; set; } = 30;
 		public static bool HasProLicense() { return true; }
-		public static bool isQuitting { get; private set; }
-		public static void Quit() { isQuitting = true; EngineLoop.SendApplicationQuit(); PlayerPrefs.Save(); }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+		public static void Quit() { EngineLoop.SendApplicationQuit(); PlayerPrefs.Save(); }
 	}
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get { return 160F; } }
-		public static int sleepTimeout { get; set; }
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class SystemInfo
 	{
 		public static bool supportsImageEffects { get { return true; } }
-		public static bool supportsRenderTextures { get { return true; } }
-		public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
-		public static string deviceModel { get { return "stand-in"; } }
 	}
 
 	public static class LayerMask
@@ -83,7 +65,6 @@ namespace UnityEngine
 	{
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
 	}
 
 	public class Texture : Object
@@ -96,7 +77,6 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public void Apply() { }
-		public void SetPixel(int x, int y, Color color) { }
 		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 	}
 
@@ -213,25 +193,13 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 
 		public static void SetInt(string key, int value) { Set(key, "i" + value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat(string key, float value) { Set(key, "f" + value.ToString("R", CultureInfo.InvariantCulture)); }
-		public static void SetString(string key, string value) { Set(key, "s" + value); }
 
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			return Values.TryGetValue(key, out string v) && v.StartsWith("i") ? int.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
-		}
-		public static float GetFloat(string key, float defaultValue = 0F)
-		{
-			return Values.TryGetValue(key, out string v) && v.StartsWith("f") ? float.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
-		}
-		public static string GetString(string key, string defaultValue = "")
-		{
-			return Values.TryGetValue(key, out string v) && v.StartsWith("s") ? v.Substring(1) : defaultValue;
 		}
 
 		public static void Save()
@@ -265,9 +233,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
@@ -276,9 +242,6 @@ namespace UnityEngine
 		public RequireComponent(Type type, Type type2) { Types = new[] { type, type2 }; }
 		public Type[] Types { get; }
 	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public abstract class PropertyAttribute : Attribute { }
 }
 
 namespace UnityEngine.Serialization
@@ -298,8 +261,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-		public bool isLoaded { get { return name != null; } }
 	}
 
 	/// <summary>
@@ -330,12 +291,10 @@ namespace UnityEngine.SceneManagement
 			while (pending.Count > 0)
 			{
 				(string name, AsyncOperation operation) = pending[0];
-				if (!operation.allowSceneActivation) return;
 				pending.RemoveAt(0);
 				foreach (GameObject go in EngineLoop.Objects)
 					if (go.transform.parent == null && !go.keepOnLoad) EngineLoop.DestroyNow(go);
 				active = new Scene { name = name };
-				Time.LevelLoaded();
 				operation.isDone = true;
 				sceneLoaded?.Invoke(active, LoadSceneMode.Single);
 			}
@@ -354,13 +313,11 @@ namespace UnityEngine
 		{
 			this.url = url;
 			if (File.Exists(url)) bytes = File.ReadAllBytes(url);
-			else error = "not found: " + url;
 		}
 
 		public string url { get; }
 		public bool isDone { get { return true; } }
 		public byte[] bytes { get; }
-		public string error { get; }
 		public string text { get { return bytes != null ? Encoding.UTF8.GetString(bytes) : string.Empty; } }
 	}
 }

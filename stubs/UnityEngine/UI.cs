@@ -33,16 +33,10 @@ namespace UnityEngine
 	public struct UIVertex
 	{
 		public Vector3 position;
-		public Color32 color;
 		public Vector2 uv0;
 		public Vector2 uv1;
 	}
 
-	public struct Color32
-	{
-		public byte r, g, b, a;
-		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-	}
 }
 
 namespace UnityEngine.EventSystems
@@ -78,7 +72,6 @@ namespace UnityEngine.UI
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-		public bool raycastTarget { get; set; } = true;
 		public List<UIVertex> vertices { get; private set; } = new List<UIVertex>();
 
 		public virtual void SetVerticesDirty()
@@ -96,7 +89,6 @@ namespace UnityEngine.UI
 		}
 
 		public virtual void SetAllDirty() { SetVerticesDirty(); }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
 	}
 
 	public class MaskableGraphic : Graphic
@@ -108,11 +100,8 @@ namespace UnityEngine.UI
 		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
 
 		public Sprite sprite { get; set; }
-		public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
 		public Type type { get; set; }
 		public float fillAmount { get; set; } = 1F;
-		public bool preserveAspect { get; set; }
-		public void SetNativeSize() { if (sprite != null && rectTransform != null) rectTransform.sizeDelta = sprite.rect.size; }
 	}
 
 	public class RawImage : MaskableGraphic
@@ -126,7 +115,6 @@ namespace UnityEngine.UI
 		public string text { get; set; } = string.Empty;
 		public Font font { get; set; }
 		public int fontSize { get; set; } = 14;
-		public TextAnchor alignment { get; set; }
 		public float preferredWidth { get { return text.Length * fontSize * 0.5F; } }
 	}
 
@@ -139,7 +127,6 @@ namespace UnityEngine.UI
 	public class Shadow : BaseVertexEffect
 	{
 		public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5F);
-		public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
 		public override void ModifyVertices(List<UIVertex> vertices) { }
 	}
 
@@ -167,8 +154,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public Graphic targetGraphic { get; set; }
-		public bool IsInteractable() { return isInteractable; }
 		private SelectionState CurrentState { get { return isInteractable ? SelectionState.Normal : SelectionState.Disabled; } }
 
 		protected override void OnEnable() { DoStateTransition(CurrentState, true); }
@@ -195,7 +180,6 @@ namespace UnityEngine.UI
 		private bool on = true;
 
 		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-		public Graphic graphic { get; set; }
 
 		public bool isOn
 		{
@@ -217,8 +201,6 @@ namespace UnityEngine.UI
 
 		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 		public RectTransform content { get; set; }
-		public bool horizontal { get; set; } = true;
-		public bool vertical { get; set; } = true;
 		public Vector2 velocity { get; set; }
 
 		public Vector2 normalizedPosition
@@ -233,7 +215,6 @@ namespace UnityEngine.UI
 		}
 
 		public float horizontalNormalizedPosition { get { return position.x; } set { normalizedPosition = new Vector2(value, position.y); } }
-		public float verticalNormalizedPosition { get { return position.y; } set { normalizedPosition = new Vector2(position.x, value); } }
 		public void StopMovement() { velocity = Vector2.zero; }
 	}
 
@@ -257,19 +238,11 @@ namespace UnityEngine.UI
 	public class LayoutElement : UIBehaviour
 	{
 		public float minWidth { get; set; } = -1F;
-		public float minHeight { get; set; } = -1F;
 		public float preferredWidth { get; set; } = -1F;
-		public float preferredHeight { get; set; } = -1F;
 	}
 
 	public class GridLayoutGroup : UIBehaviour
 	{
 		public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-		public Vector2 spacing { get; set; }
 	}
-}
-
-namespace UnityEngine
-{
-	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
 }
