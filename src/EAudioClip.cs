@@ -11,5 +11,7 @@ public enum EAudioClip
 	MapBoatSailing = 5,
 	IAPGoldPurchase = 6,
 	GUI_UI_Chest_Opening = 7,
-	GUI_UI_Chest_GainRewards = 8
+	GUI_UI_Chest_GainRewards = 8,
+	MapAmbienceWorld1 = 9,
+	MapAmbienceWorld2 = 10
 }

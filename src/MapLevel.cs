@@ -90,7 +90,7 @@ public class MapLevel : InteractiveMapElement, IEquatable<MapLevel>, IComparable
 		if (world != null)
 		{
             // Show previously cleared state
-            Data.LevelInfo level = world.GetAt(LevelId);
+            Data.LevelInfo level = world.Get(LevelId);
 
             if (level != null)
             {

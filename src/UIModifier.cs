@@ -103,14 +103,29 @@ public abstract class UIModifier : MonoBehaviour
 		Apply(isReverse ? 1F : 0F);
 	}
 
+	/// <summary>
+	/// Stops where it is.
+	/// </summary>
+	public void Stop()
+	{
+		isAnimating = false;
+	}
+
 	protected virtual void Update()
+	{
+		Step(Time.deltaTime);
+	}
+
+	/// <summary>
+	/// Moves the animation on by the time.
+	/// </summary>
+	protected void Step(float deltaTime)
 	{
 		if (!isAnimating || isPaused)
 		{
 			return;
 		}
 
-		float deltaTime = Time.deltaTime;
 		if (delayLeft > 0F)
 		{
 			delayLeft -= deltaTime;

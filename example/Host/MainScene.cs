@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The Main scene's title part: the camera, the UI manager and audio, the character, the title,
+/// The Main scene: the camera, the UI manager and audio, the character, the map, the title,
 /// overlay, map and currency forms, and the start world prefab that the title loads.
 /// </summary>
 public static class MainScene
@@ -25,6 +25,7 @@ public static class MainScene
 		BuildAudio();
 		BuildCharacter();
 		Resources.Add("UI/StartWorld", StartWorld());
+		MapScene.Build();
 
 		GameObject canvas = Loader.Create("Canvas");
 		canvas.AddComponent<Canvas>();
@@ -39,6 +40,7 @@ public static class MainScene
 
 		UIFormMainOverlay overlay = Loader.Form<UIFormMainOverlay>(canvas, false, 0F);
 		UIFormMap map = Loader.Form<UIFormMap>(canvas, false, 0.3F);
+		Loader.Set(map, "_playerIcon", MapScene.PlayerIcon);
 		UIFormBase bar = Loader.Form<UIFormBase>(canvas, false, 0.3F);
 		Loader.Set(bar, "_softCurrencyText", Loader.Text("Coins", bar.gameObject));
 		Loader.Set(bar, "_hardCurrencyText", Loader.Text("Gems", bar.gameObject));
@@ -59,7 +61,7 @@ public static class MainScene
 		Sfx = go.AddComponent<AudioSource>();
 		Loader.Set(controller, "_sfxSource", Sfx);
 		Loader.Set(controller, "_ambienceSource", go.AddComponent<AudioSource>());
-		AudioClip[] clips = new AudioClip[9];
+		AudioClip[] clips = new AudioClip[System.Enum.GetValues(typeof(EAudioClip)).Length];
 		for (int i = 1; i < clips.Length; i++) clips[i] = AudioClip.Create(((EAudioClip)i).ToString(), 44100, 1, 44100, false);
 		Loader.Set(controller, "_clips", clips);
 		go.SetActive(true);

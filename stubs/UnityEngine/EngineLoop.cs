@@ -56,6 +56,7 @@ namespace UnityEngine
 			objects.Clear();
 			destroyQueue.Clear();
 			SceneManagement.SceneManager.ClearPending();
+			Input.Reset();
 		}
 
 		private static void Frame(float deltaTime)
@@ -82,6 +83,7 @@ namespace UnityEngine
 				DestroyNow(obj);
 			}
 			objects.RemoveAll(go => go.destroyed);
+			Input.EndFrame();
 		}
 
 		private static List<Behaviour> LiveBehaviours()

@@ -125,6 +125,7 @@ namespace UnityEngine
 		public static Vector4 operator *(Vector4 a, float d) { return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d); }
 		public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0); }
 		public static implicit operator Vector4(Vector2 v) { return new Vector4(v.x, v.y, 0, 0); }
+		public static implicit operator Vector2(Vector4 v) { return new Vector2(v.x, v.y); }
 	}
 
 	[Serializable]

@@ -24,6 +24,8 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+		private readonly Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
+		private readonly Dictionary<string, Vector2> textureScales = new Dictionary<string, Vector2>();
 
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
@@ -41,6 +43,9 @@ namespace UnityEngine
 		public void SetFloat(int id, float value) { floats[id] = value; }
 		public float GetFloat(string property) { return GetFloat(Shader.PropertyToID(property)); }
 		public float GetFloat(int id) { return floats.TryGetValue(id, out float value) ? value : 0F; }
+
+		public void SetTextureOffset(string property, Vector2 offset) { textureOffsets[property] = offset; }
+		public void SetTextureScale(string property, Vector2 scale) { textureScales[property] = scale; }
 	}
 
 	public class RenderTexture : Texture
@@ -78,6 +83,23 @@ namespace UnityEngine
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
+	}
+
+	/// <summary>
+	/// A 3D text in the scene; it holds its text.
+	/// </summary>
+	public class TextMesh : Component
+	{
+		public string text { get; set; } = string.Empty;
+	}
+
+	/// <summary>
+	/// Editor drawing: draws nothing.
+	/// </summary>
+	public static class Gizmos
+	{
+		public static Color color { get; set; }
+		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 
 	public class Camera : Behaviour
@@ -194,8 +216,41 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 	}
 
+	/// <summary>
+	/// A 2D collider: a box of its size around its object's position, scaled with the object.
+	/// </summary>
 	public class Collider2D : Behaviour
 	{
+		public Vector2 offset { get; set; }
+		public Vector2 size { get; set; } = Vector2.one;
+
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 scale = transform.lossyScale;
+				return new Bounds(transform.position + (Vector3)offset, new Vector3(size.x * Mathf.Abs(scale.x), size.y * Mathf.Abs(scale.y), 0F));
+			}
+		}
+
+		public bool OverlapPoint(Vector2 point)
+		{
+			Bounds b = bounds;
+			return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
+		}
+	}
+
+	public static class Physics2D
+	{
+		/// <summary>
+		/// The first enabled collider of an active object that holds the point, or null.
+		/// </summary>
+		public static Collider2D OverlapPoint(Vector2 point)
+		{
+			foreach (Collider2D collider in Object.FindObjectsOfType<Collider2D>())
+				if (collider.enabled && collider.OverlapPoint(point)) return collider;
+			return null;
+		}
 	}
 
 	public struct RaycastHit

@@ -45,6 +45,33 @@ namespace UnityEngine
 		public static int height { get; set; } = 720;
 	}
 
+	/// <summary>
+	/// The pointer: its position and its button, which the host or a test sets with SetPointer. A
+	/// press or a release is seen in the first frame after it.
+	/// </summary>
+	public static class Input
+	{
+		private static bool held, heldBefore;
+
+		public static Vector3 mousePosition { get; private set; }
+
+		public static bool GetMouseButton(int button) { return button == 0 && held; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && held && !heldBefore; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && !held && heldBefore; }
+
+		/// <summary>
+		/// Host-facing: the button held or not, at this screen position.
+		/// </summary>
+		public static void SetPointer(bool down, Vector3 position)
+		{
+			held = down;
+			mousePosition = position;
+		}
+
+		internal static void EndFrame() { heldBefore = held; }
+		internal static void Reset() { held = heldBefore = false; }
+	}
+
 	public static class SystemInfo
 	{
 		public static bool supportsImageEffects { get { return true; } }

@@ -1,0 +1,114 @@
+using UnityEngine;
+
+/// <summary>
+/// The map: sets up its worlds and updates them with what the map camera sees, hears the taps on
+/// its level markers, and sails the boat to a world that was unlocked since the map last set up.
+/// </summary>
+public class MapRoot : MonoBehaviour
+{
+	#region Fields
+	[SerializeField, Header("Camera")]
+	private MapCamera _mapCamera;
+
+	/// <summary>
+	/// The last unlocked world when the map last set up in this run; 0 before the first time.
+	/// </summary>
+	private static int setupWorldId;
+
+	private MapWorld[] worlds = new MapWorld[0];
+	private MapLevel[] levels = new MapLevel[0];
+	#endregion
+
+
+	#region Properties
+	public MapCamera MapCamera { get { return _mapCamera; } }
+	#endregion
+
+
+	#region Methods
+	private void Start()
+	{
+		worlds = GetComponentsInChildren<MapWorld>();
+		for (int i = 0; i < worlds.Length; i++)
+		{
+			worlds[i].Setup();
+		}
+
+		levels = GetComponentsInChildren<MapLevel>(true);
+		for (int i = 0; i < levels.Length; i++)
+		{
+			levels[i].onClick += OnLevelClicked;
+		}
+
+		SailToUnlockedWorld();
+	}
+
+	private void Update()
+	{
+		Bounds bounds = _mapCamera.Bounds;
+		for (int i = 0; i < worlds.Length; i++)
+		{
+			worlds[i].DoUpdate(bounds, Time.deltaTime);
+		}
+	}
+
+	/// <summary>
+	/// The world that covers most of the camera's view moved by the offset; the first world when
+	/// none is in view.
+	/// </summary>
+	public MapWorld GetViewableWorld(float yOffset)
+	{
+		Bounds bounds = _mapCamera.Bounds;
+		bounds.center += new Vector3(0F, yOffset, 0F);
+
+		MapWorld viewable = worlds.Length > 0 ? worlds[0] : null;
+		float best = 0F;
+		for (int i = 0; i < worlds.Length; i++)
+		{
+			float percentage = worlds[i].GetCameraPercentage(bounds);
+			if (percentage > best)
+			{
+				best = percentage;
+				viewable = worlds[i];
+			}
+		}
+		return viewable;
+	}
+
+	/// <summary>
+	/// The marker of the level, or null.
+	/// </summary>
+	public MapLevel GetLevel(int worldId, int levelId)
+	{
+		for (int i = 0; i < levels.Length; i++)
+		{
+			if (levels[i].WorldId == worldId && levels[i].LevelId == levelId)
+			{
+				return levels[i];
+			}
+		}
+		return null;
+	}
+
+	private void SailToUnlockedWorld()
+	{
+		Data.LevelInfo last = DataStorage.Worlds.GetLastUnlocked();
+		int worldId = last != null ? last.WorldId : 0;
+		if (setupWorldId != 0 && worldId > setupWorldId)
+		{
+			for (int i = 0; i < worlds.Length; i++)
+			{
+				if (worlds[i].WorldId == worldId && worlds[i].Boat != null)
+				{
+					worlds[i].Boat.Play(worldId);
+				}
+			}
+		}
+		setupWorldId = worldId;
+	}
+
+	private void OnLevelClicked(InteractiveMapElement element)
+	{
+	}
+	#endregion
+}
