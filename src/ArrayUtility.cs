@@ -17,4 +17,9 @@ public static class ArrayUtility
 		}
 		Array.Copy(items, 0, array, index, items.Length);
 	}
+
+	public static bool Exists<T>(T[] array, T item)
+	{
+		return Array.IndexOf(array, item) >= 0;
+	}
 }

@@ -23,6 +23,17 @@ public static class CPlayerPrefs
 		Saved(priority);
 	}
 
+	public static string GetString(string key, string defaultValue = "")
+	{
+		return PlayerPrefs.GetString(key, defaultValue);
+	}
+
+	public static void SetString(string key, string value, EPriority priority = EPriority.Normal)
+	{
+		PlayerPrefs.SetString(key, value);
+		Saved(priority);
+	}
+
 	public static void DeleteAll()
 	{
 		PlayerPrefs.DeleteAll();

@@ -28,6 +28,21 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
 		}
 	}
 
+	/// <summary>
+	/// Keeps this instance for the whole run; a later copy destroys itself and answers false.
+	/// </summary>
+	protected bool KeepForRun()
+	{
+		if (Instance != this)
+		{
+			Destroy(gameObject);
+			return false;
+		}
+
+		DontDestroyOnLoad(gameObject);
+		return true;
+	}
+
 	protected virtual void OnDestroy()
 	{
 		if (instance == this)

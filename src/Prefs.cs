@@ -1,8 +1,20 @@
+using System;
+using System.Globalization;
+
 /// <summary>
 /// The player's saved progress and settings, kept through CPlayerPrefs.
 /// </summary>
 public static class Prefs
 {
+	#region Events
+	/// <summary>
+	/// The new soft currency amount, after each change.
+	/// </summary>
+	public static Action<int> onSoftCurrencyChanged;
+	public static Action<bool> onAdsEnabled;
+	#endregion
+
+
 	#region Currency
 	/// <summary>
 	/// The configuration's start currency until the player has any saved.
@@ -15,6 +27,80 @@ public static class Prefs
 	public static int GetHardCurrency()
 	{
 		return CPlayerPrefs.GetInt("HardCurrency", DataStorage.Configuration.DefaultStartCurrency.Hard);
+	}
+
+	public static void AddSoftCurrency(int amount)
+	{
+		CPlayerPrefs.SetInt("SoftCurrency", GetSoftCurrency() + amount, CPlayerPrefs.EPriority.Important);
+		if (onSoftCurrencyChanged != null)
+		{
+			onSoftCurrencyChanged(GetSoftCurrency());
+		}
+	}
+
+	public static void RemoveSoftCurrency(int amount)
+	{
+		AddSoftCurrency(-amount);
+	}
+
+	public static void AddHardCurrency(int amount)
+	{
+		CPlayerPrefs.SetInt("HardCurrency", GetHardCurrency() + amount, CPlayerPrefs.EPriority.Important);
+	}
+
+	public static void RemoveHardCurrency(int amount)
+	{
+		AddHardCurrency(-amount);
+	}
+	#endregion
+
+
+	#region Inventory and purchases
+	public static int GetInventoryItem(int consumableId)
+	{
+		return CPlayerPrefs.GetInt("Inventory" + consumableId);
+	}
+
+	public static void AddInventoryItem(int consumableId, int amount)
+	{
+		CPlayerPrefs.SetInt("Inventory" + consumableId, GetInventoryItem(consumableId) + amount, CPlayerPrefs.EPriority.Important);
+	}
+
+	public static bool GetHasBoughtProduct(string productId)
+	{
+		return CPlayerPrefs.GetInt("Bought" + productId) == 1;
+	}
+
+	public static void SetHasBoughtProduct(string productId, bool bought)
+	{
+		CPlayerPrefs.SetInt("Bought" + productId, bought ? 1 : 0, CPlayerPrefs.EPriority.Important);
+	}
+
+	/// <summary>
+	/// How many energy refills the player has had, the free ones first.
+	/// </summary>
+	public static int GetFreeEnergyCount()
+	{
+		return CPlayerPrefs.GetInt("FreeEnergyCount");
+	}
+
+	public static void SetFreeEnergyCount(int count)
+	{
+		CPlayerPrefs.SetInt("FreeEnergyCount", count);
+	}
+
+	public static bool GetAdsEnabled()
+	{
+		return CPlayerPrefs.GetInt("AdsEnabled", 1) == 1;
+	}
+
+	public static void SetAdsEnabled(bool enabled)
+	{
+		CPlayerPrefs.SetInt("AdsEnabled", enabled ? 1 : 0, CPlayerPrefs.EPriority.Important);
+		if (onAdsEnabled != null)
+		{
+			onAdsEnabled(enabled);
+		}
 	}
 	#endregion
 
@@ -73,6 +159,11 @@ public static class Prefs
 		CPlayerPrefs.SetInt(LevelKey("Points", worldId, levelId), points);
 	}
 
+	public static bool GetHasPlayed(int worldId, int levelId)
+	{
+		return CPlayerPrefs.GetInt(LevelKey("Played", worldId, levelId)) == 1;
+	}
+
 	private static string LevelKey(string name, int worldId, int levelId)
 	{
 		return name + worldId + "_" + levelId;
@@ -92,6 +183,33 @@ public static class Prefs
 	public static void SetLanguage(ELanguage language)
 	{
 		CPlayerPrefs.SetInt("Language", (int)language);
+	}
+
+	public static bool GetHasShownShopCharacter()
+	{
+		return CPlayerPrefs.GetInt("HasShownShopCharacter") == 1;
+	}
+
+	public static void SetHasShownShopCharacter(bool shown)
+	{
+		CPlayerPrefs.SetInt("HasShownShopCharacter", shown ? 1 : 0, CPlayerPrefs.EPriority.Important);
+	}
+	#endregion
+
+
+	#region Times
+	/// <summary>
+	/// A saved moment, or DateTime.MinValue when none is saved under the key.
+	/// </summary>
+	public static DateTime GetDateTime(string key)
+	{
+		long ticks;
+		return long.TryParse(CPlayerPrefs.GetString(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out ticks) ? new DateTime(ticks, DateTimeKind.Utc) : DateTime.MinValue;
+	}
+
+	public static void SetDateTime(string key, DateTime time, CPlayerPrefs.EPriority priority = CPlayerPrefs.EPriority.Normal)
+	{
+		CPlayerPrefs.SetString(key, time.ToUniversalTime().Ticks.ToString(CultureInfo.InvariantCulture), priority);
 	}
 	#endregion
 }

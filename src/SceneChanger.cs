@@ -24,13 +24,11 @@ public class SceneChanger : MonoSingleton<SceneChanger>
 	protected override void Awake()
 	{
 		base.Awake();
-		if (Instance != this)
+		if (!KeepForRun())
 		{
-			Destroy(gameObject);
 			return;
 		}
 
-		DontDestroyOnLoad(gameObject);
 		Current = EScene.Start;
 		PreviousScene = EScene.Start;
 		Progress = 1F;

@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The bar over the map and the forms: soft and hard currency, the shop and the energy buttons.
+/// The bar over the map and the forms: soft and hard currency, which count to each change, and the
+/// buttons that open the in-app shop and the energy shop.
 /// </summary>
 public class UIFormBase : UIForm
 {
@@ -20,11 +21,26 @@ public class UIFormBase : UIForm
 
 	private float soft, hard;
 	private int softTarget, hardTarget;
+	private float softSpeed, hardSpeed;
+
+	protected override void Awake()
+	{
+		base.Awake();
+		_iapButton.onClicked += parameters => MonoSingleton<UIManager>.Instance.GetForm<UIFormShopIAP>().SetVisibility(true);
+		_energyButton.onClicked += parameters => MonoSingleton<UIManager>.Instance.GetForm<UIFormShopEnergy>().SetVisibility(true);
+		Prefs.onSoftCurrencyChanged += OnSoftCurrencyChanged;
+	}
 
 	protected override void Start()
 	{
 		base.Start();
 		SetCurrency(Prefs.GetSoftCurrency(), Prefs.GetHardCurrency(), true);
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		Prefs.onSoftCurrencyChanged -= OnSoftCurrencyChanged;
 	}
 
 	public void Show()
@@ -49,6 +65,8 @@ public class UIFormBase : UIForm
 			this.soft = soft;
 			this.hard = hard;
 		}
+		softSpeed = Mathf.Abs(softTarget - this.soft) / _countTime;
+		hardSpeed = Mathf.Abs(hardTarget - this.hard) / _countTime;
 		Refresh();
 	}
 
@@ -64,10 +82,17 @@ public class UIFormBase : UIForm
 
 	private void Update()
 	{
-		float step = Time.deltaTime / _countTime;
-		soft = Mathf.MoveTowards(soft, softTarget, Mathf.Max(1F, Mathf.Abs(softTarget - soft)) * step);
-		hard = Mathf.MoveTowards(hard, hardTarget, Mathf.Max(1F, Mathf.Abs(hardTarget - hard)) * step);
+		soft = Mathf.MoveTowards(soft, softTarget, softSpeed * Time.deltaTime);
+		hard = Mathf.MoveTowards(hard, hardTarget, hardSpeed * Time.deltaTime);
 		Refresh();
+	}
+
+	/// <summary>
+	/// Counts to the saved amounts.
+	/// </summary>
+	private void OnSoftCurrencyChanged(int amount)
+	{
+		SetCurrency(amount, Prefs.GetHardCurrency(), false);
 	}
 
 	private void Refresh()

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The Main scene: the camera, the UI manager and audio, the character, the map, the title,
-/// overlay, map and currency forms, and the start world prefab that the title loads.
+/// overlay, map and currency forms, the shop, and the start world prefab that the title loads.
 /// </summary>
 public static class MainScene
 {
@@ -26,6 +26,7 @@ public static class MainScene
 		BuildCharacter();
 		Resources.Add("UI/StartWorld", StartWorld());
 		MapScene.Build();
+		ShopScene.BuildManagers();
 
 		GameObject canvas = Loader.Create("Canvas");
 		canvas.AddComponent<Canvas>();
@@ -46,8 +47,10 @@ public static class MainScene
 		Loader.Set(bar, "_hardCurrencyText", Loader.Text("Gems", bar.gameObject));
 		Loader.Set(bar, "_iapButton", Loader.Button("Shop", bar.gameObject, "SHOP"));
 		Loader.Set(bar, "_energyButton", Loader.Button("Energy", bar.gameObject, "ENERGY"));
+		Loader.Set(bar, "_ignoreOrderLookup", true);
 		Forms = new UIForm[] { Title, overlay, map, bar };
 		foreach (UIForm form in Forms) form.gameObject.SetActive(true);
+		foreach (UIForm form in ShopScene.BuildForms(canvas)) form.gameObject.SetActive(true);
 		canvas.SetActive(true);
 	}
 

@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The Start scene: the scene changer, the start loading screen and the file history.
+/// The Start scene: the scene changer, the start loading screen, the file history and the ads
+/// manager, which stays for the run.
 /// </summary>
 public static class StartScene
 {
@@ -18,6 +19,7 @@ public static class StartScene
 		changer.SetActive(true);
 		BuildLoadingScreen();
 		new GameObject("WebBackendFileHistory").AddComponent<WebBackendFileHistory>();
+		new GameObject("AdsManager").AddComponent<AdsManager>();
 	}
 
 	/// <summary>

@@ -204,6 +204,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale { get; set; } = 1F;
@@ -213,6 +214,7 @@ namespace UnityEngine
 		{
 			frameCount++;
 			deltaTime = dt * timeScale;
+			unscaledDeltaTime = dt;
 			time += deltaTime;
 			realtimeSinceStartup += dt;
 		}

@@ -85,6 +85,23 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 	}
 
+	public struct AnimatorStateInfo
+	{
+		public float length;
+	}
+
+	/// <summary>
+	/// Plays nothing: it keeps the last trigger it was given; its states have no length.
+	/// </summary>
+	public class Animator : Behaviour
+	{
+		public string Trigger { get; private set; }
+
+		public void SetTrigger(string name) { Trigger = name; }
+		public void StopPlayback() { Trigger = null; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+	}
+
 	/// <summary>
 	/// A 3D text in the scene; it holds its text.
 	/// </summary>

@@ -229,6 +229,13 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out string v) && v.StartsWith("i") ? int.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
 		}
 
+		public static void SetString(string key, string value) { Set(key, "s" + value); }
+
+		public static string GetString(string key, string defaultValue = "")
+		{
+			return Values.TryGetValue(key, out string v) && v.StartsWith("s") ? v.Substring(1) : defaultValue;
+		}
+
 		public static void Save()
 		{
 			StringBuilder builder = new StringBuilder();

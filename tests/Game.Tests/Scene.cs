@@ -13,6 +13,7 @@ public static class Scene
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		DataStorage.Worlds.LoadPrefsData();
+		Services.AppStore.Paid = false;
 		typeof(MapRoot).GetField("setupWorldId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
 	}
 
