@@ -1,6 +1,8 @@
 /// <summary>
-/// What a drop gives; the data names it by number.
+/// What a drop gives: coins, or a consumable.
 /// </summary>
 public enum EDropType : byte
 {
+	Coins = 0,
+	Consumable = 1
 }

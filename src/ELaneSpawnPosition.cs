@@ -1,6 +1,8 @@
 /// <summary>
-/// Where units spawn on the lanes; the data names it by number.
+/// Where the lanes start: the first lane at the start position, or the lanes centred on it.
 /// </summary>
 public enum ELaneSpawnPosition : byte
 {
+	Bottom = 0,
+	Center = 1
 }

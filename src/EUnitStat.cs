@@ -3,4 +3,6 @@
 /// </summary>
 public enum EUnitStat : byte
 {
+	Health = 0,
+	Speed = 1
 }

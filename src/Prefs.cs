@@ -118,6 +118,58 @@ public static class Prefs
 	#endregion
 
 
+	#region Player
+	/// <summary>
+	/// The unit the player plays as, or the default until one is saved.
+	/// </summary>
+	public static int GetPlayerModel(int playerId, int defaultUnitId)
+	{
+		return CPlayerPrefs.GetInt("PlayerModel" + playerId, defaultUnitId);
+	}
+
+	/// <summary>
+	/// The item of the type that the player wears, or the configuration's default one.
+	/// </summary>
+	public static int GetPlayerEquipment(int playerId, EEquipmentType type)
+	{
+		Data.Configuration configuration = DataStorage.Configuration;
+		int defaultId = type == EEquipmentType.Weapon ? configuration.DefaultWeaponId : configuration.DefaultOutfitId;
+		return CPlayerPrefs.GetInt("PlayerEquipment" + playerId + "_" + type, defaultId);
+	}
+
+	/// <summary>
+	/// The social account's id, or 0 before the player has signed in.
+	/// </summary>
+	public static long GetFacebookId()
+	{
+		return long.Parse(CPlayerPrefs.GetString("FacebookId", "0"), CultureInfo.InvariantCulture);
+	}
+
+	public static void SetFacebookId(long id)
+	{
+		CPlayerPrefs.SetString("FacebookId", id.ToString(CultureInfo.InvariantCulture), CPlayerPrefs.EPriority.Important);
+	}
+
+	public static string GetFacebookName()
+	{
+		return CPlayerPrefs.GetString("FacebookName");
+	}
+
+	public static void SetFacebookName(string name)
+	{
+		CPlayerPrefs.SetString("FacebookName", name);
+	}
+
+	/// <summary>
+	/// The address of the player's picture; none is kept.
+	/// </summary>
+	public static string GetFacebookImage()
+	{
+		return CPlayerPrefs.GetString("FacebookImage");
+	}
+	#endregion
+
+
 	#region Worlds and levels
 	public static bool GetWorldUnlocked(int worldId, bool defaultValue)
 	{
@@ -164,6 +216,52 @@ public static class Prefs
 		return CPlayerPrefs.GetInt(LevelKey("Played", worldId, levelId)) == 1;
 	}
 
+	public static void SetHasPlayed(int worldId, int levelId)
+	{
+		CPlayerPrefs.SetInt(LevelKey("Played", worldId, levelId), 1);
+	}
+
+	public static bool GetObjectiveCollected(int worldId, int levelId, int index)
+	{
+		return CPlayerPrefs.GetInt(LevelKey("Objective", worldId, levelId) + "_" + index) == 1;
+	}
+
+	public static void SetObjectiveCollected(int worldId, int levelId, int index, bool collected)
+	{
+		CPlayerPrefs.SetInt(LevelKey("Objective", worldId, levelId) + "_" + index, collected ? 1 : 0, CPlayerPrefs.EPriority.Important);
+	}
+
+	/// <summary>
+	/// Whether the drop element at the index of the level (its final drop, or its others) was
+	/// given once.
+	/// </summary>
+	public static bool GetDropOnce(int worldId, int levelId, int index, bool isFinal)
+	{
+		return CPlayerPrefs.GetInt(LevelKey("Drop", worldId, levelId) + "_" + index + (isFinal ? "F" : string.Empty)) == 1;
+	}
+
+	public static void SetDropOnce(int worldId, int levelId, int index, bool isFinal)
+	{
+		CPlayerPrefs.SetInt(LevelKey("Drop", worldId, levelId) + "_" + index + (isFinal ? "F" : string.Empty), 1, CPlayerPrefs.EPriority.Important);
+	}
+
+	public static bool HasLeaderboardEntry(int worldId, int levelId)
+	{
+		return CPlayerPrefs.GetString(LevelKey("Leaderboard", worldId, levelId)).Length > 0;
+	}
+
+	public static bool TryGetLeaderboardEntry(int worldId, int levelId, out WebDataLevelGet.Entry[] entries)
+	{
+		string json = CPlayerPrefs.GetString(LevelKey("Leaderboard", worldId, levelId));
+		entries = json.Length > 0 ? FFJson.Json.Deserialize<WebDataLevelGet.Entry[]>(json) : new WebDataLevelGet.Entry[0];
+		return json.Length > 0;
+	}
+
+	public static void SetLeaderboardEntry(int worldId, int levelId, WebDataLevelGet.Entry[] entries)
+	{
+		CPlayerPrefs.SetString(LevelKey("Leaderboard", worldId, levelId), FFJson.Json.Serialize(entries));
+	}
+
 	private static string LevelKey(string name, int worldId, int levelId)
 	{
 		return name + worldId + "_" + levelId;
@@ -183,6 +281,61 @@ public static class Prefs
 	public static void SetLanguage(ELanguage language)
 	{
 		CPlayerPrefs.SetInt("Language", (int)language);
+	}
+
+	public static bool GetNotificationsEnabled()
+	{
+		return CPlayerPrefs.GetInt("NotificationsEnabled", 1) == 1;
+	}
+
+	public static bool GetHasAskedForNotificationPermission()
+	{
+		return CPlayerPrefs.GetInt("AskedForNotifications") == 1;
+	}
+
+	public static void SetHasAskedForNotificationPermission(bool asked)
+	{
+		CPlayerPrefs.SetInt("AskedForNotifications", asked ? 1 : 0);
+	}
+
+	public static bool GetIsLoggedInToGameService()
+	{
+		return CPlayerPrefs.GetInt("LoggedInToGameService") == 1;
+	}
+
+	public static void SetIsLoggedInToGameService(bool loggedIn)
+	{
+		CPlayerPrefs.SetInt("LoggedInToGameService", loggedIn ? 1 : 0);
+	}
+
+	public static bool GetHasAskedForGsLogin()
+	{
+		return CPlayerPrefs.GetInt("AskedForGsLogin") == 1;
+	}
+
+	public static void SetHasAskedForGsLogin(bool asked)
+	{
+		CPlayerPrefs.SetInt("AskedForGsLogin", asked ? 1 : 0);
+	}
+
+	public static bool GetMapChestCollected(string contentId)
+	{
+		return CPlayerPrefs.GetInt("MapChest" + contentId) == 1;
+	}
+
+	public static void SetMapChestCollected(string contentId, bool collected)
+	{
+		CPlayerPrefs.SetInt("MapChest" + contentId, collected ? 1 : 0, CPlayerPrefs.EPriority.Important);
+	}
+
+	public static bool GetMapDailyHasShownFirstTime()
+	{
+		return CPlayerPrefs.GetInt("MapDailyShownFirstTime") == 1;
+	}
+
+	public static void SetMapDailyHasShownFirstTime(bool shown)
+	{
+		CPlayerPrefs.SetInt("MapDailyShownFirstTime", shown ? 1 : 0);
 	}
 
 	public static bool GetHasShownShopCharacter()

@@ -2,26 +2,59 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The bar over the map and the forms: soft and hard currency, which count to each change, and the
-/// buttons that open the in-app shop and the energy shop.
+/// The bar over the map and the forms: soft and hard currency and energy, which count to each
+/// change, and the buttons that open the in-app shop and the energy shop.
 /// </summary>
 public class UIFormBase : UIForm
 {
+	/// <summary>
+	/// A number on the bar that counts to its target over the count time.
+	/// </summary>
+	private class Counter
+	{
+		private float shown;
+		private int target;
+		private float speed;
+
+		public bool IsCounting { get { return shown != target; } }
+
+		public void Set(int target, bool immediately, float countTime)
+		{
+			this.target = target;
+			if (immediately)
+			{
+				shown = target;
+			}
+			speed = Mathf.Abs(target - shown) / countTime;
+		}
+
+		public void Update(Text text, float deltaTime)
+		{
+			shown = Mathf.MoveTowards(shown, target, speed * deltaTime);
+			if (text != null)
+			{
+				text.text = Mathf.RoundToInt(shown).ToString();
+			}
+		}
+	}
+
 	[SerializeField, Header("Currency")]
 	private Text _softCurrencyText;
 	[SerializeField]
 	private Text _hardCurrencyText;
 	[SerializeField]
 	private float _countTime = 0.5F;
+	[SerializeField, Header("Energy")]
+	private Text _energyText;
 
 	[SerializeField, Header("Buttons")]
 	private UIButton _iapButton;
 	[SerializeField]
 	private UIButton _energyButton;
 
-	private float soft, hard;
-	private int softTarget, hardTarget;
-	private float softSpeed, hardSpeed;
+	private readonly Counter soft = new Counter();
+	private readonly Counter hard = new Counter();
+	private readonly Counter energy = new Counter();
 
 	protected override void Awake()
 	{
@@ -35,12 +68,22 @@ public class UIFormBase : UIForm
 	{
 		base.Start();
 		SetCurrency(Prefs.GetSoftCurrency(), Prefs.GetHardCurrency(), true);
+		if (MonoSingleton<Energy>.Instance != null)
+		{
+			energy.Set(MonoSingleton<Energy>.Instance.Value, true, _countTime);
+			MonoSingleton<Energy>.Instance.onEnergyCountChanged += OnEnergyCountChanged;
+		}
+		Refresh(0F);
 	}
 
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
 		Prefs.onSoftCurrencyChanged -= OnSoftCurrencyChanged;
+		if (MonoSingleton<Energy>.Instance != null)
+		{
+			MonoSingleton<Energy>.Instance.onEnergyCountChanged -= OnEnergyCountChanged;
+		}
 	}
 
 	public void Show()
@@ -58,16 +101,9 @@ public class UIFormBase : UIForm
 	/// </summary>
 	public void SetCurrency(int soft, int hard, bool immediately)
 	{
-		softTarget = soft;
-		hardTarget = hard;
-		if (immediately)
-		{
-			this.soft = soft;
-			this.hard = hard;
-		}
-		softSpeed = Mathf.Abs(softTarget - this.soft) / _countTime;
-		hardSpeed = Mathf.Abs(hardTarget - this.hard) / _countTime;
-		Refresh();
+		this.soft.Set(soft, immediately, _countTime);
+		this.hard.Set(hard, immediately, _countTime);
+		Refresh(0F);
 	}
 
 	public void EnableIAPButton(bool enabled)
@@ -80,11 +116,22 @@ public class UIFormBase : UIForm
 		_energyButton.interactable = enabled;
 	}
 
+	/// <summary>
+	/// Where coins fly to: the soft currency.
+	/// </summary>
+	public Transform GetCoinTarget()
+	{
+		return _softCurrencyText.transform;
+	}
+
+	public bool IsEnergyIsAnimating()
+	{
+		return energy.IsCounting;
+	}
+
 	private void Update()
 	{
-		soft = Mathf.MoveTowards(soft, softTarget, softSpeed * Time.deltaTime);
-		hard = Mathf.MoveTowards(hard, hardTarget, hardSpeed * Time.deltaTime);
-		Refresh();
+		Refresh(Time.deltaTime);
 	}
 
 	/// <summary>
@@ -95,9 +142,15 @@ public class UIFormBase : UIForm
 		SetCurrency(amount, Prefs.GetHardCurrency(), false);
 	}
 
-	private void Refresh()
+	private void OnEnergyCountChanged(int count)
 	{
-		_softCurrencyText.text = Mathf.RoundToInt(soft).ToString();
-		_hardCurrencyText.text = Mathf.RoundToInt(hard).ToString();
+		energy.Set(count, false, _countTime);
+	}
+
+	private void Refresh(float deltaTime)
+	{
+		soft.Update(_softCurrencyText, deltaTime);
+		hard.Update(_hardCurrencyText, deltaTime);
+		energy.Update(_energyText, deltaTime);
 	}
 }

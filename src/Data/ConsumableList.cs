@@ -23,5 +23,13 @@ namespace Data
 
 			return null;
 		}
+
+		/// <summary>
+		/// The unlocked consumables, or all of them when the locked ones are asked for too.
+		/// </summary>
+		public Consumable[] GetAvailable(bool includeLocked)
+		{
+			return Array.FindAll(_consumables, consumable => includeLocked || consumable.IsUnlocked());
+		}
 	}
 }

@@ -21,6 +21,20 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
 	}
 
+	/// <summary>
+	/// A set of sprites looked up by name.
+	/// </summary>
+	public class SpriteAtlas : Object
+	{
+		public Sprite[] sprites = new Sprite[0];
+
+		public Sprite GetSprite(string name)
+		{
+			foreach (Sprite sprite in sprites) if (sprite.name == name) return sprite;
+			return null;
+		}
+	}
+
 	internal static class Cloner
 	{
 		public static Object Clone(Object original, Transform parent)

@@ -279,14 +279,67 @@ namespace UnityEngine
 namespace UnityEngine
 {
 	/// <summary>
-	/// Draws nothing: it keeps a playing flag and the list of its particles.
+	/// Draws nothing: it keeps a playing flag and the list of its particles, which move by their
+	/// velocity and die when their lifetime runs out.
 	/// </summary>
 	public class ParticleSystem : Component
 	{
+		public struct Particle
+		{
+			public Vector3 position;
+			public Vector3 velocity;
+			public float size;
+			public float lifetime;
+			public float startLifetime;
+		}
+
+		private List<Particle> particles = new List<Particle>();
+		private float updated;
+
 		public bool isPlaying { get; private set; }
+		public int maxParticles { get; set; } = 1000;
+		public float startLifetime { get; set; } = 5F;
+		public Color startColor { get; set; } = Color.white;
+		public int particleCount { get { Advance(); return particles.Count; } }
 
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Clear() { }
+		public void Clear() { particles.Clear(); }
+
+		public void Emit(Vector3 position, Vector3 velocity, float size, float lifetime, Color color)
+		{
+			Advance();
+			if (particles.Count < maxParticles)
+				particles.Add(new Particle { position = position, velocity = velocity, size = size, lifetime = lifetime, startLifetime = lifetime });
+		}
+
+		public int GetParticles(Particle[] buffer)
+		{
+			Advance();
+			int count = Math.Min(buffer.Length, particles.Count);
+			particles.CopyTo(0, buffer, 0, count);
+			return count;
+		}
+
+		public void SetParticles(Particle[] buffer, int size)
+		{
+			particles = new List<Particle>(buffer);
+			particles.RemoveRange(size, buffer.Length - size);
+			updated = Time.time;
+		}
+
+		private void Advance()
+		{
+			float dt = Time.time - updated;
+			updated = Time.time;
+			for (int i = particles.Count - 1; i >= 0; i--)
+			{
+				Particle p = particles[i];
+				p.lifetime -= dt;
+				p.position += p.velocity * dt;
+				if (p.lifetime <= 0F) particles.RemoveAt(i);
+				else particles[i] = p;
+			}
+		}
 	}
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// A question that the player confirms or declines.
+/// </summary>
+public class UIFormConfirmation : UIForm
+{
+}
