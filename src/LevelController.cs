@@ -43,6 +43,11 @@ public class LevelController : MonoSingleton<LevelController>
 	/// Of the level's loading, from 0 to 1.
 	/// </summary>
 	public float Progress { get { return progress; } }
+
+	/// <summary>
+	/// The level played last in this run, or null.
+	/// </summary>
+	public static LevelInfo LastPlayed { get { return chosen; } }
 	#endregion
 
 

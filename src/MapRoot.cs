@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The map: sets up its worlds and updates them with what the map camera sees, hears the taps on
-/// its level markers, and sails the boat to a world that was unlocked since the map last set up.
+/// its level markers, sets up the level chests, and sails the boat to a world that was unlocked
+/// since the map last set up.
 /// </summary>
 public class MapRoot : MonoBehaviour
 {
@@ -40,6 +41,7 @@ public class MapRoot : MonoBehaviour
 			levels[i].onClick += OnLevelClicked;
 		}
 
+		SetupChests();
 		SailToUnlockedWorld();
 	}
 
@@ -88,6 +90,51 @@ public class MapRoot : MonoBehaviour
 			}
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// Each level chest is set up with the level the player finished last; back from winning a
+	/// chest's level, that chest opens.
+	/// </summary>
+	private void SetupChests()
+	{
+		Data.LevelInfo finished = GetLastFinished();
+		if (finished == null)
+		{
+			return;
+		}
+
+		bool isJustWon = MonoSingleton<SceneChanger>.Instance.PreviousScene == EScene.Game && LevelController.LastPlayed == finished;
+		foreach (MapChest chest in GetComponentsInChildren<MapChest>(true))
+		{
+			chest.SetupChest(finished, isJustWon);
+			if (isJustWon)
+			{
+				chest.Unlock(finished);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The level before the last unlocked one, in map order; null before any is finished.
+	/// </summary>
+	private static Data.LevelInfo GetLastFinished()
+	{
+		Data.LevelInfo last = DataStorage.Worlds.GetLastUnlocked();
+		Data.LevelInfo previous = null;
+		for (int i = 0; i < DataStorage.Worlds.Count; i++)
+		{
+			Data.World world = DataStorage.Worlds.GetAt(i);
+			for (int j = 0; j < world.Count; j++)
+			{
+				if (world.GetAt(j) == last)
+				{
+					return previous;
+				}
+				previous = world.GetAt(j);
+			}
+		}
+		return previous;
 	}
 
 	private void SailToUnlockedWorld()

@@ -1,12 +1,25 @@
 using UnityEngine;
 
 /// <summary>
-/// The form over the map. It places the player's icon at the last unlocked level.
+/// The form over the map. It places the player's icon at the last unlocked level, and brings the
+/// daily reward while today's is waiting.
 /// </summary>
 public class UIFormMap : UIForm
 {
 	[SerializeField, Header("Icons")]
 	private MapPlayerIcon _playerIcon;
+
+	/// <summary>
+	/// The daily reward shows with the map while today's reward is not collected.
+	/// </summary>
+	public override void SetVisibility(bool visible, bool immediately = false)
+	{
+		base.SetVisibility(visible, immediately);
+		if (visible && !DailyReward.Collected)
+		{
+			MonoSingleton<UIManager>.Instance.GetForm<UIFormDailyReward>().SetVisibility(true);
+		}
+	}
 
 	public void MapSetupIcons()
 	{

@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The Main scene: the camera, the UI manager and audio, the character, the map, the title,
-/// overlay, map and currency forms, the shop, and the start world prefab that the title loads.
+/// overlay, map and currency forms, the shop and the rewards, and the start world prefab that the
+/// title loads.
 /// </summary>
 public static class MainScene
 {
@@ -51,6 +52,7 @@ public static class MainScene
 		Forms = new UIForm[] { Title, overlay, map, bar };
 		foreach (UIForm form in Forms) form.gameObject.SetActive(true);
 		foreach (UIForm form in ShopScene.BuildForms(canvas)) form.gameObject.SetActive(true);
+		foreach (UIForm form in RewardsScene.BuildForms(canvas)) form.gameObject.SetActive(true);
 		canvas.SetActive(true);
 	}
 

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The Main scene's map: the map camera, two worlds with an island each, a marker for each shipped
-/// level, the player's icon, and the boat that sails from world 1 to world 2.
+/// level, the rewards on the map, the player's icon, and the boat that sails from world 1 to
+/// world 2.
 /// </summary>
 public static class MapScene
 {
@@ -41,6 +42,7 @@ public static class MapScene
 		MapWorld world2 = World(map, 2, 10F);
 		foreach ((int world, int level, Vector2 position) in places)
 			Level((world == 1 ? world1 : world2).transform.GetChild(0).gameObject, world, level, position);
+		RewardsScene.BuildMap(world1.transform.GetChild(0).gameObject);
 		Boat = BuildBoat(map);
 		Loader.Set(world2, "_boat", Boat);
 		PlayerIcon = Icon(map);

@@ -14,15 +14,39 @@ public static class Scene
 		PlayerPrefs.DeleteAll();
 		DataStorage.Worlds.LoadPrefsData();
 		Services.AppStore.Paid = false;
-		typeof(MapRoot).GetField("setupWorldId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
+		ResetStatic(typeof(MapRoot), "setupWorldId", 0);
+		ResetStatic(typeof(MapDailyTreasure), "hasAppeared", false);
 	}
 
 	/// <summary>
-	/// Runs the start command, then taps to start once the intro has played and waits for the map.
+	/// The game keeps a few things for the run in static fields; a new test starts a new run.
 	/// </summary>
-	public static void OpenMap()
+	private static void ResetStatic(System.Type type, string field, object value)
+	{
+		type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, value);
+	}
+
+	/// <summary>
+	/// Runs the start command, then taps to start once the intro has played and waits for the map;
+	/// the daily reward that shows over it is closed unless it is kept.
+	/// </summary>
+	public static void OpenMap(bool keepDailyReward = false)
 	{
 		Assert.Equal(0, Program.Main());
+		TapToStart();
+		if (!keepDailyReward && RewardsScene.DailyReward.IsVisible)
+		{
+			EngineLoop.RunUntil(() => RewardsScene.DailyReward.IsInputEnabled, 0.05F, 40);
+			RewardsScene.DailyReward.transform.Find("Close").GetComponent<UIButton>().Click();
+			EngineLoop.Run(20, 0.05F);
+		}
+	}
+
+	/// <summary>
+	/// Taps to start once the title's intro has played, and waits for the map.
+	/// </summary>
+	public static void TapToStart()
+	{
 		UIStartWorld world = Object.FindObjectOfType<UIStartWorld>();
 		Assert.True(EngineLoop.RunUntil(() => world.HasIntroPlayed, 0.05F, 100));
 		MainScene.TapToStart.Click();

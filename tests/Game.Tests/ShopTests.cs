@@ -137,9 +137,8 @@ public class ShopTests
 		EngineLoop.Run(60, 0.05F);
 		Assert.False(figure.activeSelf);
 
-		UIStartWorld world = Object.FindObjectOfType<UIStartWorld>();
-		Assert.True(EngineLoop.RunUntil(() => world.HasIntroPlayed, 0.05F, 100));
-		MainScene.TapToStart.Click();
+		Scene.TapToStart();
+		RewardsScene.DailyReward.transform.Find("Close").GetComponent<UIButton>().Click();
 		Assert.True(EngineLoop.RunUntil(() => figure.activeSelf, 0.05F, 200));
 		Assert.Equal("Ahoy! Come see my wares!", TextOf(figure.GetComponent<Transform>(), "Speech"));
 		figure.transform.Find("Input").GetComponent<UIButton>().Click();

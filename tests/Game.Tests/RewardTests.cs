@@ -1,0 +1,153 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Jobs 7 to 10: the daily treasure and its narrator, the gift form, the narrator's lines and the
+/// daily reward calendar. (The level chest opens back from its level: see LevelTests.)
+/// </summary>
+public class RewardTests
+{
+	public RewardTests()
+	{
+		Scene.Clear();
+	}
+
+	private static string TextOf(Component parent, string child)
+	{
+		return parent.transform.Find(child).GetComponent<Text>().text;
+	}
+
+	private static void Click(UIButtonBehaviour button)
+	{
+		button.onClick.Invoke();
+	}
+
+	[Fact]
+	public void CalendarClaimsTodayOnce()
+	{
+		Scene.OpenMap(true);
+		UIFormDailyReward form = RewardsScene.DailyReward;
+		Assert.True(EngineLoop.RunUntil(() => form.IsInputEnabled, 0.05F, 40));
+		UIDailyElement[] days = form.GetComponentsInChildren<UIDailyElement>();
+		Assert.Equal(7, days.Length);
+		Assert.Equal("+100", TextOf(days[0], "Reward"));
+		Assert.Equal("+2", TextOf(days[1], "Reward"));
+		Assert.Equal(UIDailyElement.EState.Active, days[0].State);
+		UIButtonBehaviour claim = form.transform.Find("Claim").GetComponent<UIButtonBehaviour>();
+
+		Click(claim);
+		Assert.Equal(600, Prefs.GetSoftCurrency());
+		Assert.True(DailyReward.Collected);
+		Assert.Equal(UIDailyElement.EState.ActiveOpen, days[0].State);
+		EngineLoop.Run(60, 0.05F);
+		Assert.Equal(((RectTransform)form.transform.Find("Slot2")).anchoredPosition, ((RectTransform)claim.transform).anchoredPosition);
+		Assert.True(form.transform.Find("Timer").gameObject.activeSelf);
+		TimeSpan left = DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow;
+		Assert.Equal(((int)left.TotalHours).ToString("00"), TextOf(form.transform.Find("Timer"), "Hours"));
+
+		claim.interactable = true;
+		Click(claim);
+		Assert.Equal(600, Prefs.GetSoftCurrency());
+
+		Prefs.SetDateTime("DailyCollected", DateTime.UtcNow.AddDays(-1));
+		EngineLoop.Run(1, 0.05F);
+		Assert.Equal(2, DailyReward.Day);
+		Assert.Equal(UIDailyElement.EState.Inactive, days[0].State);
+		Assert.Equal(UIDailyElement.EState.Active, days[1].State);
+		Assert.True(claim.interactable);
+		Energy.Instance.UseEnergy();
+		Energy.Instance.UseEnergy();
+		Energy.Instance.UseEnergy();
+		Click(claim);
+		Assert.Equal(4, Energy.Instance.Value);
+	}
+
+	[Fact]
+	public void GiftFormOpensTheChestAndGrantsOnce()
+	{
+		Scene.OpenMap();
+		UIFormGift gift = RewardsScene.Gift;
+		MainScene.Sfx.Played.Clear();
+		gift.Setup(100, 2, 1, 1, new[] { new UIChest.ConsumableContent(2, 3, "Freeze") });
+		gift.SetVisibility(true);
+		EngineLoop.Run(20, 0.05F);
+		Transform texts = gift.transform.Find("Chest").Find("Texts");
+		Assert.Equal("+100 Coins", TextOf(texts, "Soft"));
+		Assert.Equal("+3 Freeze", TextOf(texts, "Consumable2"));
+		Assert.True(texts.Find("Consumable2Icon").gameObject.activeSelf);
+		Assert.True(gift.transform.Find("Chest").Find("Closed").gameObject.activeSelf);
+
+		UIButton chest = gift.transform.Find("Chest").GetComponent<UIButton>();
+		chest.Click();
+		Assert.Equal(600, Prefs.GetSoftCurrency());
+		Assert.Equal(7, Prefs.GetHardCurrency());
+		Assert.Equal(6, Energy.Instance.Maximum);
+		Assert.Equal(6, Energy.Instance.Value);
+		Assert.Equal(3, Prefs.GetInventoryItem(2));
+		EngineLoop.Run(20, 0.05F);
+		Assert.True(gift.transform.Find("Chest").Find("Open").gameObject.activeSelf);
+		Assert.Contains("GUI_UI_Chest_Opening", MainScene.Sfx.Played);
+		Assert.Contains("GUI_UI_Chest_GainRewards", MainScene.Sfx.Played);
+
+		chest.Click();
+		EngineLoop.Run(20, 0.05F);
+		Assert.False(gift.IsVisible);
+		chest.Click();
+		Assert.Equal(600, Prefs.GetSoftCurrency());
+	}
+
+	[Fact]
+	public void NarratorShowsALineAndHidesWhenTold()
+	{
+		Scene.OpenMap();
+		UIFormNarrator narrator = RewardsScene.Narrator;
+		Assert.True(narrator.Show(ENarrator.DailyTreasure, "Ahoy"));
+		EngineLoop.Run(1, 0.05F);
+		Narrator shown = narrator.GetComponentInChildren<Narrator>();
+		Assert.Equal("NarratorDailyTreasure(Clone)", shown.name);
+		Assert.Equal("Ahoy", TextOf(shown, "Line"));
+		Assert.Contains("RedBeardLogo", MainScene.Sfx.Played);
+
+		narrator.transform.Find("Tap").GetComponent<UIButton>().Click();
+		Assert.True(narrator.IsVisible);
+		EngineLoop.Run(30, 0.05F);
+		narrator.transform.Find("Tap").GetComponent<UIButton>().Click();
+		EngineLoop.Run(30, 0.05F);
+		Assert.False(narrator.IsVisible);
+		Assert.Null(narrator.GetComponentInChildren<Narrator>());
+	}
+
+	[Fact]
+	public void DailyTreasureComesTellsAndWaitsForTheNextDay()
+	{
+		Prefs.SetLevelUnlocked(1, 2, true);
+		DataStorage.Worlds.LoadPrefsData();
+		Scene.OpenMap();
+		MapChest chest = RewardsScene.DailyTreasure.GetComponentInChildren<MapChest>(true);
+		Assert.True(EngineLoop.RunUntil(() => chest.gameObject.activeSelf, 0.05F, 40));
+		Assert.Equal(new Vector3(-5F, 3F, 0F), chest.transform.position);
+		UIFormNarrator narrator = RewardsScene.Narrator;
+		Assert.True(narrator.IsVisible);
+		Assert.Equal("Search the shores for my treasure!", TextOf(narrator.GetComponentInChildren<Narrator>(), "Line"));
+		EngineLoop.Run(80, 0.05F);
+		Assert.False(narrator.IsVisible);
+
+		int coins = Prefs.GetSoftCurrency(), items = Prefs.GetInventoryItem(1) + Prefs.GetInventoryItem(2);
+		Scene.Tap(chest.transform.position);
+		Assert.False(chest.interactable);
+		Assert.Contains("DailyReward", Services.AnalyticsService.Events);
+		EngineLoop.Run(20, 0.05F);
+		RewardsScene.Gift.transform.Find("Chest").GetComponent<UIButton>().Click();
+		Assert.True(Prefs.GetSoftCurrency() == coins + 250 || Prefs.GetInventoryItem(1) + Prefs.GetInventoryItem(2) == items + 1);
+		EngineLoop.Run(120, 0.05F);
+		Assert.True(narrator.IsVisible);
+		Assert.Equal("Come back tomorrow for more treasure!", TextOf(narrator.GetComponentInChildren<Narrator>(), "Line"));
+		Assert.True((DateTime.UtcNow - Prefs.GetDateTime("DailyTreasureTime")).TotalMinutes < 1);
+
+		SceneChanger.Instance.ChangeTo(EScene.Main);
+		EngineLoop.Run(200, 0.05F);
+		Assert.False(RewardsScene.DailyTreasure.GetComponentInChildren<MapChest>(true).gameObject.activeSelf);
+	}
+}
