@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The Main scene: the camera, the UI manager and audio, the character, the map, the title,
-/// overlay, map and currency forms, the shop and the rewards, and the start world prefab that the
-/// title loads.
+/// overlay, map and currency forms, the shop, the rewards and the social forms, and the start world
+/// prefab that the title loads.
 /// </summary>
 public static class MainScene
 {
@@ -53,6 +53,7 @@ public static class MainScene
 		foreach (UIForm form in Forms) form.gameObject.SetActive(true);
 		foreach (UIForm form in ShopScene.BuildForms(canvas)) form.gameObject.SetActive(true);
 		foreach (UIForm form in RewardsScene.BuildForms(canvas)) form.gameObject.SetActive(true);
+		foreach (UIForm form in SocialScene.BuildForms(canvas)) form.gameObject.SetActive(true);
 		canvas.SetActive(true);
 	}
 

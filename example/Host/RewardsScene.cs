@@ -134,7 +134,7 @@ public static class RewardsScene
 	/// The gift chest: closed and open parts, the texts of what it holds (coins, gems, energy, more
 	/// energy, and each consumable), the coins that fly to the bar, and its sounds.
 	/// </summary>
-	private static UIChest BuildChest(GameObject form)
+	public static UIChest BuildChest(GameObject form)
 	{
 		GameObject go = Loader.Create("Chest", form);
 		UIChest chest = go.AddComponent<UIChest>();

@@ -79,7 +79,7 @@ public static class ShopScene
 		return new UIForm[] { ShopIAP, ShopEnergy, PleaseWait, BuyConfirmation, tutorial, character };
 	}
 
-	private static T Product<T>(GameObject shop, string name) where T : UIProduct
+	public static T Product<T>(GameObject shop, string name) where T : UIProduct
 	{
 		GameObject go = Loader.Create(name, shop);
 		Button button = go.AddComponent<Button>();
@@ -104,7 +104,7 @@ public static class ShopScene
 		return product;
 	}
 
-	private static UILockable Lockable(GameObject product)
+	public static UILockable Lockable(GameObject product)
 	{
 		UILockable lockable = product.AddComponent<UILockable>();
 		Loader.Set(lockable, "_lock", Loader.Create("Lock", product));
@@ -114,7 +114,7 @@ public static class ShopScene
 	/// <summary>
 	/// The back button, the please-wait overlay and the products of a shop form.
 	/// </summary>
-	private static void Shop(UIFormShop shop, UIProduct[] products)
+	public static void Shop(UIFormShop shop, UIProduct[] products)
 	{
 		Loader.Set(shop, "backButton", Loader.Button("Back", shop.gameObject, "BACK"));
 		GameObject wait = Loader.Create("PleaseWait", shop.gameObject);

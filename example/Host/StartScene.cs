@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The Start scene: the scene changer, the start loading screen, the file history and the ads
-/// manager, which stays for the run.
+/// The Start scene: the scene changer, the start loading screen, the file history, and the services
+/// that stay for the run: ads, analytics and the social ones.
 /// </summary>
 public static class StartScene
 {
@@ -20,6 +20,8 @@ public static class StartScene
 		BuildLoadingScreen();
 		new GameObject("WebBackendFileHistory").AddComponent<WebBackendFileHistory>();
 		new GameObject("AdsManager").AddComponent<AdsManager>();
+		new GameObject("Analytics").AddComponent<Analytics>();
+		SocialScene.BuildServices();
 	}
 
 	/// <summary>

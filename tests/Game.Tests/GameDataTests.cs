@@ -22,13 +22,13 @@ public class GameDataTests
 		Assert.IsType<ControlBehaviourAi>(DataStorage.Units.Get(2).Behaviour);
 		Assert.IsType<EquipmentThrowableWeapon>(DataStorage.Equipment.Get(1));
 		Assert.Equal("CONSUMABLE_FREEZE", DataStorage.Consumables.Get(2).Name);
-		Assert.NotNull(DataStorage.Objectives.Get(3));
+		Assert.IsType<ObjectiveKills>(DataStorage.Objectives.Get(2));
 		Assert.Equal("Textures/Blank.png", DataStorage.Assets.Get(1).Path);
 
 		LevelInfo info = DataStorage.Worlds.Get(1).Get(1);
 		Level level = DataStorage.GetLevel(info.LevelId);
 		Assert.Equal(1, info.WorldId);
-		Assert.Equal(1000F, info.ObjectiveInfo[1].Value);
+		Assert.Equal(75F, info.ObjectiveInfo[1].Value);
 		Assert.NotNull(DataStorage.Objectives.Get(info.ObjectiveInfo[2].Id));
 		Assert.Equal(5, level.GetUnitCount(info.Waves));
 		Assert.Null(DataStorage.GetLevel(99));

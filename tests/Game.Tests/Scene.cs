@@ -14,6 +14,8 @@ public static class Scene
 		PlayerPrefs.DeleteAll();
 		DataStorage.Worlds.LoadPrefsData();
 		Services.AppStore.Paid = false;
+		Services.SignIn.Logout();
+		Backend.GameBackend.Reset();
 		ResetStatic(typeof(MapRoot), "setupWorldId", 0);
 		ResetStatic(typeof(MapDailyTreasure), "hasAppeared", false);
 	}
