@@ -128,9 +128,13 @@ public class Game : MonoSingleton<Game>
 		}
 	}
 
+	/// <summary>
+	/// The last wave cleared wins the level; an endless level goes on with new waves.
+	/// </summary>
 	private void OnWavesDepleted()
 	{
-		if (current == EState.Playing)
+		LevelInfo info = MonoSingleton<LevelController>.Instance.CurrentInfo;
+		if (current == EState.Playing && !(info.GameMode is GMEndless))
 		{
 			EndGame(true);
 		}

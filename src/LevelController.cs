@@ -20,6 +20,8 @@ public class LevelController : MonoSingleton<LevelController>
 	private WaveLoader _waveLoader;
 	[SerializeField]
 	private ObjectLoader[] _loaders = new ObjectLoader[0];
+	[SerializeField, Header("Endless")]
+	private LevelGenerator _levelGenerator;
 
 	/// <summary>
 	/// The level to play on the next Game scene.
@@ -30,6 +32,7 @@ public class LevelController : MonoSingleton<LevelController>
 	private Level currentLevel;
 	private float progress;
 	private EPlayState playState = EPlayState.Stop;
+	private int generatedWaves;
 	#endregion
 
 
@@ -66,6 +69,10 @@ public class LevelController : MonoSingleton<LevelController>
 	{
 		currentInfo = chosen;
 		currentLevel = DataStorage.GetLevel(currentInfo.LevelId);
+		if (currentInfo.GameMode is GMEndless && _levelGenerator != null)
+		{
+			Generate();
+		}
 		currentInfo.LoadObjectives();
 		SetPlayState(EPlayState.Paused);
 
@@ -99,6 +106,51 @@ public class LevelController : MonoSingleton<LevelController>
 			}
 			currentInfo.UnloadObjectives(true);
 		}
+	}
+
+	/// <summary>
+	/// An endless level's waves are built by the level generator from the patterns of the levels
+	/// that its collections name; a selection of units that could not all be killed is fixed with
+	/// an exploding unit when the generator may, and otherwise refused. Each time its waves run
+	/// out, harder ones follow.
+	/// </summary>
+	private void Generate()
+	{
+		GMEndless mode = (GMEndless)currentInfo.GameMode;
+		_levelGenerator.Patterns = mode.Patterns;
+		_levelGenerator.UseLayerTypes = mode.UseLayerTypes;
+		if (!_levelGenerator.VerifyUnitSelection())
+		{
+			if (!_levelGenerator.AutoFixInvulnerableUnits)
+			{
+				Debug.LogWarning("The level generator's units cannot all be killed; the level is not generated.");
+				return;
+			}
+			int[] selected = _levelGenerator.SelectedUnits;
+			ArrayUtility.Add(ref selected, GetExplodingUnitId() + 1);
+			_levelGenerator.SelectedUnits = selected;
+		}
+
+		_levelGenerator.GetPatternsFromSettings();
+		_levelGenerator.GenerateLevel(currentLevel, currentInfo, 0F);
+		_waveLoader.onWavesDepleted += () =>
+		{
+			generatedWaves += _levelGenerator.WaveCount;
+			_levelGenerator.GenerateLevel(currentLevel, currentInfo, Mathf.Clamp01(generatedWaves / (float)mode.WavesUntilHardestDifficulty));
+			StartCoroutine(_waveLoader.Prepare(currentLevel.WaveLayers));
+		};
+	}
+
+	private static int GetExplodingUnitId()
+	{
+		for (int id = 0; id < DataStorage.Units.Count; id++)
+		{
+			if (Array.Exists(DataStorage.Units.Get(id).Behaviour.Abilities, ability => ability is AbilityExplode))
+			{
+				return id;
+			}
+		}
+		return -1;
 	}
 
 	/// <summary>

@@ -154,8 +154,27 @@ public class MapRoot : MonoBehaviour
 		setupWorldId = worldId;
 	}
 
+	/// <summary>
+	/// An unlocked level plays: it takes one energy when it requires energy, and with none left the
+	/// energy shop opens instead. A locked level does nothing.
+	/// </summary>
 	private void OnLevelClicked(InteractiveMapElement element)
 	{
+		MapLevel marker = (MapLevel)element;
+		Data.LevelInfo info = DataStorage.Worlds.Get(marker.WorldId).Get(marker.LevelId);
+		if (info == null || !info.IsUnlocked)
+		{
+			return;
+		}
+
+		if (info.RequiresEnergy && !MonoSingleton<Energy>.Instance.UseEnergy())
+		{
+			MonoSingleton<UIManager>.Instance.GetForm<UIFormShopEnergy>().SetVisibility(true);
+			return;
+		}
+
+		_mapCamera.SetInputEnabled(false);
+		LevelController.Play(info);
 	}
 	#endregion
 }

@@ -54,7 +54,8 @@ public class SceneChanger : MonoSingleton<SceneChanger>
 	}
 
 	/// <summary>
-	/// Ignored while a load runs.
+	/// Ignored while a load runs. Back from a level the level loading screen shows its plain
+	/// loader, when asked; a level shows it with its details before it changes here.
 	/// </summary>
 	public void ChangeTo(EScene scene, bool showLoadingScreen)
 	{
@@ -63,6 +64,10 @@ public class SceneChanger : MonoSingleton<SceneChanger>
 			return;
 		}
 
+		if (showLoadingScreen && Current == EScene.Game && LoadingScreenPlay.Instance != null)
+		{
+			LoadingScreenPlay.Instance.Show();
+		}
 		StartCoroutine(Load(scene));
 	}
 
@@ -93,6 +98,10 @@ public class SceneChanger : MonoSingleton<SceneChanger>
 		if (LoadingScreenStart.Instance != null)
 		{
 			LoadingScreenStart.Instance.Hide();
+		}
+		if (LoadingScreenPlay.Instance != null)
+		{
+			LoadingScreenPlay.Instance.Hide();
 		}
 	}
 	#endregion

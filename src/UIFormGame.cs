@@ -51,6 +51,7 @@ public class UIFormGame : UIForm
 		UIManager manager = MonoSingleton<UIManager>.Instance;
 		LevelInfo info = MonoSingleton<LevelController>.Instance.CurrentInfo;
 		Objective[] objectives = info.Objectives;
+		SetVisibility(true);
 		for (int i = 0; i < _objectives.Length; i++)
 		{
 			_objectives[i].gameObject.SetActive(i < objectives.Length);
@@ -73,7 +74,6 @@ public class UIFormGame : UIForm
 
 		manager.GetForm<UIFormPause>().Setup(objectives);
 		SetupGameMode(info.GameMode, manager);
-		SetVisibility(true);
 		manager.GetForm<UIFormCountdown>().SetVisibility(true);
 	}
 

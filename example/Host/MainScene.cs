@@ -43,22 +43,33 @@ public static class MainScene
 		UIFormMainOverlay overlay = Loader.Form<UIFormMainOverlay>(canvas, false, 0F);
 		UIFormMap map = Loader.Form<UIFormMap>(canvas, false, 0.3F);
 		Loader.Set(map, "_playerIcon", MapScene.PlayerIcon);
-		UIFormBase bar = Loader.Form<UIFormBase>(canvas, false, 0.3F);
-		Loader.Set(bar, "_softCurrencyText", Loader.Text("Coins", bar.gameObject));
-		Loader.Set(bar, "_hardCurrencyText", Loader.Text("Gems", bar.gameObject));
-		Loader.Set(bar, "_iapButton", Loader.Button("Shop", bar.gameObject, "SHOP"));
-		Loader.Set(bar, "_energyButton", Loader.Button("Energy", bar.gameObject, "ENERGY"));
-		Loader.Set(bar, "_ignoreOrderLookup", true);
+		UIFormBase bar = BuildBar(canvas);
 		Forms = new UIForm[] { Title, overlay, map, bar };
 		foreach (UIForm form in Forms) form.gameObject.SetActive(true);
 		foreach (UIForm form in ShopScene.BuildForms(canvas)) form.gameObject.SetActive(true);
+		ShopScene.BuildShopKeeper(canvas).gameObject.SetActive(true);
 		foreach (UIForm form in RewardsScene.BuildForms(canvas)) form.gameObject.SetActive(true);
 		foreach (UIForm form in SocialScene.BuildForms(canvas)) form.gameObject.SetActive(true);
 		canvas.SetActive(true);
 	}
 
 	/// <summary>
-	/// The audio controller, with a clip for each sound.
+	/// The currency bar: coins, gems and energy, and the shop and energy buttons.
+	/// </summary>
+	public static UIFormBase BuildBar(GameObject canvas)
+	{
+		UIFormBase bar = Loader.Form<UIFormBase>(canvas, false, 0.3F);
+		Loader.Set(bar, "_softCurrencyText", Loader.Text("Coins", bar.gameObject));
+		Loader.Set(bar, "_hardCurrencyText", Loader.Text("Gems", bar.gameObject));
+		Loader.Set(bar, "_energyText", Loader.Text("EnergyCount", bar.gameObject));
+		Loader.Set(bar, "_iapButton", Loader.Button("Shop", bar.gameObject, "SHOP"));
+		Loader.Set(bar, "_energyButton", Loader.Button("Energy", bar.gameObject, "ENERGY"));
+		Loader.Set(bar, "_ignoreOrderLookup", true);
+		return bar;
+	}
+
+	/// <summary>
+	/// The audio controller, with a clip for each sound, and the level music.
 	/// </summary>
 	public static UIAudioController BuildAudio()
 	{
@@ -70,6 +81,11 @@ public static class MainScene
 		AudioClip[] clips = new AudioClip[System.Enum.GetValues(typeof(EAudioClip)).Length];
 		for (int i = 1; i < clips.Length; i++) clips[i] = AudioClip.Create(((EAudioClip)i).ToString(), 44100, 1, 44100, false);
 		Loader.Set(controller, "_clips", clips);
+		MultiStageMusicController music = go.AddComponent<MultiStageMusicController>();
+		Loader.Set(music, "_musicSource", go.AddComponent<AudioSource>());
+		Loader.Set(music, "_winClip", AudioClip.Create("Win", 44100, 1, 44100, false));
+		Loader.Set(music, "_loseClip", AudioClip.Create("Lose", 44100, 1, 44100, false));
+		Loader.Set(controller, "_multiStageMusicController", music);
 		go.SetActive(true);
 		return controller;
 	}

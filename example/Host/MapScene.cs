@@ -13,7 +13,8 @@ public static class MapScene
 	private static readonly (int world, int level, Vector2 position)[] places =
 	{
 		(1, 1, new Vector2(-4F, 2F)), (1, 2, new Vector2(0F, 5F)), (1, 3, new Vector2(4F, 8F)),
-		(2, 1, new Vector2(-3F, 13F)), (2, 2, new Vector2(3F, 17F))
+		(2, 1, new Vector2(-3F, 12F)), (2, 2, new Vector2(3F, 14F)), (2, 3, new Vector2(-3F, 16F)),
+		(2, 4, new Vector2(3F, 18F)), (2, 5, new Vector2(0F, 19F))
 	};
 
 	public static MapRoot Root { get; private set; }

@@ -71,5 +71,6 @@ public static class Program
 		Console.WriteLine("Scene " + scene.name + " loaded");
 		if (scene.name == "Start") StartScene.Build();
 		else if (scene.name == "Main") MainScene.Build();
+		else if (scene.name == "Game") GameScene.Build();
 	}
 }

@@ -2,9 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The Main scene's shop part: energy, the in-app purchases and the tutorials, the in-app shop
-/// with its four products, the energy shop with the energy refill and a reward video, the
-/// please-wait and buy-confirmation forms, the character form and the shopkeeper.
+/// The shop part of the Main and Game scenes: energy, the in-app purchases and the tutorials, the
+/// in-app shop with its four products, the energy shop with the energy refill and a reward
+/// video, the please-wait and buy-confirmation forms; and on Main the character form and the
+/// shopkeeper.
 /// </summary>
 public static class ShopScene
 {
@@ -74,9 +75,16 @@ public static class ShopScene
 		Loader.Set(tutorials.AddComponent<UITutorialManager>(), "_tutorials", Tutorials("EnergyShort", tutorial));
 		tutorials.SetActive(true);
 
-		ShopKeeper = BuildShopKeeper(canvas);
-		UIFormCharacter character = Loader.Form<UIFormCharacter>(canvas, false, 0.3F);
-		return new UIForm[] { ShopIAP, ShopEnergy, PleaseWait, BuyConfirmation, tutorial, character };
+		return new UIForm[] { ShopIAP, ShopEnergy, PleaseWait, BuyConfirmation, tutorial };
+	}
+
+	/// <summary>
+	/// The Main scene's shopkeeper, and the character form that tells it of new items.
+	/// </summary>
+	public static UIForm BuildShopKeeper(GameObject canvas)
+	{
+		ShopKeeper = BuildKeeper(canvas);
+		return Loader.Form<UIFormCharacter>(canvas, false, 0.3F);
 	}
 
 	public static T Product<T>(GameObject shop, string name) where T : UIProduct
@@ -145,7 +153,7 @@ public static class ShopScene
 	/// The shopkeeper over the map: its animated figure with a speech line, which fades in and
 	/// out, and a button to send it away.
 	/// </summary>
-	private static UIShopKeeperBehaviour BuildShopKeeper(GameObject canvas)
+	private static UIShopKeeperBehaviour BuildKeeper(GameObject canvas)
 	{
 		GameObject go = Loader.Create("ShopKeeper", canvas);
 		UIShopKeeperBehaviour keeper = go.AddComponent<UIShopKeeperBehaviour>();

@@ -22,6 +22,7 @@ public static class StartScene
 		new GameObject("AdsManager").AddComponent<AdsManager>();
 		new GameObject("Analytics").AddComponent<Analytics>();
 		SocialScene.BuildServices();
+		BuildPlayLoadingScreen();
 	}
 
 	/// <summary>
@@ -54,6 +55,49 @@ public static class StartScene
 		Loader.Set(LoadingScreen, "downloadingTextKey", "DOWNLOADING");
 		screen.SetActive(true);
 		canvas.SetActive(true);
+	}
+
+	public static LoadingScreenPlay PlayLoadingScreen { get; private set; }
+
+	/// <summary>
+	/// The level loading screen, kept for the run on a canvas of its own: the level's world and
+	/// number, its objectives, the icons of its units, its leaderboard, and the bars; or the plain
+	/// loader.
+	/// </summary>
+	private static void BuildPlayLoadingScreen()
+	{
+		GameObject canvas = Loader.Create("PlayLoadingCanvas");
+		canvas.AddComponent<Canvas>();
+		GameObject go = Loader.Create("LoadingScreenPlay", canvas);
+		LoadingScreenPlay screen = go.AddComponent<LoadingScreenPlay>();
+		Loader.Set(screen, "group", go.AddComponent<CanvasGroup>());
+		GameObject play = Loader.Create("Play", go);
+		Loader.Set(screen, "playLoader", play);
+		Loader.Set(screen, "simpleLoader", Loader.Create("Simple", go));
+		Loader.Set(screen, "levelNumber", Loader.Text("Number", play));
+		Loader.Set(screen, "levelName", Loader.Text("World", play));
+		GameObject background = Loader.Create("Background", go);
+		Loader.Set(screen, "backgroundGroup", background.AddComponent<CanvasGroup>());
+		UILargeObjective[] objectives = new UILargeObjective[3];
+		for (int i = 0; i < objectives.Length; i++) objectives[i] = HudScene.LargeObjective(play, i);
+		Loader.Set(screen, "objectives", objectives);
+		HudScene.Units(screen, play);
+		Loader.Set(screen, "leaderboardContent", SocialScene.Leaderboard(play));
+		Image bar = Loader.Create("Progress", go).AddComponent<Image>();
+		bar.gameObject.SetActive(true);
+		Loader.Set(screen, "progress", bar);
+		Image simple = Loader.Create("SimpleProgress", go).AddComponent<Image>();
+		simple.gameObject.SetActive(true);
+		Loader.Set(screen, "simpleProgress", simple);
+		GameObject flame = Loader.Create("Flame", go);
+		UIRawImageFitter fitter = flame.AddComponent<UIRawImageFitter>();
+		Loader.Set(fitter, "_image", flame.AddComponent<RawImage>());
+		flame.SetActive(true);
+		Loader.Set(screen, "simpleFitter", fitter);
+		play.SetActive(true);
+		go.SetActive(true);
+		canvas.SetActive(true);
+		PlayLoadingScreen = screen;
 	}
 
 	private static UIParticles.Element Element(string name, GameObject parent)

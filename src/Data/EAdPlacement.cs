@@ -6,6 +6,7 @@ namespace Data
 	public enum EAdPlacement : byte
 	{
 		defaultPlacement = 0,
-		startup = 1
+		startup = 1,
+		revive = 2
 	}
 }

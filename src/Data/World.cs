@@ -15,7 +15,17 @@ namespace Data
 
 		private bool isUnlocked;
 
-		public string Title { get { return _title; } }
+		/// <summary>
+		/// The title in the player's language.
+		/// </summary>
+		public string Title
+		{
+			get
+			{
+				string title;
+				return Localization.TryGet(_title, out title) ? title : _title;
+			}
+		}
 		public bool IsUnlocked { get { return isUnlocked; } }
 		public int Count { get { return _levels.Length; } }
 

@@ -111,6 +111,9 @@ namespace UnityEngine
 			if (!obj) return;
 			if (obj is GameObject go)
 			{
+				foreach (Transform t in Subtree(go.transform))
+					foreach (Component c in t.gameObject.components.ToArray())
+						if (c is Behaviour b && b.live) Disable(b);
 				foreach (Transform child in go.transform.Children.ToArray()) DestroyNow(child.gameObject);
 				foreach (Component c in go.components.ToArray()) DestroyComponent(c);
 				go.transform.Detach();

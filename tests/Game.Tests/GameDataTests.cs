@@ -16,9 +16,9 @@ public class GameDataTests
 	{
 		Assert.Equal(6, DataStorage.Configuration.LaneCount);
 		Assert.Equal(2, DataStorage.Worlds.Count);
-		Assert.Equal("WORLD_2_TITLE", DataStorage.Worlds.Get(2).Title);
+		Assert.Equal("Frozen Peaks", DataStorage.Worlds.Get(2).Title);
 		Assert.Equal(4, DataStorage.Worlds.Get(2).GetAt(0).LevelId);
-		Assert.Equal(5, DataStorage.Worlds.GetLevelCount());
+		Assert.Equal(8, DataStorage.Worlds.GetLevelCount());
 		Assert.IsType<ControlBehaviourAi>(DataStorage.Units.Get(2).Behaviour);
 		Assert.IsType<EquipmentThrowableWeapon>(DataStorage.Equipment.Get(1));
 		Assert.Equal("CONSUMABLE_FREEZE", DataStorage.Consumables.Get(2).Name);
@@ -120,8 +120,8 @@ public class GameDataTests
 		Assert.False(configuration.TryGetProductAmount("STARTER_PACK", out content));
 		Assert.Equal(string.Empty, content.id);
 		Assert.Equal(4, configuration.GetProductIds().Length);
-		Assert.Equal(1, configuration.GetRevivePrice(-3).Hard);
-		Assert.Equal(16, configuration.GetRevivePrice(7).Hard);
+		Assert.Equal(100, configuration.GetRevivePrice(-3).Soft);
+		Assert.Equal(1600, configuration.GetRevivePrice(7).Soft);
 		Assert.NotNull(configuration.GetGift(1));
 		Assert.Null(configuration.GetGift(2));
 	}

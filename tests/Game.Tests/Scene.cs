@@ -56,6 +56,55 @@ public static class Scene
 	}
 
 	/// <summary>
+	/// Opens the map and taps the level's marker, then waits for the level to load and its
+	/// countdown to set play going.
+	/// </summary>
+	public static void PlayLevel(int worldId, int levelId)
+	{
+		OpenMap();
+		Tap(MapScene.Root.GetLevel(worldId, levelId).transform.position);
+		Assert.True(EngineLoop.RunUntil(() => GameTime.PlayState == EPlayState.Running && LevelController.Instance != null, 0.05F, 400));
+	}
+
+	/// <summary>
+	/// Drags the player to the height and lets go, which throws the weapon.
+	/// </summary>
+	public static void ThrowAt(float y)
+	{
+		float pixelsPerUnit = Screen.height / (Camera.main.orthographicSize * 2F);
+		Input.SetPointer(true, new Vector3(Screen.width / 2F, y * pixelsPerUnit + Screen.height / 2F));
+		EngineLoop.Run(1, 0.02F);
+		Input.SetPointer(false, Input.mousePosition);
+		EngineLoop.Run(1, 0.02F);
+	}
+
+	/// <summary>
+	/// Once the weapon is back, throws it at the height and waits for the kill.
+	/// </summary>
+	public static void Kill(float y)
+	{
+		int points = Game.Instance.Statistics.Points.Value;
+		Assert.True(EngineLoop.RunUntil(() => !((PlayerControls)Game.Instance.Player.Controls).IsThrowing, 0.05F, 60));
+		ThrowAt(y);
+		Assert.True(EngineLoop.RunUntil(() => Game.Instance.Statistics.Points.Value > points, 0.05F, 60));
+	}
+
+	/// <summary>
+	/// At the end of a won level: claims the goals' rewards, goes on to the map and taps to start.
+	/// </summary>
+	public static void ClaimAndGoOn()
+	{
+		UIFormEndGame end = GameScene.EndGame;
+		Assert.True(EngineLoop.RunUntil(() => end.IsInputEnabled, 0.05F, 40));
+		end.Close();
+		Transform highscore = end.transform.Find("Highscore");
+		Assert.True(EngineLoop.RunUntil(() => highscore.gameObject.activeSelf, 0.05F, 100));
+		highscore.Find("Success").Find("Next").GetComponent<UIButtonBehaviour>().onClick.Invoke();
+		Assert.True(EngineLoop.RunUntil(() => SceneChanger.Instance.Current == EScene.Main && !SceneChanger.Instance.IsLoading, 0.05F, 100));
+		TapToStart();
+	}
+
+	/// <summary>
 	/// The screen position of a point of the map, as the map camera sees it.
 	/// </summary>
 	public static Vector3 OnScreen(Vector3 point)
