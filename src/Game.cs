@@ -49,12 +49,18 @@ public class Game : MonoSingleton<Game>
 	}
 
 	/// <summary>
-	/// A kill, worth the points.
+	/// A kill, worth the points; it is a sample for the waves' item drops.
 	/// </summary>
 	public void AddKill(int points)
 	{
 		statistics.Kills.Add(1);
 		statistics.Points.Add(points);
+		WaveLoader waves = MonoSingleton<LevelController>.Instance.WaveLoader;
+		WaveOptionDrop drop = waves.GetOption<WaveOptionDrop>();
+		if (drop != null)
+		{
+			drop.AddKill(waves.CurrentWaveIndex == waves.WaveCount - 1);
+		}
 	}
 
 	/// <summary>

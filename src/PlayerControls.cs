@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The player: while the pointer is held it moves to the pointer's height, between its data's
 /// lowest and highest position, and on release it throws its weapon along its line. The weapon
-/// flies its throw distance at its speed, hits the first enemy in its way for its damage, and
-/// then comes back when it returns to its sender, or is gone.
+/// flies its throw distance at its speed, hits the first enemy in its way (within its size) for its
+/// damage, and then comes back when it returns to its sender, or is gone.
 /// </summary>
 public class PlayerControls : Controls
 {
@@ -87,7 +87,8 @@ public class PlayerControls : Controls
 		weapon.position += Vector3.right * step;
 		flown += step;
 
-		AiControls hit = FindInWay(fromX, weapon.position.x, weapon.position.y);
+		float half = data.Size * 0.5F;
+		AiControls hit = FindInWay(fromX - half, weapon.position.x + half, weapon.position.y);
 		if (hit != null)
 		{
 			if (hit.Hit(data.Damage) && MonoSingleton<Game>.Instance != null)

@@ -130,11 +130,11 @@ public class LevelTests
 		Scene.ClaimAndGoOn();
 		Assert.True(EngineLoop.RunUntil(() => RewardsScene.Gift.IsVisible, 0.05F, 60));
 		Assert.False(RewardsScene.LevelChest.gameObject.activeSelf);
-		int coins = Prefs.GetSoftCurrency();
+		int coins = Prefs.GetSoftCurrency(), freezes = Prefs.GetInventoryItem(2);
 		EngineLoop.Run(10, 0.05F);
 		RewardsScene.Gift.transform.Find("Chest").GetComponent<UIButton>().Click();
 		Assert.Equal(coins + 100, Prefs.GetSoftCurrency());
-		Assert.Equal(1, Prefs.GetInventoryItem(2));
+		Assert.Equal(freezes + 1, Prefs.GetInventoryItem(2));
 		Assert.True(Prefs.GetMapChestCollected("chest"));
 
 		SceneChanger.Instance.ChangeTo(EScene.Main);

@@ -1,0 +1,116 @@
+using System.Linq;
+using Data;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// Job 18: the endless level's waves come from the patterns of the levels its collections name,
+/// harder as the waves go on; a selection of units that cannot all be killed is fixed or refused.
+/// Job 19: kills drop items: every Nth kill, at random, and once in the entire game.
+/// </summary>
+public class GeneratorTests
+{
+	public GeneratorTests()
+	{
+		Scene.Clear();
+		Prefs.SetWorldUnlocked(2, true);
+		for (int i = 1; i <= 3; i++) Prefs.SetLevelUnlocked(2, i, true);
+		DataStorage.Worlds.LoadPrefsData();
+	}
+
+	private static int[] SpawnableUnitIds()
+	{
+		return GameScene.Waves.GetAllSpawnableUnits().Select(o => o.UnitId).Distinct().OrderBy(id => id).ToArray();
+	}
+
+	[Fact]
+	public void EndlessLevelBuildsItsWavesFromPatternsAndGetsHarder()
+	{
+		Scene.PlayLevel(2, 3);
+		Level level3 = DataStorage.GetLevel(3);
+		WaveLoader waves = GameScene.Waves;
+		Assert.Equal(3, waves.WaveCount);
+		Assert.Equal(new[] { 1 }, SpawnableUnitIds());
+		for (int i = 0; i < waves.WaveCount; i++)
+		{
+			var lanes = waves.GetWave(i).GetSpawnableUnits().Select(o => (o.Lane, o.Position));
+			Assert.Contains(level3.WaveLayers, layer => layer.Objects[0].Objects.Select(o => (o.Lane, o.Position)).SequenceEqual(lanes));
+		}
+
+		for (int i = 0; i < 400 && !SpawnableUnitIds().Contains(2); i++)
+		{
+			foreach (AiControls unit in Object.FindObjectsOfType<AiControls>()) unit.Hit(int.MaxValue);
+			EngineLoop.Run(1, 0.1F);
+		}
+		Assert.Contains(2, SpawnableUnitIds());
+		Assert.Equal(Game.EState.Playing, Game.Instance.Current);
+	}
+
+	[Fact]
+	public void UnitsThatCannotAllBeKilledAreFixedOrRefused()
+	{
+		bool autoFix = true;
+		Scene.OpenMap();
+		SceneManager.sceneLoaded += Select;
+		try
+		{
+			Scene.Tap(MapScene.Root.GetLevel(2, 3).transform.position);
+			Assert.True(EngineLoop.RunUntil(() => LevelController.Instance != null && LevelController.Instance.Progress == 1F, 0.05F, 400));
+			Assert.Equal(new[] { 5, 6 }, GameScene.Generator.SelectedUnits);
+			Assert.True(GameScene.Generator.VerifyUnitSelection());
+
+			autoFix = false;
+			Game.Instance.EndGame(false);
+			SceneChanger.Instance.ChangeTo(EScene.Main);
+			EngineLoop.Run(2, 0.05F);
+			Scene.TapToStart();
+			Energy.Instance.FillEnergy();
+			Scene.Tap(MapScene.Root.GetLevel(2, 3).transform.position);
+			Assert.True(EngineLoop.RunUntil(() => LevelController.Instance != null && LevelController.Instance.Progress == 1F, 0.05F, 400));
+			Assert.False(GameScene.Generator.VerifyUnitSelection());
+			Assert.Equal(1, GameScene.Waves.WaveCount);
+		}
+		finally
+		{
+			SceneManager.sceneLoaded -= Select;
+		}
+
+		void Select(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
+		{
+			if (scene.name != "Game") return;
+			GameScene.Generator.SelectedUnits = new[] { 5 };
+			GameScene.Generator.AutoFixInvulnerableUnits = autoFix;
+		}
+	}
+
+	[Fact]
+	public void KillsDropItemsEveryNthAtRandomAndOnceInTheGame()
+	{
+		Prefs.SetLevelUnlocked(1, 2, true);
+		DataStorage.Worlds.LoadPrefsData();
+		Scene.PlayLevel(1, 1);
+		int coins = Prefs.GetSoftCurrency();
+		Scene.Kill(-5.5F);
+		Scene.Kill(-1.1F);
+		Assert.Equal(0, Prefs.GetInventoryItem(1));
+		Assert.True(EngineLoop.RunUntil(() => GameScene.Waves.GetWave(1).State == WaveLoaded.EState.Running, 0.05F, 100));
+		Scene.Kill(-3.3F);
+		Assert.Equal(1, Prefs.GetInventoryItem(1));
+		int freezes = Prefs.GetInventoryItem(2);
+		Assert.True(freezes >= 1);
+		Assert.True(Prefs.GetDropOnce(1, 1, 0, true));
+		int coinDrops = Prefs.GetSoftCurrency() - coins;
+		Assert.True(coinDrops == 0 || (coinDrops >= 5 && coinDrops <= 30));
+
+		WODElement random = FFJson.Json.Deserialize<WODElement>("{ \"_distributionType\": 1, \"_rValue\": 0.5, \"_minimumDrop\": 5, \"_maximumDrop\": 10 }");
+		int[] counts = Enumerable.Range(0, 200).Select(i => random.GetDropCount()).ToArray();
+		Assert.Equal(5, counts.Min());
+		Assert.Equal(10, counts.Max());
+
+		Game.Instance.Restart();
+		Assert.True(EngineLoop.RunUntil(() => GameScene.Waves.GetWave(1).State == WaveLoaded.EState.Running, 0.05F, 200));
+		Scene.Kill(-3.3F);
+		Assert.Equal(freezes, Prefs.GetInventoryItem(2));
+	}
+}
