@@ -30,7 +30,7 @@ public static class HudScene
 		Loader.Set(hud, "_pauseButton", Loader.Button("Pause", go, "PAUSE"));
 
 		UIFormCountdown countdown = Loader.Form<UIFormCountdown>(canvas, false, 0F);
-		Loader.Set(countdown, "label", Loader.Text("Label", countdown.gameObject));
+		Loader.Set(countdown, "label", Loader.Text("Label", countdown.gameObject, "3"));
 		Loader.Set(countdown, "modifier", Modifier<UIScaleModifier>(countdown.gameObject, 0.5F));
 		Loader.Set(countdown, "useCustomZeroText", true);
 		GameObject overlay = Loader.Create("Overlay", countdown.gameObject);
