@@ -9,6 +9,7 @@ public class GameDataTests
 	public GameDataTests()
 	{
 		Scene.Clear();
+		Localization.Load();
 	}
 
 	[Fact]

@@ -13,6 +13,7 @@ public static class Scene
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		DataStorage.Worlds.LoadPrefsData();
+		Application.systemLanguage = SystemLanguage.English;
 		Services.AppStore.Paid = false;
 		Services.SignIn.Logout();
 		Backend.GameBackend.Reset();
