@@ -118,10 +118,11 @@ public class Game : MonoSingleton<Game>
 	}
 
 	/// <summary>
-	/// Plays on from the first wave that is not over, as after a revive.
+	/// Plays on from the first wave that is not over, as after a revive: the offer goes.
 	/// </summary>
 	public void RestartFromCurrentWave()
 	{
+		MonoSingleton<UIManager>.Instance.GetForm<UIFormRevive>().SetVisibility(false);
 		MonoSingleton<LevelController>.Instance.RestartFromCurrentWave();
 	}
 

@@ -124,9 +124,12 @@ public class UIFormBase : UIForm
 		return _softCurrencyText.transform;
 	}
 
+	/// <summary>
+	/// True while the shown energy counts to a change.
+	/// </summary>
 	public bool IsEnergyIsAnimating()
 	{
-		return energy.IsCounting;
+		return gameObject.activeInHierarchy && energy.IsCounting;
 	}
 
 	private void Update()

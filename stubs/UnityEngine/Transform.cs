@@ -36,10 +36,18 @@ namespace UnityEngine
 		public void SetAsLastSibling() { if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Add(this); } }
 		public void SetSiblingIndex(int index) { if (parentTransform != null) { parentTransform.children.Remove(this); parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this); } }
 
+		/// <summary>
+		/// The child of the name, or the descendant down a path of names split by '/'.
+		/// </summary>
 		public Transform Find(string name)
 		{
-			foreach (Transform child in children) if (child.gameObject.name == name) return child;
-			return null;
+			Transform found = this;
+			foreach (string part in name.Split('/'))
+			{
+				found = found.children.Find(child => child.gameObject.name == part);
+				if (found == null) return null;
+			}
+			return found;
 		}
 
 		public Transform FindChild(string name) { return Find(name); }

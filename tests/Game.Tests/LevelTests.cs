@@ -115,17 +115,7 @@ public class LevelTests
 	[Fact]
 	public void SurviveWaveRepeatsItsFollowerAndTheChestOpensAfterTheLevel()
 	{
-		Prefs.SetLevelUnlocked(1, 2, true);
-		DataStorage.Worlds.LoadPrefsData();
-		Scene.PlayLevel(1, 2);
-		WaveLoader waves = GameScene.Waves;
-		Assert.True(EngineLoop.RunUntil(() => waves.GetWave(1).State == WaveLoaded.EState.Running, 0.05F, 120));
-		Assert.Equal(WaveLoaded.EState.PartiallyEnded, waves.GetWave(0).State);
-		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<AiControls>().Length == 4, 0.05F, 60));
-		foreach (float lane in new[] { -5.5F, -3.3F, -1.1F, -1.1F }) Scene.Kill(lane);
-		Assert.True(EngineLoop.RunUntil(() => waves.GetWave(2).State == WaveLoaded.EState.Running, 0.05F, 100));
-		Scene.Kill(1.1F);
-		Assert.True(EngineLoop.RunUntil(() => Game.Instance.Current == Game.EState.Won, 0.05F, 100));
+		Scene.WinSecondLevel();
 
 		Scene.ClaimAndGoOn();
 		Assert.True(EngineLoop.RunUntil(() => RewardsScene.Gift.IsVisible, 0.05F, 60));

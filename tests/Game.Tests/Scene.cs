@@ -91,6 +91,25 @@ public static class Scene
 	}
 
 	/// <summary>
+	/// Plays world 1's second level and wins it: the wave to survive runs out of time, so the wave
+	/// after it repeats; all are killed, then the last wave's unit.
+	/// </summary>
+	public static void WinSecondLevel()
+	{
+		Prefs.SetLevelUnlocked(1, 2, true);
+		DataStorage.Worlds.LoadPrefsData();
+		PlayLevel(1, 2);
+		WaveLoader waves = GameScene.Waves;
+		Assert.True(EngineLoop.RunUntil(() => waves.GetWave(1).State == WaveLoaded.EState.Running, 0.05F, 120));
+		Assert.Equal(WaveLoaded.EState.PartiallyEnded, waves.GetWave(0).State);
+		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<AiControls>().Length == 4, 0.05F, 60));
+		foreach (float lane in new[] { -5.5F, -3.3F, -1.1F, -1.1F }) Kill(lane);
+		Assert.True(EngineLoop.RunUntil(() => waves.GetWave(2).State == WaveLoaded.EState.Running, 0.05F, 100));
+		Kill(1.1F);
+		Assert.True(EngineLoop.RunUntil(() => Game.Instance.Current == Game.EState.Won, 0.05F, 100));
+	}
+
+	/// <summary>
 	/// At the end of a won level: claims the goals' rewards, goes on to the map and taps to start.
 	/// </summary>
 	public static void ClaimAndGoOn()
