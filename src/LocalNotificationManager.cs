@@ -128,9 +128,8 @@ public class LocalNotificationManager : MonoSingleton<LocalNotificationManager>
 	private bool CalculateNotifications()
 	{
 		bool result = false;
-		// Because of ||, the daily notification is not prepared when the energy one returns true,
-		// so its SecondsFromNow keeps its earlier value.
-		if (this.energyNotification.PrepareNotification() || this._dailyRewardNotification.PrepareNotification())
+		// Both are prepared, whatever the first answers.
+		if (this.energyNotification.PrepareNotification() | this._dailyRewardNotification.PrepareNotification())
 		{
 			result = true;
 		}

@@ -65,7 +65,8 @@ public static class GameScene
 		Revive = EndScene.BuildRevive(canvas);
 		EndGame = EndScene.BuildEndGame(canvas);
 		foreach (UIForm form in forms) form.gameObject.SetActive(true);
-		foreach (UIForm form in new UIForm[] { bar, Pause, Revive, EndGame }) form.gameObject.SetActive(true);
+		UIForm notification = AchievementScene.BuildNotification(canvas);
+		foreach (UIForm form in new UIForm[] { bar, Pause, Revive, EndGame, notification }) form.gameObject.SetActive(true);
 		canvas.SetActive(true);
 	}
 

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The Main scene: the camera, the UI manager and audio, the character, the map, the title,
-/// overlay, map and currency forms, the shop, the rewards and the social forms, and the start world
-/// prefab that the title loads.
+/// overlay, map and currency forms, the shop, the rewards, the social forms, the achievements and
+/// notifications, and the start world prefab that the title loads.
 /// </summary>
 public static class MainScene
 {
@@ -26,6 +26,7 @@ public static class MainScene
 		BuildAudio();
 		BuildCharacter();
 		Resources.Add("UI/StartWorld", StartWorld());
+		AchievementScene.BuildManagers();
 		MapScene.Build();
 		ShopScene.BuildManagers();
 
@@ -50,6 +51,7 @@ public static class MainScene
 		ShopScene.BuildShopKeeper(canvas).gameObject.SetActive(true);
 		foreach (UIForm form in RewardsScene.BuildForms(canvas)) form.gameObject.SetActive(true);
 		foreach (UIForm form in SocialScene.BuildForms(canvas)) form.gameObject.SetActive(true);
+		foreach (UIForm form in AchievementScene.BuildForms(canvas)) form.gameObject.SetActive(true);
 		canvas.SetActive(true);
 	}
 

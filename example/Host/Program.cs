@@ -4,7 +4,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Does Unity's part: loads the Start scene, builds each scene's objects when it loads, runs
-/// frames, and prints what the player sees change until the title screen shows.
+/// frames, and prints what the player sees change until the title screen shows; then the
+/// application quits, which the scripts hear.
 /// </summary>
 public static class Program
 {
@@ -58,6 +59,7 @@ public static class Program
 			if (text == null && MainScene.Title.IsInputEnabled)
 			{
 				Console.WriteLine("Title screen: " + MainScene.TapToStart.text);
+				Application.Quit();
 				return 0;
 			}
 		}

@@ -19,8 +19,8 @@ namespace Data
         #region Private Fields
 
         /// <summary>
-        /// Reset to zero on every game load; it is never updated afterwards, so each change adds
-        /// the full reported value.
+        /// Reset to zero on every game load, then the last reported value, so each change adds
+        /// only what was added since.
         /// </summary>
         private int previousValue;
 
@@ -209,11 +209,12 @@ namespace Data
 
         /// <summary>
         /// The difference is cast to uint, so a value below previousValue wraps to a very large
-        /// number instead of being skipped. Example: value 3 with previousValue 0 adds 3.
+        /// number instead of being skipped. Example: value 3 after 1 adds 2.
         /// </summary>
         private void AddValue(int value)
         {
             uint newValue = (uint)(value - this.previousValue);
+            this.previousValue = value;
             // A zero difference adds nothing.
             if(newValue > 0)
             {

@@ -13,11 +13,6 @@ public class EndTests
 		Scene.Clear();
 	}
 
-	private static string TextOf(Component parent, string child)
-	{
-		return parent.transform.Find(child).GetComponent<Text>().text;
-	}
-
 	private static void Press(UIForm form, string button)
 	{
 		Assert.True(EngineLoop.RunUntil(() => form.IsInputEnabled, 0.05F, 40));
@@ -43,14 +38,14 @@ public class EndTests
 		EngineLoop.Run(20, 0.05F);
 		Assert.Equal(position, Moving()[0].transform.position);
 		Assert.Equal(waveTime, GameScene.Waves.GetWave(0).Time);
-		Assert.Equal("Score 50 points", TextOf(pause.transform.Find("Objective1"), "Text"));
-		Assert.Equal("1", TextOf(pause, "Number"));
+		Assert.Equal("Score 50 points", Scene.TextOf(pause.transform.Find("Objective1"), "Text"));
+		Assert.Equal("1", Scene.TextOf(pause, "Number"));
 		Transform leaderboard = pause.transform.Find("Leaderboard");
 		Assert.Single(leaderboard.GetComponentsInChildren<UILeaderboardPlayer>());
 
 		Press(pause, "Login");
 		EngineLoop.Run(10, 0.05F);
-		Assert.Contains("Bjorn", leaderboard.GetComponentsInChildren<UILeaderboardPlayer>().Select(r => TextOf(r, "Name")));
+		Assert.Contains("Bjorn", leaderboard.GetComponentsInChildren<UILeaderboardPlayer>().Select(r => Scene.TextOf(r, "Name")));
 
 		Object.FindObjectOfType<UIFormBase>().transform.Find("Shop").GetComponent<UIButton>().Click();
 		Assert.True(Object.FindObjectOfType<UIFormShopIAP>().IsVisible);
@@ -90,7 +85,7 @@ public class EndTests
 	{
 		Scene.PlayLevel(1, 1);
 		UIFormRevive revive = Die();
-		Assert.Equal("100", TextOf(revive, "Price"));
+		Assert.Equal("100", Scene.TextOf(revive, "Price"));
 		Assert.True(revive.transform.Find("Video").gameObject.activeSelf);
 		int wave = GameScene.Waves.GetFirstUnfinishedWave();
 		Press(revive, "Pay");
@@ -103,13 +98,13 @@ public class EndTests
 		Assert.True(EngineLoop.RunUntil(() => Moving().Length > 0, 0.05F, 100));
 
 		Die();
-		Assert.Equal("200", TextOf(revive, "Price"));
+		Assert.Equal("200", Scene.TextOf(revive, "Price"));
 		revive.transform.Find("Video").Find("RewardVideo").GetComponent<Button>().onClick.Invoke();
 		Assert.True(EngineLoop.RunUntil(() => LevelController.Instance.PlayState == EPlayState.Playing && !revive.IsVisible, 0.05F, 40));
 		Assert.Equal(400, Prefs.GetSoftCurrency());
 
 		Die();
-		Assert.Equal("400", TextOf(revive, "Price"));
+		Assert.Equal("400", Scene.TextOf(revive, "Price"));
 		Assert.False(revive.transform.Find("Video").gameObject.activeSelf);
 		Prefs.RemoveSoftCurrency(Prefs.GetSoftCurrency());
 		Press(revive, "Pay");
@@ -128,14 +123,14 @@ public class EndTests
 	{
 		Scene.WinSecondLevel();
 		UIFormEndGame end = GameScene.EndGame;
-		Assert.Equal("You did it!", TextOf(end.transform.Find("Banner"), "Text"));
+		Assert.Equal("You did it!", Scene.TextOf(end.transform.Find("Banner"), "Text"));
 		Transform rewards = end.transform.Find("Rewards");
 		Transform highscore = end.transform.Find("Highscore");
 		Assert.True(rewards.gameObject.activeSelf);
 		Assert.False(highscore.gameObject.activeSelf);
-		Assert.Equal("125", TextOf(highscore, "Points"));
+		Assert.Equal("125", Scene.TextOf(highscore, "Points"));
 		UIEndGameObjective first = rewards.Find("Objective1").GetComponent<UIEndGameObjective>();
-		Assert.Equal("Score 25 points", TextOf(first, "Text"));
+		Assert.Equal("Score 25 points", Scene.TextOf(first, "Text"));
 		Assert.True(first.transform.Find("Success").gameObject.activeSelf);
 		Assert.False(rewards.Find("Objective4").gameObject.activeSelf);
 
@@ -148,7 +143,7 @@ public class EndTests
 		Assert.Equal(coins + 150, Prefs.GetSoftCurrency());
 		Assert.True(EngineLoop.RunUntil(() => highscore.gameObject.activeSelf && !rewards.gameObject.activeSelf, 0.05F, 100));
 		Assert.True(highscore.Find("Success").gameObject.activeSelf);
-		Assert.Equal("125", TextOf(highscore.Find("Leaderboard").GetComponentInChildren<UILeaderboardPlayer>(), "Points"));
+		Assert.Equal("125", Scene.TextOf(highscore.Find("Leaderboard").GetComponentInChildren<UILeaderboardPlayer>(), "Points"));
 
 		Press(end, "Highscore/Invite");
 		Assert.Equal(1, Services.SignIn.InvitesSent);

@@ -15,11 +15,6 @@ public class HudTests
 		Scene.Clear();
 	}
 
-	private static string TextOf(Component parent, string child)
-	{
-		return parent.transform.Find(child).GetComponent<Text>().text;
-	}
-
 	[Fact]
 	public void CountdownGoalsPointBarAndOrbs()
 	{
@@ -31,7 +26,7 @@ public class HudTests
 		List<string> labels = new List<string>();
 		while (countdown.IsVisible && labels.Count < 10)
 		{
-			string label = TextOf(countdown, "Label");
+			string label = Scene.TextOf(countdown, "Label");
 			if (labels.LastOrDefault() != label) labels.Add(label);
 			Assert.NotEqual(EPlayState.Playing, LevelController.Instance.PlayState);
 			EngineLoop.Run(1, 0.05F);
@@ -40,38 +35,38 @@ public class HudTests
 		Assert.Equal(EPlayState.Playing, LevelController.Instance.PlayState);
 
 		UIFormGame hud = GameScene.Hud;
-		Assert.Equal("0 / 50", TextOf(hud.transform.Find("Objective1"), "Text"));
-		Assert.Equal("0 / 4", TextOf(hud.transform.Find("Objective4"), "Text"));
+		Assert.Equal("0 / 50", Scene.TextOf(hud.transform.Find("Objective1"), "Text"));
+		Assert.Equal("0 / 4", Scene.TextOf(hud.transform.Find("Objective4"), "Text"));
 		Transform bar = hud.transform.Find("PointBar");
 		Scene.Kill(-5.5F);
-		Assert.Equal("25 / 50", TextOf(hud.transform.Find("Objective1"), "Text"));
+		Assert.Equal("25 / 50", Scene.TextOf(hud.transform.Find("Objective1"), "Text"));
 		Assert.Equal(56F, ((RectTransform)bar.Find("Segment1").Find("Fill")).sizeDelta.x, 1);
 		Assert.True(bar.Find("ParticleCamera").GetComponent<Camera>().enabled);
 		Scene.Kill(-1.1F);
 		Assert.True(hud.transform.Find("Sign1").GetComponent<UIObjective>().IsVisible);
 		UIObjectiveNotification notification = Object.FindObjectsOfType<UIObjectiveNotification>().Single();
 		Assert.True(notification.IsPointNotification);
-		Assert.Equal("Score 50 points", TextOf(notification, "Text"));
+		Assert.Equal("Score 50 points", Scene.TextOf(notification, "Text"));
 		Assert.True(notification.transform.Find("Star1").gameObject.activeSelf);
 		Assert.Equal(112F, ((RectTransform)bar.Find("Segment1").Find("Fill")).sizeDelta.x, 1);
 
 		UIOrb bomb = hud.transform.Find("Orb1").GetComponent<UIOrb>();
-		Assert.Equal("1", TextOf(bomb, "Count"));
+		Assert.Equal("1", Scene.TextOf(bomb, "Count"));
 		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<AiControls>().Any(u => u.State == AiControls.EState.Moving), 0.05F, 100));
 		LevelController.Instance.SetPlayState(EPlayState.Paused);
 		bomb.Press();
-		Assert.Equal("1", TextOf(bomb, "Count"));
+		Assert.Equal("1", Scene.TextOf(bomb, "Count"));
 		LevelController.Instance.SetPlayState(EPlayState.Playing);
 		int alive = Object.FindObjectsOfType<AiControls>().Count(u => u.State == AiControls.EState.Moving);
 		bomb.Press();
-		Assert.Equal(Prefs.GetInventoryItem(1).ToString(), TextOf(bomb, "Count"));
+		Assert.Equal(Prefs.GetInventoryItem(1).ToString(), Scene.TextOf(bomb, "Count"));
 		Assert.DoesNotContain(Object.FindObjectsOfType<AiControls>(), u => u.State == AiControls.EState.Moving);
 		Assert.Equal(1, Game.Instance.Statistics.PowerFireActivations.Value);
 		Assert.Equal(alive, Game.Instance.Statistics.PowerFireKills.Value);
 		Assert.Contains("ConsumableUsed 1 bomb", Services.AnalyticsService.Events);
 
 		bomb.Consumable.AddItems(-Prefs.GetInventoryItem(1));
-		Assert.Equal("+", TextOf(bomb, "Count"));
+		Assert.Equal("+", Scene.TextOf(bomb, "Count"));
 		bomb.Press();
 		Assert.True(Object.FindObjectOfType<UIFormConsumables>().IsVisible);
 		Assert.Equal(EPlayState.Paused, LevelController.Instance.PlayState);
@@ -87,10 +82,10 @@ public class HudTests
 		Scene.PlayLevel(2, 4);
 		UIFormGMTargets targets = Object.FindObjectOfType<UIFormGMTargets>();
 		Assert.True(targets.IsVisible);
-		Assert.Equal("3", TextOf(targets, "Throws"));
+		Assert.Equal("3", Scene.TextOf(targets, "Throws"));
 		Scene.ThrowAt(0F);
 		EngineLoop.Run(1, 0.05F);
-		Assert.Equal("2", TextOf(targets, "Throws"));
+		Assert.Equal("2", Scene.TextOf(targets, "Throws"));
 
 		Game.Instance.EndGame(false);
 		SceneChanger.Instance.ChangeTo(EScene.Main);
@@ -101,7 +96,7 @@ public class HudTests
 		UIFormGMDragUnit drag = Object.FindObjectOfType<UIFormGMDragUnit>();
 		Assert.True(drag.IsVisible);
 		UIDraggableUnit goblin = drag.GetButton(1);
-		Assert.Equal("2", TextOf(goblin, "Count"));
+		Assert.Equal("2", Scene.TextOf(goblin, "Count"));
 		Assert.True(drag.GetButton(2).gameObject.activeSelf);
 		float pixelsPerUnit = Screen.height / (Camera.main.orthographicSize * 2F);
 		Vector2 drop = new Vector2(Screen.width / 2F, 1.1F * pixelsPerUnit + Screen.height / 2F);
@@ -109,7 +104,7 @@ public class HudTests
 		goblin.OnBeginDrag(drop);
 		goblin.OnDrag(drop);
 		goblin.OnEndDrag(drop);
-		Assert.Equal("1", TextOf(goblin, "Count"));
+		Assert.Equal("1", Scene.TextOf(goblin, "Count"));
 		Assert.Equal(units + 1, Object.FindObjectsOfType<AiControls>().Length);
 		Assert.Contains(Object.FindObjectsOfType<AiControls>(), u => Mathf.Abs(u.transform.position.y - 1.1F) < 0.01F && Mathf.Abs(u.transform.position.x) < 0.01F);
 	}

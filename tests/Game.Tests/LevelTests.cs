@@ -15,11 +15,6 @@ public class LevelTests
 		Scene.Clear();
 	}
 
-	private static string TextOf(Component parent, string child)
-	{
-		return parent.transform.Find(child).GetComponent<Text>().text;
-	}
-
 	[Fact]
 	public void TapOnALevelLoadsItBehindItsLoadingScreen()
 	{
@@ -41,9 +36,9 @@ public class LevelTests
 		LoadingScreenPlay screen = StartScene.PlayLoadingScreen;
 		Assert.True(screen.gameObject.activeSelf);
 		Transform play = screen.transform.Find("Play");
-		Assert.Equal("Viking Shores", TextOf(play, "World"));
-		Assert.Equal("2", TextOf(play, "Number"));
-		Assert.Equal("Score 25 points", TextOf(play.Find("Objective1"), "Text"));
+		Assert.Equal("Viking Shores", Scene.TextOf(play, "World"));
+		Assert.Equal("2", Scene.TextOf(play, "Number"));
+		Assert.Equal("Score 25 points", Scene.TextOf(play.Find("Objective1"), "Text"));
 		Assert.Equal(new[] { "Goblin", "FireImp" }, play.Find("Units").Find("Content").GetComponentsInChildren<Image>().Select(i => i.sprite.name));
 		Assert.Single(play.Find("Leaderboard").GetComponentsInChildren<UILeaderboardPlayer>());
 

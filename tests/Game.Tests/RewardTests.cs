@@ -14,11 +14,6 @@ public class RewardTests
 		Scene.Clear();
 	}
 
-	private static string TextOf(Component parent, string child)
-	{
-		return parent.transform.Find(child).GetComponent<Text>().text;
-	}
-
 	private static void Click(UIButtonBehaviour button)
 	{
 		button.onClick.Invoke();
@@ -32,8 +27,8 @@ public class RewardTests
 		Assert.True(EngineLoop.RunUntil(() => form.IsInputEnabled, 0.05F, 40));
 		UIDailyElement[] days = form.GetComponentsInChildren<UIDailyElement>();
 		Assert.Equal(7, days.Length);
-		Assert.Equal("+100", TextOf(days[0], "Reward"));
-		Assert.Equal("+2", TextOf(days[1], "Reward"));
+		Assert.Equal("+100", Scene.TextOf(days[0], "Reward"));
+		Assert.Equal("+2", Scene.TextOf(days[1], "Reward"));
 		Assert.Equal(UIDailyElement.EState.Active, days[0].State);
 		UIButtonBehaviour claim = form.transform.Find("Claim").GetComponent<UIButtonBehaviour>();
 
@@ -45,7 +40,7 @@ public class RewardTests
 		Assert.Equal(((RectTransform)form.transform.Find("Slot2")).anchoredPosition, ((RectTransform)claim.transform).anchoredPosition);
 		Assert.True(form.transform.Find("Timer").gameObject.activeSelf);
 		TimeSpan left = DateTime.UtcNow.Date.AddDays(1) - DateTime.UtcNow;
-		Assert.Equal(((int)left.TotalHours).ToString("00"), TextOf(form.transform.Find("Timer"), "Hours"));
+		Assert.Equal(((int)left.TotalHours).ToString("00"), Scene.TextOf(form.transform.Find("Timer"), "Hours"));
 
 		claim.interactable = true;
 		Click(claim);
@@ -74,8 +69,8 @@ public class RewardTests
 		gift.SetVisibility(true);
 		EngineLoop.Run(20, 0.05F);
 		Transform texts = gift.transform.Find("Chest").Find("Texts");
-		Assert.Equal("+100 Coins", TextOf(texts, "Soft"));
-		Assert.Equal("+3 Freeze", TextOf(texts, "Consumable2"));
+		Assert.Equal("+100 Coins", Scene.TextOf(texts, "Soft"));
+		Assert.Equal("+3 Freeze", Scene.TextOf(texts, "Consumable2"));
 		Assert.True(texts.Find("Consumable2Icon").gameObject.activeSelf);
 		Assert.True(gift.transform.Find("Chest").Find("Closed").gameObject.activeSelf);
 
@@ -107,7 +102,7 @@ public class RewardTests
 		EngineLoop.Run(1, 0.05F);
 		Narrator shown = narrator.GetComponentInChildren<Narrator>();
 		Assert.Equal("NarratorDailyTreasure(Clone)", shown.name);
-		Assert.Equal("Ahoy", TextOf(shown, "Line"));
+		Assert.Equal("Ahoy", Scene.TextOf(shown, "Line"));
 		Assert.Contains("RedBeardLogo", MainScene.Sfx.Played);
 
 		narrator.transform.Find("Tap").GetComponent<UIButton>().Click();
@@ -130,7 +125,7 @@ public class RewardTests
 		Assert.Equal(new Vector3(-5F, 3F, 0F), chest.transform.position);
 		UIFormNarrator narrator = RewardsScene.Narrator;
 		Assert.True(narrator.IsVisible);
-		Assert.Equal("Search the shores for my treasure!", TextOf(narrator.GetComponentInChildren<Narrator>(), "Line"));
+		Assert.Equal("Search the shores for my treasure!", Scene.TextOf(narrator.GetComponentInChildren<Narrator>(), "Line"));
 		EngineLoop.Run(80, 0.05F);
 		Assert.False(narrator.IsVisible);
 
@@ -143,7 +138,7 @@ public class RewardTests
 		Assert.True(Prefs.GetSoftCurrency() == coins + 250 || Prefs.GetInventoryItem(1) + Prefs.GetInventoryItem(2) == items + 1);
 		EngineLoop.Run(120, 0.05F);
 		Assert.True(narrator.IsVisible);
-		Assert.Equal("Come back tomorrow for more treasure!", TextOf(narrator.GetComponentInChildren<Narrator>(), "Line"));
+		Assert.Equal("Come back tomorrow for more treasure!", Scene.TextOf(narrator.GetComponentInChildren<Narrator>(), "Line"));
 		Assert.True((DateTime.UtcNow - Prefs.GetDateTime("DailyTreasureTime")).TotalMinutes < 1);
 
 		SceneChanger.Instance.ChangeTo(EScene.Main);

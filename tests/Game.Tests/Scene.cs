@@ -12,17 +12,21 @@ public static class Scene
 	{
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
-		DataStorage.Worlds.LoadPrefsData();
+		foreach (System.Reflection.FieldInfo data in typeof(DataStorage).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+			data.SetValue(null, null);
 		Application.systemLanguage = SystemLanguage.English;
 		Services.AppStore.Paid = false;
 		Services.SignIn.Logout();
 		Backend.GameBackend.Reset();
+		Services.GameServicesPlatform.Reset();
+		Prime31.EtceteraAndroid.cancelAllNotifications();
 		ResetStatic(typeof(MapRoot), "setupWorldId", 0);
 		ResetStatic(typeof(MapDailyTreasure), "hasAppeared", false);
 	}
 
 	/// <summary>
-	/// The game keeps a few things for the run in static fields; a new test starts a new run.
+	/// The game keeps its data and a few things for the run in static fields; a new test starts a
+	/// new run.
 	/// </summary>
 	private static void ResetStatic(System.Type type, string field, object value)
 	{
@@ -97,7 +101,8 @@ public static class Scene
 	public static void WinSecondLevel()
 	{
 		Prefs.SetLevelUnlocked(1, 2, true);
-		DataStorage.Worlds.LoadPrefsData();
+		foreach (System.Reflection.FieldInfo data in typeof(DataStorage).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+			data.SetValue(null, null);
 		PlayLevel(1, 2);
 		WaveLoader waves = GameScene.Waves;
 		Assert.True(EngineLoop.RunUntil(() => waves.GetWave(1).State == WaveLoaded.EState.Running, 0.05F, 120));
@@ -143,5 +148,10 @@ public static class Scene
 		EngineLoop.Run(1, 0.02F);
 		Input.SetPointer(false, Input.mousePosition);
 		EngineLoop.Run(1, 0.02F);
+	}
+
+	public static string TextOf(Component parent, string child)
+	{
+		return parent.transform.Find(child).GetComponent<UnityEngine.UI.Text>().text;
 	}
 }

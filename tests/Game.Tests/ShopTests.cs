@@ -21,11 +21,6 @@ public class ShopTests
 
 	private static string Coins { get { return Bar.transform.Find("Coins").GetComponent<Text>().text; } }
 
-	private static string TextOf(Component parent, string child)
-	{
-		return parent.transform.Find(child).GetComponent<Text>().text;
-	}
-
 	private static void Click(UIProduct product)
 	{
 		product.GetComponent<Button>().onClick.Invoke();
@@ -40,15 +35,15 @@ public class ShopTests
 		Assert.True(shop.IsVisible && shop.IsInputEnabled);
 		UIProductIAP[] products = shop.GetComponentsInChildren<UIProductIAP>();
 		Assert.Equal(4, products.Length);
-		Assert.Equal("0.99 EUR", TextOf(products[0], "Price"));
-		Assert.Equal("1000\nCoins", TextOf(products[0], "Title"));
-		Assert.Equal("3\nBomb", TextOf(products[3], "Consumable"));
+		Assert.Equal("0.99 EUR", Scene.TextOf(products[0], "Price"));
+		Assert.Equal("1000\nCoins", Scene.TextOf(products[0], "Title"));
+		Assert.Equal("3\nBomb", Scene.TextOf(products[3], "Consumable"));
 		Assert.True(products[1].transform.Find("BestSeller").gameObject.activeSelf);
 
 		Click(products[0]);
 		EngineLoop.Run(20, 0.05F);
 		Assert.True(ShopScene.PleaseWait.IsVisible);
-		Assert.Equal("The purchase failed", TextOf(ShopScene.PleaseWait, "Text"));
+		Assert.Equal("The purchase failed", Scene.TextOf(ShopScene.PleaseWait, "Text"));
 		Assert.Equal(500, Prefs.GetSoftCurrency());
 		Assert.Equal(5, Energy.Instance.Value);
 		Assert.True(shop.IsVisible && shop.IsInputEnabled);
@@ -81,7 +76,7 @@ public class ShopTests
 		EngineLoop.Run(20, 0.05F);
 		UIProductEnergy refill = ShopScene.ShopEnergy.GetComponentInChildren<UIProductEnergy>();
 		Assert.True(refill.transform.Find("Free").gameObject.activeSelf);
-		Assert.Equal("5", TextOf(refill, "Value"));
+		Assert.Equal("5", Scene.TextOf(refill, "Value"));
 		Click(refill);
 		Assert.Equal(5, energy.Value);
 		Assert.Equal(1, Prefs.GetFreeEnergyCount());
@@ -89,7 +84,7 @@ public class ShopTests
 
 		Assert.True(energy.UseEnergy());
 		Assert.False(refill.transform.Find("Lock").gameObject.activeSelf);
-		Assert.Equal("300", TextOf(refill, "Price"));
+		Assert.Equal("300", Scene.TextOf(refill, "Price"));
 		Click(refill);
 		Assert.True(ShopScene.BuyConfirmation.IsVisible);
 		EngineLoop.Run(10, 0.05F);
@@ -117,20 +112,21 @@ public class ShopTests
 		Bar.transform.Find("Energy").GetComponent<UIButton>().Click();
 		EngineLoop.Run(20, 0.05F);
 		UIProductRewardVideo video = ShopScene.ShopEnergy.GetComponentInChildren<UIProductRewardVideo>();
-		Assert.Equal("Watch a video for coins", TextOf(video, "Incentive"));
+		Assert.Equal("Watch a video for coins", Scene.TextOf(video, "Incentive"));
 		Click(video);
 		Assert.Equal(600, Prefs.GetSoftCurrency());
 		Assert.Equal(1F, Time.timeScale);
 		EngineLoop.Run(1, 0.05F);
 		Assert.True(video.transform.Find("Lock").gameObject.activeSelf);
-		Assert.Equal("0:30:00", TextOf(video, "Cooldown"));
+		Assert.Equal("0:30:00", Scene.TextOf(video, "Cooldown"));
 		Click(video);
 		Assert.Equal(600, Prefs.GetSoftCurrency());
 
 		Prefs.AddSoftCurrency(1000);
-		CPlayerPrefs.SetInt("Played1_2", 1);
-		SceneChanger.Instance.ChangeTo(EScene.Game);
-		EngineLoop.Run(2, 0.05F);
+		Prefs.SetHasPlayed(1, 2);
+		LevelController.Play(DataStorage.Worlds.Get(1).Get(1));
+		Assert.True(EngineLoop.RunUntil(() => LevelController.Instance != null && LevelController.Instance.Progress == 1F, 0.05F, 400));
+		Game.Instance.EndGame(false);
 		SceneChanger.Instance.ChangeTo(EScene.Main);
 		EngineLoop.Run(2, 0.05F);
 		GameObject figure = ShopScene.ShopKeeper.transform.Find("Figure").gameObject;
@@ -140,7 +136,7 @@ public class ShopTests
 		Scene.TapToStart();
 		RewardsScene.DailyReward.transform.Find("Close").GetComponent<UIButton>().Click();
 		Assert.True(EngineLoop.RunUntil(() => figure.activeSelf, 0.05F, 200));
-		Assert.Equal("Ahoy! Come see my wares!", TextOf(figure.GetComponent<Transform>(), "Speech"));
+		Assert.Equal("Ahoy! Come see my wares!", Scene.TextOf(figure.GetComponent<Transform>(), "Speech"));
 		figure.transform.Find("Input").GetComponent<UIButton>().Click();
 		EngineLoop.Run(20, 0.05F);
 		Assert.False(figure.activeSelf);

@@ -16,11 +16,6 @@ public class SocialTests
 		Scene.Clear();
 	}
 
-	private static string TextOf(Component parent, string child)
-	{
-		return parent.transform.Find(child).GetComponent<Text>().text;
-	}
-
 	[Fact]
 	public void SignInPickFriendsSendAndClaimGifts()
 	{
@@ -40,14 +35,14 @@ public class SocialTests
 		gifts.SetVisibility(true);
 		EngineLoop.Run(20, 0.05F);
 		UIProductSocialGiftClaim claim = gifts.GetComponentInChildren<UIProductSocialGiftClaim>();
-		Assert.Equal("ASTRID SENT YOU A GIFT", TextOf(claim, "Line"));
+		Assert.Equal("ASTRID SENT YOU A GIFT", Scene.TextOf(claim, "Line"));
 
 		gifts.transform.Find("SendGifts").Find("Send").GetComponent<UIButtonBehaviour>().onClick.Invoke();
 		EngineLoop.Run(20, 0.05F);
 		UIFormFriendsInviter inviter = SocialScene.Inviter;
 		Assert.True(inviter.IsVisible);
 		UISelectableFriend[] friends = inviter.GetComponentsInChildren<UISelectableFriend>();
-		Assert.Equal(new[] { "Astrid", "Bjorn", "Freya" }, friends.Select(f => TextOf(f, "Name")));
+		Assert.Equal(new[] { "Astrid", "Bjorn", "Freya" }, friends.Select(f => Scene.TextOf(f, "Name")));
 		friends[0].SelectedToggle.isOn = true;
 		friends[1].SelectedToggle.isOn = true;
 		inviter.transform.Find("Send").GetComponent<UIButtonBehaviour>().onClick.Invoke();
@@ -55,11 +50,11 @@ public class SocialTests
 		Assert.Single(GameBackend.GetGifts(2001));
 		Assert.Single(GameBackend.GetGifts(2002));
 		Assert.Empty(GameBackend.GetGifts(2003));
-		Assert.Equal("Your gifts are on their way!", TextOf(ShopScene.PleaseWait, "Text"));
+		Assert.Equal("Your gifts are on their way!", Scene.TextOf(ShopScene.PleaseWait, "Text"));
 		Assert.Contains("SocialGiftSent", Services.AnalyticsService.Events);
 		Transform send = gifts.transform.Find("SendGifts");
 		Assert.True(send.Find("Time").gameObject.activeSelf);
-		Assert.Equal("23", TextOf(send.Find("Time"), "Hours"));
+		Assert.Equal("23", Scene.TextOf(send.Find("Time"), "Hours"));
 
 		EngineLoop.Run(20, 0.05F);
 		claim.transform.Find("Claim").GetComponent<UIButtonBehaviour>().onClick.Invoke();
@@ -99,7 +94,7 @@ public class SocialTests
 		EngineLoop.Run(1, 0.05F);
 		UILeaderboardPlayer[] rows = content.GetComponentsInChildren<UILeaderboardPlayer>();
 		Assert.Single(rows);
-		Assert.Equal("80", TextOf(rows[0], "Points"));
+		Assert.Equal("80", Scene.TextOf(rows[0], "Points"));
 		Assert.True(content.transform.Find("Lock").gameObject.activeSelf);
 
 		FacebookLoginHandler.Instance.Login();
@@ -110,9 +105,9 @@ public class SocialTests
 		content.RefreshLeaderboard(level);
 		EngineLoop.Run(10, 0.05F);
 		rows = content.GetComponentsInChildren<UILeaderboardPlayer>();
-		Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => TextOf(r, "Position")));
-		Assert.Equal("Bjorn", TextOf(rows[0], "Name"));
-		Assert.Equal("You", TextOf(rows[2], "Name"));
+		Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => Scene.TextOf(r, "Position")));
+		Assert.Equal("Bjorn", Scene.TextOf(rows[0], "Name"));
+		Assert.Equal("You", Scene.TextOf(rows[2], "Name"));
 		Assert.False(content.transform.Find("Lock").gameObject.activeSelf);
 
 		Localization.SetLanguage(ELanguage.Dutch);

@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using Prime31;
+using Services;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Job 14: achievements rise with a game's power kills and with equipment unlocks, notify, and
+/// are claimed; the game services sign in and show them. Job 15: local notifications are
+/// scheduled when the application pauses or quits, and cancelled when it resumes.
+/// </summary>
+public class AchievementTests
+{
+	public AchievementTests()
+	{
+		Scene.Clear();
+	}
+
+	[Fact]
+	public void PowerKillsAndUnlocksCompleteAchievementsThatAreClaimedOnce()
+	{
+		Prefs.AddInventoryItem(1, 1);
+		Scene.PlayLevel(1, 1);
+		Data.Achievement fire = AchievementManager.Instance.Achievements[0];
+		Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<AiControls>().Length == 2, 0.05F, 100));
+		GameScene.Hud.transform.Find("Orb1").GetComponent<UIOrb>().Press();
+		Assert.Equal(2u, fire.CurrentValue);
+		Assert.True(fire.HasRewardWaiting);
+		DataStorage.Equipment.Get(2).Unlock();
+		Data.Achievement weapons = AchievementManager.Instance.Achievements[1];
+		Assert.Equal(1u, weapons.CurrentValue);
+		Assert.True(weapons.HasRewardWaiting);
+		EngineLoop.Run(2, 0.05F);
+		UIFormAchievementNotification notification = UnityEngine.Object.FindObjectOfType<UIFormAchievementNotification>();
+		Assert.Equal("Fire Starter", Scene.TextOf(notification, "Title"));
+		Assert.Equal("Defeat 2 enemies with fire", Scene.TextOf(notification, "Description"));
+		Assert.True(EngineLoop.RunUntil(() => Scene.TextOf(notification, "Title") == "Armourer", 0.05F, 60));
+
+		Game.Instance.EndGame(false);
+		SceneChanger.Instance.ChangeTo(EScene.Main);
+		EngineLoop.Run(2, 0.05F);
+
+		UIFormAchievements form = AchievementScene.Achievements;
+		form.SetVisibility(true);
+		EngineLoop.Run(10, 0.05F);
+		Transform row = form.transform.Find("Achievement1");
+		Assert.True(row.Find("Claim").gameObject.activeSelf);
+		Assert.Equal("100", Scene.TextOf(row.Find("Reward"), "Amount"));
+		int coins = Prefs.GetSoftCurrency();
+		UIButtonBehaviour claim = row.Find("Claim").Find("Button").GetComponent<UIButtonBehaviour>();
+		claim.onClick.Invoke();
+		Assert.Equal(coins + 100, Prefs.GetSoftCurrency());
+		Assert.True(row.Find("Star1").GetComponent<Image>().enabled);
+		Assert.Equal(1u, fire.CurrentLevel);
+		Assert.True(UnityEngine.Object.FindObjectsOfType<UICoin>().Length > 0);
+		claim.interactable = true;
+		claim.onClick.Invoke();
+		Assert.Equal(coins + 100, Prefs.GetSoftCurrency());
+		Assert.True(EngineLoop.RunUntil(() => !row.GetComponent<UIAchievement>().IsAnimating, 0.05F, 100));
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<UICoin>());
+		Assert.Equal("2/5", Scene.TextOf(row.Find("Progress"), "Text"));
+
+		Transform services = form.transform.Find("GameServices");
+		Assert.Equal("Sign in", Scene.TextOf(services, "Text"));
+		services.Find("Button").GetComponent<UIButtonBehaviour>().onClick.Invoke();
+		Assert.True(GameServices.IsPlayerAuthenticated);
+		Assert.Equal("Achievements", Scene.TextOf(services, "Text"));
+		Assert.Equal(0.4F, GameServicesPlatform.Progress["1"], 3);
+		services.Find("Button").GetComponent<UIButtonBehaviour>().onClick.Invoke();
+		Assert.Equal(1, GameServicesPlatform.AchievementScreensShown);
+	}
+
+	[Fact]
+	public void NotificationsAreScheduledOnPauseAndQuitAndCancelledOnResume()
+	{
+		Scene.OpenMap();
+		Energy.Instance.UseEnergy();
+		EngineLoop.SendApplicationPause(true);
+		Assert.Equal(new[] { 1, 2, 3 }, EtceteraAndroid.Scheduled.Keys.OrderBy(k => k));
+		AndroidNotificationConfiguration energy = EtceteraAndroid.Scheduled[1];
+		Assert.Equal("Your energy is full!", energy.title);
+		Assert.InRange(energy.secondsFromNow, 299L, 300L);
+		Assert.Equal("Come back and play", energy.subtitle);
+		TimeSpan daily = TimeSpan.FromSeconds(EtceteraAndroid.Scheduled[2].secondsFromNow);
+		Assert.Equal(12, daily.TotalHours, 0);
+		Assert.Equal(3 * 24 * 3600, EtceteraAndroid.Scheduled[3].secondsFromNow);
+
+		EngineLoop.SendApplicationPause(false);
+		Assert.Empty(EtceteraAndroid.Scheduled);
+
+		Energy.Instance.FillEnergy();
+		EngineLoop.SendApplicationQuit();
+		Assert.Equal(new[] { 2, 3 }, EtceteraAndroid.Scheduled.Keys.OrderBy(k => k));
+
+		EngineLoop.SendApplicationPause(false);
+		CPlayerPrefs.SetInt("NotificationsEnabled", 0);
+		EngineLoop.SendApplicationPause(true);
+		Assert.Empty(EtceteraAndroid.Scheduled);
+	}
+}
