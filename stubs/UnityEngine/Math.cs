@@ -286,7 +286,6 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180F;
 		public const float Rad2Deg = 180F / PI;
-		public const float Infinity = float.PositiveInfinity;
 		public const float Epsilon = float.Epsilon;
 
 		public static float Abs(float v) { return Math.Abs(v); }

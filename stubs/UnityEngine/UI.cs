@@ -87,8 +87,6 @@ namespace UnityEngine.UI
 			foreach (BaseVertexEffect effect in GetComponents<BaseVertexEffect>())
 				if (effect.enabled) effect.ModifyVertices(vertices);
 		}
-
-		public virtual void SetAllDirty() { SetVerticesDirty(); }
 	}
 
 	public class MaskableGraphic : Graphic
