@@ -205,6 +205,7 @@ public class Game : MonoSingleton<Game>
 		{
 			MonoSingleton<Leaderboard>.Instance.MarkAsDirty(info.WorldId, info.Id, Math.Max(points, info.Points));
 		}
+		MonoSingleton<WebBackendHandler>.Instance.SetLevelPoints(info.WorldId, info.Id, Math.Max(points, info.Points));
 	}
 	#endregion
 }

@@ -70,9 +70,7 @@ public class UIProduct : MonoBehaviour
 			{
 				Energy energy = Energy.Instance;
 				energy.AddToMaximum(_content.energyIncreaseAmount);
-				// Adds the difference to energyAmount, so energy ends at that amount rather than
-				// being raised by it. A lower amount gives a negative change.
-				energy.AddEnergy(_content.energyAmount - energy.Value, false);
+				energy.AddEnergy(_content.energyAmount, false);
 			}
 
 			foreach(Data.ConsumableContent consumable in _content.consumables)

@@ -53,6 +53,7 @@ public static class ShopScene
 		Loader.Set(energy, "freeText", Loader.Text("Free", energy.gameObject, "FREE"));
 		Loader.Set(energy, "valueText", Loader.Text("Value", energy.gameObject));
 		UIProductRewardVideo video = Product<UIProductRewardVideo>(ShopEnergy.gameObject, "RewardVideo");
+		Loader.Set(video, "placement", Data.EAdPlacement.energy);
 		Loader.Set(video, "lockable", Lockable(video.gameObject));
 		Loader.Set(video, "cooldownText", Loader.Text("Cooldown", video.gameObject));
 		Loader.Set(video, "incentiveText", Loader.Text("Incentive", video.gameObject));

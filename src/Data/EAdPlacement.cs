@@ -7,6 +7,7 @@ namespace Data
 	{
 		defaultPlacement = 0,
 		startup = 1,
-		revive = 2
+		revive = 2,
+		energy = 3
 	}
 }

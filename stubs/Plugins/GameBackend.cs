@@ -64,7 +64,8 @@ namespace Backend
 		}
 
 		/// <summary>
-		/// The points of the players on a level, most first, at most maximum of them.
+		/// The points of the players on a level, most first, at most maximum of them; the first
+		/// player, who asks, is always there (0 when it sent none).
 		/// </summary>
 		public static Score[] GetLevelPoints(int worldId, int levelId, long[] playerIds, int maximum)
 		{
@@ -73,7 +74,7 @@ namespace Backend
 			foreach (long id in playerIds)
 			{
 				int value;
-				if (points.TryGetValue((id, worldId, levelId), out value)) scores.Add(new Score { playerId = id, points = value });
+				if (points.TryGetValue((id, worldId, levelId), out value) || id == playerIds[0]) scores.Add(new Score { playerId = id, points = value });
 			}
 			scores.Sort((a, b) => b.points.CompareTo(a.points));
 			return scores.GetRange(0, Math.Min(maximum, scores.Count)).ToArray();

@@ -61,12 +61,12 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// Opens the map and taps the level's marker, then waits for the level to load and its
-	/// countdown to set play going.
+	/// Opens the map, unless it is open, and taps the level's marker, then waits for the level to
+	/// load and its countdown to set play going.
 	/// </summary>
-	public static void PlayLevel(int worldId, int levelId)
+	public static void PlayLevel(int worldId, int levelId, bool mapIsOpen = false)
 	{
-		OpenMap();
+		if (!mapIsOpen) OpenMap();
 		Tap(MapScene.Root.GetLevel(worldId, levelId).transform.position);
 		Assert.True(EngineLoop.RunUntil(() => GameTime.PlayState == EPlayState.Running && LevelController.Instance != null, 0.05F, 400));
 	}
@@ -95,15 +95,19 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// Plays world 1's second level and wins it: the wave to survive runs out of time, so the wave
-	/// after it repeats; all are killed, then the last wave's unit.
+	/// Plays world 1's second level, unlocked here unless the map is open, and wins it: the wave to
+	/// survive runs out of time, so the wave after it repeats; all are killed, then the last wave's
+	/// unit.
 	/// </summary>
-	public static void WinSecondLevel()
+	public static void WinSecondLevel(bool mapIsOpen = false)
 	{
-		Prefs.SetLevelUnlocked(1, 2, true);
-		foreach (System.Reflection.FieldInfo data in typeof(DataStorage).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
-			data.SetValue(null, null);
-		PlayLevel(1, 2);
+		if (!mapIsOpen)
+		{
+			Prefs.SetLevelUnlocked(1, 2, true);
+			foreach (System.Reflection.FieldInfo data in typeof(DataStorage).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+				data.SetValue(null, null);
+		}
+		PlayLevel(1, 2, mapIsOpen);
 		WaveLoader waves = GameScene.Waves;
 		Assert.True(EngineLoop.RunUntil(() => waves.GetWave(1).State == WaveLoaded.EState.Running, 0.05F, 120));
 		Assert.Equal(WaveLoaded.EState.PartiallyEnded, waves.GetWave(0).State);

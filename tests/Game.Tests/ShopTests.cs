@@ -52,6 +52,7 @@ public class ShopTests
 		Click(products[0]);
 		EngineLoop.Run(20, 0.05F);
 		Assert.Equal(1500, Prefs.GetSoftCurrency());
+		Assert.Equal(5, Energy.Instance.Value);
 		Assert.Equal("1500", Coins);
 		Assert.False(shop.IsVisible);
 		Assert.Contains("IapPurchase coins_small", AnalyticsService.Events);
@@ -112,15 +113,18 @@ public class ShopTests
 		Bar.transform.Find("Energy").GetComponent<UIButton>().Click();
 		EngineLoop.Run(20, 0.05F);
 		UIProductRewardVideo video = ShopScene.ShopEnergy.GetComponentInChildren<UIProductRewardVideo>();
-		Assert.Equal("Watch a video for coins", Scene.TextOf(video, "Incentive"));
+		Assert.Equal("Watch a video for 1 energy", Scene.TextOf(video, "Incentive"));
+		Assert.True(Energy.Instance.UseEnergy());
 		Click(video);
-		Assert.Equal(600, Prefs.GetSoftCurrency());
+		Assert.Equal(5, Energy.Instance.Value);
+		Assert.Equal(500, Prefs.GetSoftCurrency());
 		Assert.Equal(1F, Time.timeScale);
 		EngineLoop.Run(1, 0.05F);
 		Assert.True(video.transform.Find("Lock").gameObject.activeSelf);
-		Assert.Equal("0:30:00", Scene.TextOf(video, "Cooldown"));
+		Assert.Equal("1:00:00", Scene.TextOf(video, "Cooldown"));
+		Assert.True(Energy.Instance.UseEnergy());
 		Click(video);
-		Assert.Equal(600, Prefs.GetSoftCurrency());
+		Assert.Equal(4, Energy.Instance.Value);
 
 		Prefs.AddSoftCurrency(1000);
 		Prefs.SetHasPlayed(1, 2);

@@ -59,6 +59,7 @@ public class SocialTests
 		EngineLoop.Run(20, 0.05F);
 		claim.transform.Find("Claim").GetComponent<UIButtonBehaviour>().onClick.Invoke();
 		Assert.Equal(550, Prefs.GetSoftCurrency());
+		Assert.Equal(5, Energy.Instance.Value);
 		EngineLoop.Run(60, 0.05F);
 		Assert.True(claim == null);
 		GiftReward.ERespons second = GiftReward.ERespons.Success;
@@ -81,15 +82,15 @@ public class SocialTests
 	public void LeaderboardPadsWithRivalsAndMergesTheFriends()
 	{
 		Prefs.SetLevelPoints(1, 1, 80);
-		DataStorage.Worlds.LoadPrefsData();
-		Assert.Equal(0, Program.Main());
+		Prefs.SetLevelUnlocked(1, 2, true);
+		Scene.OpenMap();
 		Data.LevelInfo level = DataStorage.Worlds.Get(1).Get(1);
 		Leaderboard.Entry entry = Leaderboard.Instance.GetEntry(1, 1);
 		Assert.Equal(5, entry.Entries.Length);
 		Assert.Equal(new[] { 100, 100, 80, 50, 50 }, entry.Entries.Select(e => e.Points));
 		Assert.Equal("You", entry.Entries.Single(e => e.Id == 0).Name);
 
-		UILeaderboardContent content = SocialScene.Leaderboard(MainScene.Title.gameObject);
+		UILeaderboardContent content = SocialScene.Leaderboard(MainScene.Forms[2].gameObject);
 		content.RefreshLeaderboard(level);
 		EngineLoop.Run(1, 0.05F);
 		UILeaderboardPlayer[] rows = content.GetComponentsInChildren<UILeaderboardPlayer>();
@@ -112,5 +113,16 @@ public class SocialTests
 
 		Localization.SetLanguage(ELanguage.Dutch);
 		Assert.Equal("JIJ", Leaderboard.Instance.GetEntry(1, 1).Entries.Single(e => e.Id == 1001).Name);
+		Localization.SetLanguage(ELanguage.English);
+
+		Leaderboard.Instance.Fetch(1, 2);
+		content.RefreshLeaderboard(DataStorage.Worlds.Get(1).Get(2));
+		EngineLoop.Run(10, 0.05F);
+		rows = content.GetComponentsInChildren<UILeaderboardPlayer>();
+		Assert.Equal(new[] { "3", "You", "0" }, new[] { "Position", "Name", "Points" }.Select(t => Scene.TextOf(rows[2], t)));
+		Assert.True(rows[2].transform.Find("Player").gameObject.activeSelf);
+
+		Scene.WinSecondLevel(true);
+		Assert.Equal(125, GameBackend.GetLevelPoints(1, 2, new[] { 1001L }, 5).Single().points);
 	}
 }
