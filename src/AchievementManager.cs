@@ -4,13 +4,15 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Loads the shipped achievements, lets the in-game ones hear each game and the equipment ones
-/// hear each unlock, and tells when an achievement reaches a target.
+/// count again after a sign-in, and tells when an achievement reaches a target.
 /// </summary>
 public class AchievementManager : MonoSingleton<AchievementManager>
 {
 	public Action<Achievement> onAchievementCompleted;
 
-	public Achievement[] Achievements { get; private set; } = new Achievement[0];
+	private Achievement[] achievements = new Achievement[0];
+
+	public Achievement[] Achievements { get { return achievements; } }
 
 	protected override void Awake()
 	{
@@ -20,20 +22,23 @@ public class AchievementManager : MonoSingleton<AchievementManager>
 			return;
 		}
 
-		Achievements = DataStorage.LoadFile<AchievementList>().Achievements;
+		achievements = DataStorage.LoadFile<AchievementList>().Achievements;
 		foreach (Achievement achievement in Achievements)
 		{
 			achievement.onTargetReached += OnTargetReached;
 			achievement.Setup();
 		}
-		Equipment.onUnlocked += OnEquipmentUnlocked;
+		MonoSingleton<FacebookLoginHandler>.Instance.onLoginProcessCompleted += OnLoginProcessCompleted;
 		SceneManager.sceneLoaded += OnSceneLoaded;
 	}
 
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
-		Equipment.onUnlocked -= OnEquipmentUnlocked;
+		if (MonoSingleton<FacebookLoginHandler>.Instance != null)
+		{
+			MonoSingleton<FacebookLoginHandler>.Instance.onLoginProcessCompleted -= OnLoginProcessCompleted;
+		}
 		SceneManager.sceneLoaded -= OnSceneLoaded;
 	}
 
@@ -68,7 +73,10 @@ public class AchievementManager : MonoSingleton<AchievementManager>
 		}
 	}
 
-	private void OnEquipmentUnlocked(Equipment equipment)
+	/// <summary>
+	/// A sign-in unlocks the login reward, so the equipment achievements count again.
+	/// </summary>
+	private void OnLoginProcessCompleted(bool success)
 	{
 		foreach (Achievement achievement in Achievements)
 		{

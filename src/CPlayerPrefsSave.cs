@@ -5,11 +5,13 @@ using UnityEngine;
 /// </summary>
 public static class CPlayerPrefsSave
 {
-	public static bool IsAutoSave { get; private set; } = true;
+	private static bool isAutoSave = true;
+
+	public static bool IsAutoSave { get { return isAutoSave; } }
 
 	public static void SetAutoSave(bool autoSave)
 	{
-		IsAutoSave = autoSave;
+		isAutoSave = autoSave;
 		if (autoSave)
 		{
 			PlayerPrefs.Save();

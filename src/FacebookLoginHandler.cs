@@ -3,7 +3,7 @@ using Services;
 
 /// <summary>
 /// Signs the player in with the social account when the player asks: it keeps the player's id
-/// and name, loads the friends and starts the backend session.
+/// and name, loads the friends, starts the backend session and unlocks the login reward.
 /// </summary>
 public class FacebookLoginHandler : MonoSingleton<FacebookLoginHandler>
 {
@@ -26,6 +26,7 @@ public class FacebookLoginHandler : MonoSingleton<FacebookLoginHandler>
 		Prefs.SetFacebookName(player.name);
 		MonoSingleton<Friends>.Instance.Load();
 		MonoSingleton<WebBackendHandler>.Instance.Login();
+		DataStorage.Equipment.Get(DataStorage.Configuration.LoginRewardEquipmentId).Unlock();
 		if (onAchievementsRecieved != null)
 		{
 			onAchievementsRecieved(true);

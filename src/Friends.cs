@@ -65,7 +65,9 @@ public class Friends : MonoSingleton<Friends>
 
 	public Action onUpdated;
 
-	public FriendList List { get; private set; } = new FriendList(new Friend[0]);
+	private FriendList list = new FriendList(new Friend[0]);
+
+	public FriendList List { get { return list; } }
 
 	protected override void Awake()
 	{
@@ -89,7 +91,7 @@ public class Friends : MonoSingleton<Friends>
 		{
 			friends[i] = new Friend(players[i].id, players[i].name);
 		}
-		List = new FriendList(friends);
+		list = new FriendList(friends);
 		if (onUpdated != null)
 		{
 			onUpdated();

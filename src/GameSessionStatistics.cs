@@ -30,18 +30,31 @@ public class GameSessionStatistics
 		}
 	}
 
-	public Counter Points { get; } = new Counter();
-	public Counter Kills { get; } = new Counter();
-	public Counter PowerFireActivations { get; } = new Counter();
-	public Counter PowerFireKills { get; } = new Counter();
-	public Counter PowerIceActivations { get; } = new Counter();
-	public Counter PowerIceKills { get; } = new Counter();
-	public Counter PowerLightningActivations { get; } = new Counter();
-	public Counter PowerLightningKills { get; } = new Counter();
-	public Counter PowerNatureActivations { get; } = new Counter();
-	public Counter PowerNatureKills { get; } = new Counter();
-	public Counter PowerDeathActivations { get; } = new Counter();
-	public Counter PowerDeathKills { get; } = new Counter();
+	private Counter points = new Counter();
+	private Counter kills = new Counter();
+	private Counter powerFireActivations = new Counter();
+	private Counter powerFireKills = new Counter();
+	private Counter powerIceActivations = new Counter();
+	private Counter powerIceKills = new Counter();
+	private Counter powerLightningActivations = new Counter();
+	private Counter powerLightningKills = new Counter();
+	private Counter powerNatureActivations = new Counter();
+	private Counter powerNatureKills = new Counter();
+	private Counter powerDeathActivations = new Counter();
+	private Counter powerDeathKills = new Counter();
+
+	public Counter Points { get { return points; } }
+	public Counter Kills { get { return kills; } }
+	public Counter PowerFireActivations { get { return powerFireActivations; } }
+	public Counter PowerFireKills { get { return powerFireKills; } }
+	public Counter PowerIceActivations { get { return powerIceActivations; } }
+	public Counter PowerIceKills { get { return powerIceKills; } }
+	public Counter PowerLightningActivations { get { return powerLightningActivations; } }
+	public Counter PowerLightningKills { get { return powerLightningKills; } }
+	public Counter PowerNatureActivations { get { return powerNatureActivations; } }
+	public Counter PowerNatureKills { get { return powerNatureKills; } }
+	public Counter PowerDeathActivations { get { return powerDeathActivations; } }
+	public Counter PowerDeathKills { get { return powerDeathKills; } }
 
 	public Counter GetPowerActivations(EElementType element)
 	{

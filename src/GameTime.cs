@@ -3,6 +3,8 @@
 /// </summary>
 public static class GameTime
 {
+	private static float timeScale = 1F;
+
 	public static EPlayState PlayState { get; set; }
-	public static float TimeScale { get; set; } = 1F;
+	public static float TimeScale { get { return timeScale; } set { timeScale = value; } }
 }

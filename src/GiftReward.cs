@@ -20,7 +20,9 @@ public class GiftReward : MonoSingleton<GiftReward>
 
 	private const string LastSendKey = "GiftLastSend";
 
-	public GiftProduct[] Gifts { get; private set; } = new GiftProduct[0];
+	private GiftProduct[] gifts = new GiftProduct[0];
+
+	public GiftProduct[] Gifts { get { return gifts; } }
 	public DateTime LastSend { get { return Prefs.GetDateTime(LastSendKey); } }
 
 	public void SetLastSend()
@@ -42,8 +44,7 @@ public class GiftReward : MonoSingleton<GiftReward>
 		bool isLoggedIn = MonoSingleton<WebBackendHandler>.Instance.IsLoggedIn;
 		if (isLoggedIn)
 		{
-			GameBackend.Gift[] gifts = GameBackend.GetGifts(Prefs.GetFacebookId());
-			Gifts = Array.ConvertAll(gifts, gift => new GiftProduct(gift.id, gift.from, gift.itemId));
+			gifts = Array.ConvertAll(GameBackend.GetGifts(Prefs.GetFacebookId()), gift => new GiftProduct(gift.id, gift.from, gift.itemId));
 		}
 		if (onReceivedList != null)
 		{

@@ -118,9 +118,9 @@ public class MapDailyTreasure : MonoBehaviour {
         }
 
         if (index == -1) {
-            // Range excludes its upper bound, so the last reachable spot is never chosen; with one
-            // reachable spot the index is always 0.
-            index = UnityEngine.Random.Range(0, GetLastIndex());
+            // Range excludes its upper bound, so one past the last reachable spot lets any of them
+            // be chosen.
+            index = UnityEngine.Random.Range(0, GetLastIndex() + 1);
         }
         lastIndex = index;
 
@@ -143,7 +143,7 @@ public class MapDailyTreasure : MonoBehaviour {
 
                 Data.LevelInfo li = DataStorage.Worlds.GetLastUnlocked();
                 // The special first-time line only plays for players still in the first world.
-                if (li.WorldId <= 0) {
+                if (li.WorldId <= 1) {
                     narratorType = ENarrator.DailyTreasure;
                     textKey = pirateFirstTime;
                 }

@@ -42,7 +42,7 @@ public class MapRoot : MonoBehaviour
 		}
 
 		SetupChests();
-		SailToUnlockedWorld();
+		StartCoroutine(SailToUnlockedWorld());
 	}
 
 	private void Update()
@@ -137,21 +137,33 @@ public class MapRoot : MonoBehaviour
 		return previous;
 	}
 
-	private void SailToUnlockedWorld()
+	/// <summary>
+	/// The boat sails once the title is gone and the map shows.
+	/// </summary>
+	private System.Collections.IEnumerator SailToUnlockedWorld()
 	{
 		Data.LevelInfo last = DataStorage.Worlds.GetLastUnlocked();
 		int worldId = last != null ? last.WorldId : 0;
-		if (setupWorldId != 0 && worldId > setupWorldId)
+		int previousWorldId = setupWorldId;
+		setupWorldId = worldId;
+		if (previousWorldId == 0 || worldId <= previousWorldId)
 		{
-			for (int i = 0; i < worlds.Length; i++)
+			yield break;
+		}
+
+		UIManager manager = MonoSingleton<UIManager>.Instance;
+		while (manager.GetForm<UIFormMain>().IsVisible || !manager.GetForm<UIFormMap>().IsVisible)
+		{
+			yield return null;
+		}
+
+		for (int i = 0; i < worlds.Length; i++)
+		{
+			if (worlds[i].WorldId == worldId && worlds[i].Boat != null)
 			{
-				if (worlds[i].WorldId == worldId && worlds[i].Boat != null)
-				{
-					worlds[i].Boat.Play(worldId);
-				}
+				worlds[i].Boat.Play(worldId);
 			}
 		}
-		setupWorldId = worldId;
 	}
 
 	/// <summary>

@@ -45,6 +45,10 @@ public static class MainScene
 		UIFormMap map = Loader.Form<UIFormMap>(canvas, false, 0.3F);
 		Loader.Set(map, "_playerIcon", MapScene.PlayerIcon);
 		UIFormBase bar = BuildBar(canvas);
+		// On Main the bar also opens the achievements and the social gifts: the scene sets each
+		// button's click to show its form.
+		Loader.Button("Achievements", bar.gameObject, "GS_ACHIEVEMENTS").GetComponent<Button>().onClick.AddListener(() => AchievementScene.Achievements.SetVisibility(true));
+		Loader.Button("Gifts", bar.gameObject, "GIFTS").GetComponent<Button>().onClick.AddListener(() => SocialScene.Gifts.SetVisibility(true));
 		Forms = new UIForm[] { Title, overlay, map, bar };
 		foreach (UIForm form in Forms) form.gameObject.SetActive(true);
 		foreach (UIForm form in ShopScene.BuildForms(canvas)) form.gameObject.SetActive(true);

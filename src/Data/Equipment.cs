@@ -49,11 +49,6 @@ namespace Data
 		[Header("Abilities")]
 		[SerializeField] protected EquipmentAbility[] _abilities = new EquipmentAbility[0];
 
-		/// <summary>
-		/// Raised when an item is unlocked.
-		/// </summary>
-		public static Action<Equipment> onUnlocked;
-
 		public string AnalyticsName { get { return _analyticsName; } }
 		public int AssetId { get { return _assetId; } }
 		public bool IsUnlocked { get { return _isUnlocked; } }
@@ -88,10 +83,6 @@ namespace Data
 		{
 			_isUnlocked = true;
 			Prefs.SetEquipmentUnlocked(_id, true);
-			if (onUnlocked != null)
-			{
-				onUnlocked(this);
-			}
 		}
 	}
 }

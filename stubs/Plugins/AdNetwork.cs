@@ -1,15 +1,12 @@
 // Plain stand-in for the ad network: a reward video is always ready, and showing one completes it
-// at once, as if the player watched it to the end; an interstitial is only counted. It shows
+// at once, as if the player watched it to the end; an interstitial does nothing. It shows
 // nothing and calls no address.
 namespace Services
 {
 	public static class AdNetwork
 	{
-		public static int InterstitialsShown { get; private set; }
-
 		public static void ShowInterstitial(string placement)
 		{
-			InterstitialsShown++;
 		}
 
 		public static bool IsRewardVideoReady(string adTag)

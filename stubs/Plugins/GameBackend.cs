@@ -1,7 +1,8 @@
 // Plain stand-in for the game's backend server: it serves the files listed in Backend/history.txt
 // beside it (one "name version" line each); it keeps the level points and the gifts it is sent for
 // the run, starting from the friends' points in Backend/levels.txt ("player world level points")
-// and the gifts in Backend/gifts.txt ("id from to item"). It calls no address.
+// and the gifts in Backend/gifts.txt ("id from to item"); a level's table always holds the player
+// who asks for it. It calls no address.
 using System;
 using System.Collections.Generic;
 using System.IO;

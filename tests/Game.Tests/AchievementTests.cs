@@ -21,29 +21,29 @@ public class AchievementTests
 	[Fact]
 	public void PowerKillsAndUnlocksCompleteAchievementsThatAreClaimedOnce()
 	{
-		Prefs.AddInventoryItem(1, 1);
+		Prefs.AddInventoryItem(1, 2);
 		Scene.PlayLevel(1, 1);
 		Data.Achievement fire = AchievementManager.Instance.Achievements[0];
 		Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<AiControls>().Length == 2, 0.05F, 100));
-		GameScene.Hud.transform.Find("Orb1").GetComponent<UIOrb>().Press();
+		UIOrb orb = GameScene.Hud.transform.Find("Orb1").GetComponent<UIOrb>();
+		orb.Press();
 		Assert.Equal(2u, fire.CurrentValue);
 		Assert.True(fire.HasRewardWaiting);
-		DataStorage.Equipment.Get(2).Unlock();
-		Data.Achievement weapons = AchievementManager.Instance.Achievements[1];
-		Assert.Equal(1u, weapons.CurrentValue);
-		Assert.True(weapons.HasRewardWaiting);
 		EngineLoop.Run(2, 0.05F);
 		UIFormAchievementNotification notification = UnityEngine.Object.FindObjectOfType<UIFormAchievementNotification>();
 		Assert.Equal("Fire Starter", Scene.TextOf(notification, "Title"));
 		Assert.Equal("Defeat 2 enemies with fire", Scene.TextOf(notification, "Description"));
-		Assert.True(EngineLoop.RunUntil(() => Scene.TextOf(notification, "Title") == "Armourer", 0.05F, 60));
+		Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<AiControls>().Length == 3, 0.05F, 400));
+		orb.Press();
+		Assert.Equal(5, Game.Instance.Statistics.PowerFireKills.Value);
+		Assert.Equal(5u, fire.CurrentValue);
 
 		Game.Instance.EndGame(false);
 		SceneChanger.Instance.ChangeTo(EScene.Main);
 		EngineLoop.Run(2, 0.05F);
 
 		UIFormAchievements form = AchievementScene.Achievements;
-		form.SetVisibility(true);
+		MainScene.Forms[3].transform.Find("Achievements").GetComponent<Button>().onClick.Invoke();
 		EngineLoop.Run(10, 0.05F);
 		Transform row = form.transform.Find("Achievement1");
 		Assert.True(row.Find("Claim").gameObject.activeSelf);
@@ -55,19 +55,32 @@ public class AchievementTests
 		Assert.True(row.Find("Star1").GetComponent<Image>().enabled);
 		Assert.Equal(1u, fire.CurrentLevel);
 		Assert.True(UnityEngine.Object.FindObjectsOfType<UICoin>().Length > 0);
-		claim.interactable = true;
-		claim.onClick.Invoke();
-		Assert.Equal(coins + 100, Prefs.GetSoftCurrency());
 		Assert.True(EngineLoop.RunUntil(() => !row.GetComponent<UIAchievement>().IsAnimating, 0.05F, 100));
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<UICoin>());
-		Assert.Equal("2/5", Scene.TextOf(row.Find("Progress"), "Text"));
+		Transform weapons = form.transform.Find("Achievement2");
+		Assert.Equal("0/1", Scene.TextOf(weapons.Find("Progress"), "Text"));
+
+		form.SetVisibility(false);
+		EngineLoop.Run(10, 0.05F);
+		FacebookLoginHandler.Instance.Login();
+		Assert.True(DataStorage.Equipment.Get(3).IsUnlocked);
+		Assert.True(EngineLoop.RunUntil(() => Scene.TextOf(AchievementScene.Notification, "Title") == "Armourer", 0.05F, 60));
+		MainScene.Forms[3].transform.Find("Achievements").GetComponent<Button>().onClick.Invoke();
+		EngineLoop.Run(10, 0.05F);
+		Assert.True(row.Find("Claim").gameObject.activeSelf);
+		Assert.True(weapons.Find("Claim").gameObject.activeSelf);
+		claim.onClick.Invoke();
+		Assert.Equal(coins + 300, Prefs.GetSoftCurrency());
+		claim.interactable = true;
+		claim.onClick.Invoke();
+		Assert.Equal(coins + 300, Prefs.GetSoftCurrency());
 
 		Transform services = form.transform.Find("GameServices");
 		Assert.Equal("Sign in", Scene.TextOf(services, "Text"));
 		services.Find("Button").GetComponent<UIButtonBehaviour>().onClick.Invoke();
 		Assert.True(GameServices.IsPlayerAuthenticated);
 		Assert.Equal("Achievements", Scene.TextOf(services, "Text"));
-		Assert.Equal(0.4F, GameServicesPlatform.Progress["1"], 3);
+		Assert.Equal(1F, GameServicesPlatform.Progress["1"], 3);
 		services.Find("Button").GetComponent<UIButtonBehaviour>().onClick.Invoke();
 		Assert.Equal(1, GameServicesPlatform.AchievementScreensShown);
 	}
@@ -75,7 +88,9 @@ public class AchievementTests
 	[Fact]
 	public void NotificationsAreScheduledOnPauseAndQuitAndCancelledOnResume()
 	{
-		Scene.OpenMap();
+		Scene.OpenMap(true);
+		Assert.True(EngineLoop.RunUntil(() => RewardsScene.DailyReward.IsInputEnabled, 0.05F, 40));
+		RewardsScene.DailyReward.transform.Find("Claim").GetComponent<UIButtonBehaviour>().onClick.Invoke();
 		Energy.Instance.UseEnergy();
 		EngineLoop.SendApplicationPause(true);
 		Assert.Equal(new[] { 1, 2, 3 }, EtceteraAndroid.Scheduled.Keys.OrderBy(k => k));
@@ -83,8 +98,8 @@ public class AchievementTests
 		Assert.Equal("Your energy is full!", energy.title);
 		Assert.InRange(energy.secondsFromNow, 299L, 300L);
 		Assert.Equal("Come back and play", energy.subtitle);
-		TimeSpan daily = TimeSpan.FromSeconds(EtceteraAndroid.Scheduled[2].secondsFromNow);
-		Assert.Equal(12, daily.TotalHours, 0);
+		long daily = (long)(DailyReward.GetTimeTillNext() + TimeSpan.FromHours(12)).TotalSeconds;
+		Assert.InRange(EtceteraAndroid.Scheduled[2].secondsFromNow, daily - 1, daily);
 		Assert.Equal(3 * 24 * 3600, EtceteraAndroid.Scheduled[3].secondsFromNow);
 
 		EngineLoop.SendApplicationPause(false);

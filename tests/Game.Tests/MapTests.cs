@@ -94,8 +94,10 @@ public class MapTests
 		DataStorage.Worlds.LoadPrefsData();
 		MainScene.Sfx.Played.Clear();
 		SceneChanger.Instance.ChangeTo(EScene.Main);
-		EngineLoop.Run(2, 0.02F);
+		EngineLoop.Run(60, 0.05F);
 		MapBoat boat = MapScene.Boat;
+		Assert.False(boat.IsPlaying);
+		Scene.TapToStart();
 		Assert.True(boat.IsPlaying);
 		Assert.True(boat.transform.Find("Sail").gameObject.activeSelf);
 		Assert.False(boat.transform.Find("Idle").gameObject.activeSelf);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -122,12 +123,20 @@ public class RewardTests
 		Scene.OpenMap();
 		MapChest chest = RewardsScene.DailyTreasure.GetComponentInChildren<MapChest>(true);
 		Assert.True(EngineLoop.RunUntil(() => chest.gameObject.activeSelf, 0.05F, 40));
-		Assert.Equal(new Vector3(-5F, 3F, 0F), chest.transform.position);
 		UIFormNarrator narrator = RewardsScene.Narrator;
 		Assert.True(narrator.IsVisible);
-		Assert.Equal("Search the shores for my treasure!", Scene.TextOf(narrator.GetComponentInChildren<Narrator>(), "Line"));
+		Narrator first = narrator.GetComponentInChildren<Narrator>();
+		Assert.Equal("NarratorDailyTreasure(Clone)", first.name);
+		Assert.Equal("Arr! A treasure lies hidden on the shores!", Scene.TextOf(first, "Line"));
 		EngineLoop.Run(80, 0.05F);
 		Assert.False(narrator.IsVisible);
+		System.Collections.Generic.HashSet<Vector3> places = new System.Collections.Generic.HashSet<Vector3> { chest.transform.position };
+		for (int i = 0; i < 30; i++)
+		{
+			RewardsScene.DailyTreasure.SetChest();
+			places.Add(chest.transform.position);
+		}
+		Assert.Equal(new[] { new Vector3(-5F, 3F, 0F), new Vector3(5F, 6F, 0F) }, places.OrderBy(p => p.x));
 
 		int coins = Prefs.GetSoftCurrency(), items = Prefs.GetInventoryItem(1) + Prefs.GetInventoryItem(2);
 		Scene.Tap(chest.transform.position);
@@ -141,8 +150,13 @@ public class RewardTests
 		Assert.Equal("Come back tomorrow for more treasure!", Scene.TextOf(narrator.GetComponentInChildren<Narrator>(), "Line"));
 		Assert.True((DateTime.UtcNow - Prefs.GetDateTime("DailyTreasureTime")).TotalMinutes < 1);
 
+		Prefs.SetDateTime("DailyTreasureTime", DateTime.UtcNow.AddHours(-1));
 		SceneChanger.Instance.ChangeTo(EScene.Main);
-		EngineLoop.Run(200, 0.05F);
+		EngineLoop.Run(2, 0.05F);
+		Scene.TapToStart();
+		Assert.True(EngineLoop.RunUntil(() => RewardsScene.DailyReward.IsInputEnabled, 0.05F, 40));
+		RewardsScene.DailyReward.transform.Find("Close").GetComponent<UIButton>().Click();
+		EngineLoop.Run(40, 0.05F);
 		Assert.False(RewardsScene.DailyTreasure.GetComponentInChildren<MapChest>(true).gameObject.activeSelf);
 	}
 }

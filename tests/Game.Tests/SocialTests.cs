@@ -21,7 +21,7 @@ public class SocialTests
 	{
 		Scene.OpenMap();
 		UIFormShopSocialGifts gifts = SocialScene.Gifts;
-		gifts.SetVisibility(true);
+		MainScene.Forms[3].transform.Find("Gifts").GetComponent<Button>().onClick.Invoke();
 		EngineLoop.Run(20, 0.05F);
 		Assert.Empty(gifts.GetComponentsInChildren<UIProductSocialGiftClaim>());
 		Assert.Empty(GiftReward.Instance.Gifts);
@@ -32,7 +32,7 @@ public class SocialTests
 		FacebookLoginHandler.Instance.Login();
 		Assert.True(WebBackendHandler.Instance.IsLoggedIn);
 		Assert.Equal(1001L, Prefs.GetFacebookId());
-		gifts.SetVisibility(true);
+		MainScene.Forms[3].transform.Find("Gifts").GetComponent<Button>().onClick.Invoke();
 		EngineLoop.Run(20, 0.05F);
 		UIProductSocialGiftClaim claim = gifts.GetComponentInChildren<UIProductSocialGiftClaim>();
 		Assert.Equal("ASTRID SENT YOU A GIFT", Scene.TextOf(claim, "Line"));
