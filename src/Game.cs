@@ -79,19 +79,25 @@ public class Game : MonoSingleton<Game>
 	}
 
 	/// <summary>
-	/// Ends the game, won or lost, and shows the end form.
+	/// Ends the game, won or lost, and shows the end form. An endless level ends only when the
+	/// player is lost: it keeps its points and stars, and counts as won once its first goal is met.
 	/// </summary>
 	public void EndGame(bool success)
 	{
 		LevelController levelController = MonoSingleton<LevelController>.Instance;
 		LevelInfo info = levelController.CurrentInfo;
 		int points = statistics.Points.Value;
+		bool isEndless = info.GameMode is GMEndless;
+		if (isEndless)
+		{
+			success = info.Objectives[0].IsFulfilled();
+		}
 		levelController.SetPlayState(EPlayState.Stop);
 		SetState(success ? EState.Won : EState.Lost);
 		Prefs.SetHasPlayed(info.WorldId, info.Id);
-		if (success)
+		if (success || isEndless)
 		{
-			Save(info, points);
+			Save(info, points, success);
 		}
 
 		MonoSingleton<UIManager>.Instance.GetForm<UIFormGame>().SetVisibility(false);
@@ -158,9 +164,10 @@ public class Game : MonoSingleton<Game>
 	}
 
 	/// <summary>
-	/// Keeps the best stars (the star goals fulfilled) and points, and unlocks what comes next.
+	/// Keeps the best stars (the star goals fulfilled) and points, and unlocks what comes next
+	/// when the level is won.
 	/// </summary>
-	private static void Save(LevelInfo info, int points)
+	private static void Save(LevelInfo info, int points, bool isWon)
 	{
 		int stars = 0;
 		for (int i = 0; i < info.Objectives.Length && i < 3; i++)
@@ -172,7 +179,24 @@ public class Game : MonoSingleton<Game>
 		}
 		Prefs.SetLevelStars(info.WorldId, info.Id, Math.Max(stars, info.Stars));
 		Prefs.SetLevelPoints(info.WorldId, info.Id, Math.Max(points, info.Points));
+		if (isWon)
+		{
+			UnlockNext(info);
+		}
+		DataStorage.Worlds.LoadPrefsData();
 
+		if (MonoSingleton<Leaderboard>.Instance != null)
+		{
+			MonoSingleton<Leaderboard>.Instance.MarkAsDirty(info.WorldId, info.Id, Math.Max(points, info.Points));
+		}
+		MonoSingleton<WebBackendHandler>.Instance.SetLevelPoints(info.WorldId, info.Id, Math.Max(points, info.Points));
+	}
+
+	/// <summary>
+	/// Unlocks the next level, or the next world after a world's last level.
+	/// </summary>
+	private static void UnlockNext(LevelInfo info)
+	{
 		World world = DataStorage.Worlds.Get(info.WorldId);
 		LevelInfo next = null;
 		for (int i = 0; i + 1 < world.Count; i++)
@@ -199,13 +223,6 @@ public class Game : MonoSingleton<Game>
 				}
 			}
 		}
-		DataStorage.Worlds.LoadPrefsData();
-
-		if (MonoSingleton<Leaderboard>.Instance != null)
-		{
-			MonoSingleton<Leaderboard>.Instance.MarkAsDirty(info.WorldId, info.Id, Math.Max(points, info.Points));
-		}
-		MonoSingleton<WebBackendHandler>.Instance.SetLevelPoints(info.WorldId, info.Id, Math.Max(points, info.Points));
 	}
 	#endregion
 }

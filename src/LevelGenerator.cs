@@ -517,7 +517,7 @@ public class LevelGenerator : MonoBehaviour
       validPatterns = new ArrayList();
 
       // Get a random pattern.
-      Data.GeneratorPattern spawnPattern = (Data.GeneratorPattern) tempPatterns[UnityEngine.Random.Range(0, tempPatterns.Count - 1)];
+      Data.GeneratorPattern spawnPattern = (Data.GeneratorPattern) tempPatterns[UnityEngine.Random.Range(0, tempPatterns.Count)];
 
       // Find the patterns that are supported by the selected patterns.
       int[] spawnUnitIds = spawnPattern.LevelUnitIds;
@@ -548,9 +548,8 @@ public class LevelGenerator : MonoBehaviour
 
     for (int i = 0; i < _waveCount; ++i)
     {
-      // Patterns are drawn with repetition, and the last valid pattern is never drawn because the
-      // maximum is exclusive.
-      int patternIndex = UnityEngine.Random.Range(0, validPatterns.Count - 1);
+      // Patterns are drawn with repetition; the maximum is exclusive.
+      int patternIndex = UnityEngine.Random.Range(0, validPatterns.Count);
       patternsToUse.Add(validPatterns[patternIndex]);
     }
   }

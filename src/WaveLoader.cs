@@ -122,7 +122,7 @@ public class WaveLoader : ObjectLoader
 	}
 	/// <summary>
 	/// Restart variant: pauses children, keeps pools for unit ids still used, destroys pools for
-	/// ids no longer present, and resumes immediately in Running.
+	/// ids no longer present, and resumes immediately in Running from the first wave.
 	/// </summary>
 	public IEnumerator Prepare(WaveLayer[] layers, params Data.WaveOption[] options)
 	{
@@ -166,6 +166,7 @@ public class WaveLoader : ObjectLoader
 			yield return StartCoroutine(AsyncSetupUnits());
 			
 			current = startIndex;
+			LoadWave(current);
 			
 			_state = State.Running;
 			SetPlayState(EPlayState.Playing);

@@ -25,8 +25,9 @@ public class GeneratorTests
 	}
 
 	[Fact]
-	public void EndlessLevelBuildsItsWavesFromPatternsAndGetsHarder()
+	public void EndlessLevelBuildsItsWavesFromPatternsAndGetsHarderUntilThePlayerIsLost()
 	{
+		Prefs.AddInventoryItem(1, 1);
 		Scene.PlayLevel(2, 3);
 		Level level3 = DataStorage.GetLevel(3);
 		WaveLoader waves = GameScene.Waves;
@@ -35,7 +36,7 @@ public class GeneratorTests
 		for (int i = 0; i < waves.WaveCount; i++)
 		{
 			var lanes = waves.GetWave(i).GetSpawnableUnits().Select(o => (o.Lane, o.Position));
-			Assert.Contains(level3.WaveLayers, layer => layer.Objects[0].Objects.Select(o => (o.Lane, o.Position)).SequenceEqual(lanes));
+			Assert.Contains(level3.WaveLayers, layer => Lanes(layer).SequenceEqual(lanes));
 		}
 
 		for (int i = 0; i < 400 && !SpawnableUnitIds().Contains(2); i++)
@@ -44,7 +45,36 @@ public class GeneratorTests
 			EngineLoop.Run(1, 0.1F);
 		}
 		Assert.Contains(2, SpawnableUnitIds());
+		Assert.True(EngineLoop.RunUntil(() => !waves.IsLoading, 0.05F, 20));
+		Assert.Equal(WaveLoaded.EState.Running, waves.GetWave(0).State);
 		Assert.Equal(Game.EState.Playing, Game.Instance.Current);
+
+		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<AiControls>().Length > 0, 0.05F, 100));
+		GameScene.Hud.transform.Find("Orb1").GetComponent<UIOrb>().Press();
+		int points = Game.Instance.Statistics.Points.Value;
+		Assert.True(points >= 200);
+		Assert.True(EngineLoop.RunUntil(() => GameScene.Revive.IsInputEnabled, 0.05F, 600));
+		GameScene.Revive.transform.Find("Close").GetComponent<UIButton>().Click();
+		Assert.Equal(Game.EState.Won, Game.Instance.Current);
+		Assert.Equal("You did it!", Scene.TextOf(GameScene.EndGame.transform.Find("Banner"), "Text"));
+		Assert.Equal(points, Prefs.GetLevelPoints(2, 3));
+		Assert.Equal(points >= 300 ? 3 : 2, Prefs.GetLevelStars(2, 3));
+		Assert.True(DataStorage.Worlds.Get(2).Get(4).IsUnlocked);
+
+		int[] drawn = new int[level3.WaveLayers.Length];
+		for (int n = 0; n < 20; n++)
+		{
+			Level generated = LevelController.Instance.CurrentLevel;
+			GameScene.Generator.GenerateLevel(generated, LevelController.Instance.CurrentInfo, 0F);
+			foreach (WaveLayer layer in generated.WaveLayers)
+				drawn[System.Array.FindIndex(level3.WaveLayers, l => Lanes(l).SequenceEqual(Lanes(layer)))]++;
+		}
+		Assert.DoesNotContain(0, drawn);
+	}
+
+	private static System.Collections.Generic.IEnumerable<(int, float)> Lanes(WaveLayer layer)
+	{
+		return layer.Objects[0].Objects.Select(o => (o.Lane, o.Position));
 	}
 
 	[Fact]

@@ -91,9 +91,12 @@ public class LevelTests
 	[Fact]
 	public void AUnitReachingThePlayerOffersARevive()
 	{
-		Scene.PlayLevel(1, 1);
+		Prefs.SetWorldUnlocked(2, true);
+		Prefs.SetLevelUnlocked(2, 1, true);
+		Scene.PlayLevel(2, 1);
 		Assert.True(EngineLoop.RunUntil(() => GameScene.Revive.IsVisible, 0.05F, 400));
 		Assert.Equal(EPlayState.Paused, LevelController.Instance.PlayState);
+		Assert.All(Object.FindObjectsOfType<AiControls>(), u => Assert.InRange(u.transform.position.y, -5.5F, 5.5F));
 		Vector3 position = Object.FindObjectsOfType<AiControls>()[0].transform.position;
 		EngineLoop.Run(10, 0.05F);
 		Assert.Equal(position, Object.FindObjectsOfType<AiControls>()[0].transform.position);
@@ -103,8 +106,8 @@ public class LevelTests
 		EngineLoop.Run(40, 0.05F);
 		Assert.True(GameScene.EndGame.transform.Find("Highscore").Find("Failure").gameObject.activeSelf);
 		Assert.Equal("You failed me!", GameScene.EndGame.transform.Find("Banner").Find("Text").GetComponent<Text>().text);
-		Assert.Equal(0, Prefs.GetLevelStars(1, 1));
-		Assert.True(Prefs.GetHasPlayed(1, 1));
+		Assert.Equal(0, Prefs.GetLevelStars(2, 1));
+		Assert.True(Prefs.GetHasPlayed(2, 1));
 	}
 
 	[Fact]
