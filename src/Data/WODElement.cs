@@ -176,9 +176,7 @@ namespace Data
 		{
 			bool result = false;
 
-			// Range is absent from this check, so Evaluate always returns false for Range
-			// elements.
-			if (_distributionType == EDistributionType.Even || _distributionType == EDistributionType.RangeOnce)
+			if (_distributionType == EDistributionType.Even || _distributionType == EDistributionType.Range || _distributionType == EDistributionType.RangeOnce)
 			{
 				result = (current <= 0);
 			}
@@ -201,7 +199,7 @@ namespace Data
 
 		/// <summary>
 		/// Call after a drop; moves the countdown to the next drop and records a once-per-game drop
-		/// in prefs.
+		/// in prefs, after which it drops no more.
 		/// </summary>
 		public virtual void Next()
 		{
@@ -233,6 +231,7 @@ namespace Data
 					HasActivatedOnce = true;
 
 					Prefs.SetDropOnce(levelInfo.WorldId, levelInfo.Id, dropIndex, isFinal);
+					current = int.MaxValue;
 				}
 			}
 		}

@@ -7,7 +7,8 @@ using Xunit;
 /// <summary>
 /// Job 18: the endless level's waves come from the patterns of the levels its collections name,
 /// harder as the waves go on; a selection of units that cannot all be killed is fixed or refused.
-/// Job 19: kills drop items: every Nth kill, at random, and once in the entire game.
+/// Job 19: kills drop items: every Nth kill, within a range of kills, at random, and once in the
+/// entire game.
 /// </summary>
 public class GeneratorTests
 {
@@ -123,15 +124,16 @@ public class GeneratorTests
 		int coins = Prefs.GetSoftCurrency();
 		Scene.Kill(-5.5F);
 		Scene.Kill(-1.1F);
-		Assert.Equal(0, Prefs.GetInventoryItem(1));
 		Assert.True(EngineLoop.RunUntil(() => GameScene.Waves.GetWave(1).State == WaveLoaded.EState.Running, 0.05F, 100));
 		Scene.Kill(-3.3F);
 		Assert.Equal(1, Prefs.GetInventoryItem(1));
 		int freezes = Prefs.GetInventoryItem(2);
-		Assert.True(freezes >= 1);
+		Assert.Equal(1, freezes);
 		Assert.True(Prefs.GetDropOnce(1, 1, 0, true));
 		int coinDrops = Prefs.GetSoftCurrency() - coins;
 		Assert.True(coinDrops == 0 || (coinDrops >= 5 && coinDrops <= 30));
+		Scene.Kill(1.1F);
+		Assert.Equal(freezes, Prefs.GetInventoryItem(2));
 
 		WODElement random = FFJson.Json.Deserialize<WODElement>("{ \"_distributionType\": 1, \"_rValue\": 0.5, \"_minimumDrop\": 5, \"_maximumDrop\": 10 }");
 		int[] counts = Enumerable.Range(0, 200).Select(i => random.GetDropCount()).ToArray();

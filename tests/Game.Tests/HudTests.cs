@@ -51,11 +51,12 @@ public class HudTests
 		Assert.Equal(112F, ((RectTransform)bar.Find("Segment1").Find("Fill")).sizeDelta.x, 1);
 
 		UIOrb bomb = hud.transform.Find("Orb1").GetComponent<UIOrb>();
-		Assert.Equal("1", Scene.TextOf(bomb, "Count"));
+		string count = Prefs.GetInventoryItem(1).ToString();
+		Assert.Equal(count, Scene.TextOf(bomb, "Count"));
 		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<AiControls>().Any(u => u.State == AiControls.EState.Moving), 0.05F, 100));
 		LevelController.Instance.SetPlayState(EPlayState.Paused);
 		bomb.Press();
-		Assert.Equal("1", Scene.TextOf(bomb, "Count"));
+		Assert.Equal(count, Scene.TextOf(bomb, "Count"));
 		LevelController.Instance.SetPlayState(EPlayState.Playing);
 		int alive = Object.FindObjectsOfType<AiControls>().Count(u => u.State == AiControls.EState.Moving);
 		bomb.Press();
