@@ -53,11 +53,13 @@ public class PlayerControls : Controls
 	}
 
 	/// <summary>
-	/// Throws the weapon; false while it is still in the air.
+	/// Throws the weapon; false while it is still in the air, or when a target level's throws are
+	/// used up.
 	/// </summary>
 	public bool Throw()
 	{
-		if (weapon != null || Controller.WeaponPrefab == null)
+		GMCTargets targets = FindObjectOfType<GMCTargets>();
+		if (weapon != null || Controller.WeaponPrefab == null || (targets != null && targets.ThrowsRemaining == 0))
 		{
 			return false;
 		}

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One segment of the point bar: its fill grows to its width, and when a later segment starts
-/// filling, its modifiers (the star it earns) play once.
+/// One segment of the point bar: its fill grows to its width, and when it fills, its modifiers
+/// (the star it earns) play once.
 /// </summary>
 public class UIBarFill : MonoBehaviour
 {

@@ -146,6 +146,7 @@ public class UIFormCountdown : UIForm
 			// Reset time
 			time = seconds;
 			currentValue = Mathf.RoundToInt(seconds);
+			label.text = currentValue.ToString();
 
             // Reset overlay
             Color color = overlay.color;

@@ -21,6 +21,8 @@ public class UIFormGame : UIForm
 	private float _orbDelay = 0.1F;
 	[SerializeField, Header("Buttons")]
 	private UIButton _pauseButton;
+
+	private GMCTargets targets;
 	#endregion
 
 
@@ -73,18 +75,26 @@ public class UIFormGame : UIForm
 		}
 
 		manager.GetForm<UIFormPause>().Setup(objectives);
+		if (info.GameMode is GMTarget)
+		{
+			targets = new GameObject("GMCTargets").AddComponent<GMCTargets>();
+		}
+		else if (info.GameMode is GMUnitDrag)
+		{
+			manager.GetForm<UIFormGMDragUnit>().onDrag += OnUnitDragged;
+		}
 		SetupGameMode(info.GameMode, manager);
 		manager.GetForm<UIFormCountdown>().SetVisibility(true);
 	}
 
 	/// <summary>
-	/// Shows the panel of a target level's throws, or of a unit-drag level's units.
+	/// Shows the panel of a target level's throws, or of a unit-drag level's units, with the
+	/// mode's counts.
 	/// </summary>
 	private void SetupGameMode(GameMode mode, UIManager manager)
 	{
 		if (mode is GMTarget)
 		{
-			GMCTargets targets = new GameObject("GMCTargets").AddComponent<GMCTargets>();
 			targets.Setup((GMTarget)mode);
 			UIFormGMTargets form = manager.GetForm<UIFormGMTargets>();
 			form.Setup(targets);
@@ -94,7 +104,6 @@ public class UIFormGame : UIForm
 		{
 			UIFormGMDragUnit form = manager.GetForm<UIFormGMDragUnit>();
 			form.Setup(((GMUnitDrag)mode).Units);
-			form.onDrag += OnUnitDragged;
 			form.SetVisibility(true);
 		}
 	}
@@ -130,6 +139,7 @@ public class UIFormGame : UIForm
 		{
 			_signs[i].Reset();
 		}
+		SetupGameMode(MonoSingleton<LevelController>.Instance.CurrentInfo.GameMode, MonoSingleton<UIManager>.Instance);
 		SetVisibility(true);
 	}
 

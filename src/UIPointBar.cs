@@ -89,10 +89,9 @@ public class UIPointBar : MonoBehaviour {
 			previousTarget += target;
 		}
 
-		// Segments below the highest filled one restart their progress and modifiers on every
-		// call. Segment 0 being filled alone triggers nothing.
-		if(fillIndex > 0) {
-			for(int i = 0; i < fillIndex; ++i) {
+		// Each filled segment starts its modifiers, which play once, when that segment fills.
+		if(fillIndex >= 0) {
+			for(int i = 0; i <= fillIndex; ++i) {
 				fills[i].ResetProgress();
 				fills[i].StartModifiers();
 			}

@@ -107,8 +107,11 @@ public class UISubHighscore : MonoBehaviour
 		// Stop all coroutines
 		StopAllCoroutines ();
 
-        // Star index
+        // Star index: the stars earned, one for each objective fulfilled, less one
         int index = -1;
+        for (int i = 0; i < objectives.Length && i < stars.Length; i++)
+            if (objectives[i].IsFulfilled())
+                index++;
 
         // Refresh leaderboard
         leaderboardContent.RefreshLeaderboard(LevelController.Instance.CurrentInfo, true);

@@ -121,7 +121,9 @@ public static class EndScene
 		Loader.Set(sub, "group", highscore.AddComponent<CanvasGroup>());
 		Loader.Set(sub, "textPoints", Loader.Text("Points", highscore));
 		Loader.Set(sub, "textObj", Loader.Create("PointsLabel", highscore));
-		Loader.Set(sub, "starsObj", Loader.Create("Stars", highscore));
+		GameObject stars = Loader.Create("Stars", highscore);
+		Loader.Set(sub, "starsObj", stars);
+		Loader.Set(sub, "stars", new[] { Icon("Stars1", stars), Icon("Stars2", stars), Icon("Stars3", stars) });
 		Loader.Set(sub, "leaderboardContent", SocialScene.Leaderboard(highscore));
 		Loader.Set(sub, "facebookLoginButton", Behaviour("Login", highscore));
 		Loader.Set(sub, "facebookInviteButton", Behaviour("Invite", highscore));
@@ -133,7 +135,6 @@ public static class EndScene
 		Loader.Set(sub, "buttonSuccesNext", Behaviour("Next", success));
 		Loader.Set(sub, "buttonFailureHome", Behaviour("Home", failure));
 		Loader.Set(sub, "buttonFailureReplay", Replay("Replay", failure));
-		Loader.Set(sub, "stars", new Image[0]);
 		highscore.SetActive(true);
 		Loader.Set(end, "subHighscore", sub);
 		return end;

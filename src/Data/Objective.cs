@@ -109,12 +109,24 @@ namespace Data
 		/// </summary>
 		public void ResetProgress()
 		{
-			SetCurrent(0F);
+			current = 0F;
+			OnValueChanged();
 		}
 
+		/// <summary>
+		/// Follows the count; a fulfilled goal's value no longer changes.
+		/// </summary>
 		protected void SetCurrent(float value)
 		{
-			current = value;
+			if (!IsFulfilled())
+			{
+				current = value;
+				OnValueChanged();
+			}
+		}
+
+		private void OnValueChanged()
+		{
 			if (onValueChanged != null)
 			{
 				onValueChanged(this);

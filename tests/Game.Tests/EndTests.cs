@@ -143,6 +143,7 @@ public class EndTests
 		Assert.Equal(coins + 150, Prefs.GetSoftCurrency());
 		Assert.True(EngineLoop.RunUntil(() => highscore.gameObject.activeSelf && !rewards.gameObject.activeSelf, 0.05F, 100));
 		Assert.True(highscore.Find("Success").gameObject.activeSelf);
+		Assert.Equal(new[] { false, false, true }, new[] { "Stars1", "Stars2", "Stars3" }.Select(s => highscore.Find("Stars").Find(s).gameObject.activeSelf));
 		Assert.Equal("125", Scene.TextOf(highscore.Find("Leaderboard").GetComponentInChildren<UILeaderboardPlayer>(), "Points"));
 
 		Press(end, "Highscore/Invite");

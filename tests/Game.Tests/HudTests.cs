@@ -23,15 +23,19 @@ public class HudTests
 		Scene.Tap(MapScene.Root.GetLevel(1, 1).transform.position);
 		Assert.True(EngineLoop.RunUntil(() => LevelController.Instance != null && LevelController.Instance.Progress == 1F, 0.05F, 400));
 		UIFormCountdown countdown = Object.FindObjectOfType<UIFormCountdown>();
-		List<string> labels = new List<string>();
-		while (countdown.IsVisible && labels.Count < 10)
+		List<string> CountDown()
 		{
-			string label = Scene.TextOf(countdown, "Label");
-			if (labels.LastOrDefault() != label) labels.Add(label);
-			Assert.NotEqual(EPlayState.Playing, LevelController.Instance.PlayState);
-			EngineLoop.Run(1, 0.05F);
+			List<string> labels = new List<string>();
+			while (countdown.IsVisible && labels.Count < 10)
+			{
+				string label = Scene.TextOf(countdown, "Label");
+				if (labels.LastOrDefault() != label) labels.Add(label);
+				Assert.NotEqual(EPlayState.Playing, LevelController.Instance.PlayState);
+				EngineLoop.Run(1, 0.05F);
+			}
+			return labels;
 		}
-		Assert.Equal(new[] { "3", "2", "1", "GO!" }, labels);
+		Assert.Equal(new[] { "3", "2", "1", "GO!" }, CountDown());
 		Assert.Equal(EPlayState.Playing, LevelController.Instance.PlayState);
 
 		UIFormGame hud = GameScene.Hud;
@@ -49,6 +53,7 @@ public class HudTests
 		Assert.Equal("Score 50 points", Scene.TextOf(notification, "Text"));
 		Assert.True(notification.transform.Find("Star1").gameObject.activeSelf);
 		Assert.Equal(112F, ((RectTransform)bar.Find("Segment1").Find("Fill")).sizeDelta.x, 1);
+		Assert.True(bar.Find("Segment1").Find("Star").GetComponent<UIModifier>().IsAnimating);
 
 		UIOrb bomb = hud.transform.Find("Orb1").GetComponent<UIOrb>();
 		string count = Prefs.GetInventoryItem(1).ToString();
@@ -65,12 +70,20 @@ public class HudTests
 		Assert.Equal(1, Game.Instance.Statistics.PowerFireActivations.Value);
 		Assert.Equal(alive, Game.Instance.Statistics.PowerFireKills.Value);
 		Assert.Contains("ConsumableUsed 1 bomb", Services.AnalyticsService.Events);
+		Assert.True(bar.Find("Segment3").Find("Star").GetComponent<UIModifier>().IsAnimating);
+		string[] shown = Object.FindObjectsOfType<UIObjectiveNotification>().Select(n => Scene.TextOf(n, "Text")).ToArray();
+		Assert.Equal(shown.Distinct(), shown);
 
 		bomb.Consumable.AddItems(-Prefs.GetInventoryItem(1));
 		Assert.Equal("+", Scene.TextOf(bomb, "Count"));
 		bomb.Press();
-		Assert.True(Object.FindObjectOfType<UIFormConsumables>().IsVisible);
+		UIFormConsumables shop = Object.FindObjectOfType<UIFormConsumables>();
+		Assert.True(shop.IsVisible);
 		Assert.Equal(EPlayState.Paused, LevelController.Instance.PlayState);
+		Assert.True(EngineLoop.RunUntil(() => shop.IsInputEnabled, 0.05F, 40));
+		shop.transform.Find("Back").GetComponent<UIButton>().Click();
+		Assert.Equal(new[] { "3", "2", "1", "GO!" }, CountDown());
+		Assert.Equal(EPlayState.Playing, LevelController.Instance.PlayState);
 	}
 
 	[Fact]
@@ -84,9 +97,19 @@ public class HudTests
 		UIFormGMTargets targets = Object.FindObjectOfType<UIFormGMTargets>();
 		Assert.True(targets.IsVisible);
 		Assert.Equal("3", Scene.TextOf(targets, "Throws"));
+		PlayerControls player = (PlayerControls)Game.Instance.Player.Controls;
+		foreach (string left in new[] { "2", "1", "0" })
+		{
+			Assert.True(EngineLoop.RunUntil(() => !player.IsThrowing, 0.05F, 120));
+			Scene.ThrowAt(0F);
+			EngineLoop.Run(1, 0.05F);
+			Assert.Equal(left, Scene.TextOf(targets, "Throws"));
+		}
+		Assert.True(EngineLoop.RunUntil(() => !player.IsThrowing, 0.05F, 120));
 		Scene.ThrowAt(0F);
-		EngineLoop.Run(1, 0.05F);
-		Assert.Equal("2", Scene.TextOf(targets, "Throws"));
+		Assert.False(player.IsThrowing);
+		Replay();
+		Assert.Equal("3", Scene.TextOf(targets, "Throws"));
 
 		Game.Instance.EndGame(false);
 		SceneChanger.Instance.ChangeTo(EScene.Main);
@@ -108,5 +131,19 @@ public class HudTests
 		Assert.Equal("1", Scene.TextOf(goblin, "Count"));
 		Assert.Equal(units + 1, Object.FindObjectsOfType<AiControls>().Length);
 		Assert.Contains(Object.FindObjectsOfType<AiControls>(), u => Mathf.Abs(u.transform.position.y - 1.1F) < 0.01F && Mathf.Abs(u.transform.position.x) < 0.01F);
+		Replay();
+		Assert.Equal("2", Scene.TextOf(goblin, "Count"));
+		goblin.OnBeginDrag(drop);
+		goblin.OnDrag(drop);
+		goblin.OnEndDrag(drop);
+		Assert.Equal("1", Scene.TextOf(goblin, "Count"));
+	}
+
+	private static void Replay()
+	{
+		GameScene.Hud.transform.Find("Pause").GetComponent<UIButton>().Click();
+		Assert.True(EngineLoop.RunUntil(() => GameScene.Pause.IsInputEnabled, 0.05F, 40));
+		GameScene.Pause.transform.Find("Replay").GetComponent<UIButtonBehaviour>().onClick.Invoke();
+		Assert.True(EngineLoop.RunUntil(() => !GameScene.Pause.IsVisible, 0.05F, 100));
 	}
 }
