@@ -99,7 +99,7 @@ public class AchievementTests
 		Assert.InRange(energy.secondsFromNow, 299L, 300L);
 		Assert.Equal("Come back and play", energy.subtitle);
 		long daily = (long)(DailyReward.GetTimeTillNext() + TimeSpan.FromHours(12)).TotalSeconds;
-		Assert.InRange(EtceteraAndroid.Scheduled[2].secondsFromNow, daily - 1, daily);
+		Assert.InRange(EtceteraAndroid.Scheduled[2].secondsFromNow, daily, daily + 1);
 		Assert.Equal(3 * 24 * 3600, EtceteraAndroid.Scheduled[3].secondsFromNow);
 
 		EngineLoop.SendApplicationPause(false);
