@@ -178,6 +178,19 @@ public class LevelGenerator : MonoBehaviour
       // patterns are added to its Patterns list in place.
       GetPatternsFromInterval(ref pCollection);
 
+      // Groups give their parts, so a wave drawn anew always finds a plain pattern.
+      foreach (object pattern in pCollection.Patterns)
+      {
+        if (pattern is Data.MultiGeneratorPattern)
+        {
+          _patterns.AddRange(((Data.MultiGeneratorPattern) pattern).Patterns);
+        }
+        else
+        {
+          _patterns.Add(pattern);
+        }
+      }
+
       totalCount += pCollection.Patterns.Count;
     }
   }
@@ -206,20 +219,19 @@ public class LevelGenerator : MonoBehaviour
       // Retrieve the world data.
       Data.World world = worlds.Get(w);
 
-      // Within a single world the interval ends at ToLevelId; across several worlds every world is
-      // read to its full level count.
-      int levelCount = (fromWorldId == toWorldId) ? toLevelId : world.Count;
+      // The interval ends at ToLevelId in its last world; every other world is read to its full
+      // level count.
+      int levelCount = (w == interval.ToWorldId) ? toLevelId : world.Count;
 
       // Check if the bounds are not less or greater then the actual level count.
       fromLevelId = Mathf.Clamp(fromLevelId, 0, world.Count);
 
       // Get all levels.
-      for (int l = fromLevelId - 1; l <= levelCount; l++)
+      for (int l = fromLevelId; l <= levelCount; l++)
       {
         // Get the level
         Data.LevelInfo levelInfo = world.Get(l);
-        // Level indexes outside the world give null and are skipped, which covers the loop
-        // starting at fromLevelId - 1 and ending at the count.
+        // Level ids outside the world give null and are skipped.
         if (levelInfo == null)
         {
           continue;
@@ -294,7 +306,16 @@ public class LevelGenerator : MonoBehaviour
             pCollection.Patterns.Add(waveObjects);
           }
         }
+
+        // A group still open at the level's end closes with it.
+        if (pattern.Patterns.Length > 0 && !pCollection.Patterns.Contains(pattern))
+        {
+          pCollection.Patterns.Add(pattern);
+        }
       }
+
+      // A later world is read from its first level.
+      fromLevelId = 1;
     }
   }
 
@@ -383,10 +404,9 @@ public class LevelGenerator : MonoBehaviour
 
       while (!generated)
       {
-        // The int overload of Random.Range excludes the maximum, so the last pattern in _patterns
-        // is never picked. The loop repeats until it hits a plain GeneratorPattern, and never ends
-        // if none exists.
-        int patternIndex = UnityEngine.Random.Range(0, _patterns.Count - 1);
+        // The int overload of Random.Range excludes the maximum. The loop repeats until it hits a
+        // plain GeneratorPattern.
+        int patternIndex = UnityEngine.Random.Range(0, _patterns.Count);
         object tempPattern = _patterns[patternIndex];
         Type tempType = tempPattern.GetType();
 
@@ -484,9 +504,8 @@ public class LevelGenerator : MonoBehaviour
     ArrayList tempPatterns = collection.Patterns;
 
     // Multi patterns are expanded in place: their parts are inserted before them and the multi
-    // pattern is then removed. The loop stops one short of the end, so a multi pattern in last
-    // place stays.
-    for (int i = 0; i < tempPatterns.Count - 1; i++)
+    // pattern is then removed.
+    for (int i = 0; i < tempPatterns.Count; i++)
     {
       object tempPattern = tempPatterns[i];
       Type tempType = tempPattern.GetType();
@@ -509,15 +528,19 @@ public class LevelGenerator : MonoBehaviour
 
     // The patterns that are supported by the units of a randomly picked pattern.
     ArrayList validPatterns = new ArrayList();
+    int first = UnityEngine.Random.Range(0, tempPatterns.Count);
+    int draws = 0;
 
-    // Loop through while the patterns that could be picked are more than the waves that will be generated.
+    // Loop through while the patterns that could be picked are more than the waves that will be
+    // generated; the picks go on from a random one, and once every pattern was picked the last
+    // pick's patterns are used.
     while (true)
     {
       // Reset array.
       validPatterns = new ArrayList();
 
-      // Get a random pattern.
-      Data.GeneratorPattern spawnPattern = (Data.GeneratorPattern) tempPatterns[UnityEngine.Random.Range(0, tempPatterns.Count)];
+      // Get a pattern.
+      Data.GeneratorPattern spawnPattern = (Data.GeneratorPattern) tempPatterns[(first + draws) % tempPatterns.Count];
 
       // Find the patterns that are supported by the selected patterns.
       int[] spawnUnitIds = spawnPattern.LevelUnitIds;
@@ -538,7 +561,7 @@ public class LevelGenerator : MonoBehaviour
         }
       }
 
-      if (validPatterns.Count > _waveCount)
+      if (validPatterns.Count > _waveCount || ++draws >= tempPatterns.Count)
       {
         break;
       }

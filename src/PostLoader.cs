@@ -14,7 +14,7 @@ public class PostLoader : MonoSingleton<PostLoader>
 
 		/// <summary>
 		/// Starts every registered setup at once, then waits until each reports done; objects added
-		/// during the wait are also awaited because Count is read each pass.
+		/// during the wait are started and awaited too, because Count is read each pass.
 		/// </summary>
 		public IEnumerator Setup()
 		{
@@ -22,9 +22,14 @@ public class PostLoader : MonoSingleton<PostLoader>
 				{
 						StartCoroutine(objs[i].Setup());
 				}
+				int started = objs.Count;
 
 				for(int i = 0;i<objs.Count;++i)
 				{
+						if(i >= started)
+						{
+								StartCoroutine(objs[i].Setup());
+						}
 						while(objs[i].IsLoading)
 						{
 								yield return null;

@@ -27,6 +27,7 @@ public class WaveLoader : ObjectLoader
 		[Header("State")]
 		[SerializeField]
 		private State _state = State.Preloading;
+	private State pausedState = State.Running;
 
 		[SerializeField]
 		[Header("Spawn")]
@@ -146,7 +147,7 @@ public class WaveLoader : ObjectLoader
 
 
 			// After this loop uniqueUnitIds holds only new ids, so AsyncSetupUnits creates pools
-			// just for those.
+			// just for those; then it holds every id again.
 			for(int i = 0;i<oldUniqueUnitIds.Count;++i)
 			{
 					int index = uniqueUnitIds.IndexOf(oldUniqueUnitIds[i]);
@@ -164,6 +165,8 @@ public class WaveLoader : ObjectLoader
 			SetupWaveOptions(options);
 
 			yield return StartCoroutine(AsyncSetupUnits());
+			uniqueUnitIds.Clear();
+			uniqueUnitIds.AddRange(GetUniqueUnitIds());
 			
 			current = startIndex;
 			LoadWave(current);
@@ -327,9 +330,9 @@ public class WaveLoader : ObjectLoader
 
 	private void UpdateRunning(float dt)
 	{
-		// Earlier waves keep updating so partially ended waves can still finish; the conditional
-		// wave is updated separately.
-		for(int i = 0;i<current;++i)
+		// Earlier waves keep updating so partially ended waves can still finish, those before the
+		// conditional wave too once no wave follows it; the conditional wave is updated separately.
+		for(int i = 0;i<Mathf.Max(current, conditional);++i)
 		{
 		    WaveLoaded wave = waves[i];
 
@@ -657,12 +660,17 @@ public class WaveLoader : ObjectLoader
 
    	public void Pause()
    	{
-  		// Waiting is neither updated by DoUpdate, so this halts wave progress.
+  		// Waiting is neither updated by DoUpdate, so this halts wave progress; Unpause goes back
+  		// to the state it was in.
+  		if(_state != State.Waiting)
+  		{
+  			pausedState = _state;
+  		}
   		_state = State.Waiting;
    	}
    	public void Unpause()
    	{
-   		_state = State.Running;
+   		_state = pausedState;
    	}
 
 	public override void Clear ()

@@ -131,9 +131,9 @@ namespace Data
 				{
 					int unitCount = level.GetUnitCount(levelInfo.Waves);
 
-					// Upper bound is exclusive here, so maximum once value itself is never chosen
-					// unless min equals max; clamped to the level's unit count.
-					int count = Mathf.Clamp(UnityEngine.Random.Range(_minimumOnceValue + temporaryValueModifier, _maximumOnceValue + temporaryValueModifier), 0, unitCount);
+					// Upper bound is raised by one because the int Random.Range excludes the maximum;
+					// clamped to the level's unit count.
+					int count = Mathf.Clamp(UnityEngine.Random.Range(_minimumOnceValue + temporaryValueModifier, _maximumOnceValue + temporaryValueModifier + 1), 0, unitCount);
 
 					current = int.MaxValue;
 
@@ -205,8 +205,7 @@ namespace Data
 		{
 			if (_distributionType == EDistributionType.Even)
 			{
-				// Unlike Setup, this reset leaves out the temporary modifier.
-				current = _value;
+				current = _value + temporaryValueModifier;
 			}
 			else if (_distributionType == EDistributionType.Random)
 			{

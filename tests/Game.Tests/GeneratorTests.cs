@@ -46,6 +46,7 @@ public class GeneratorTests
 			EngineLoop.Run(1, 0.1F);
 		}
 		Assert.Contains(2, SpawnableUnitIds());
+		Assert.Single(GameScene.Waves.GetComponentsInChildren<UnitController>(true), u => u.name == "Goblin");
 		Assert.True(EngineLoop.RunUntil(() => !waves.IsLoading, 0.05F, 20));
 		Assert.Equal(WaveLoaded.EState.Running, waves.GetWave(0).State);
 		Assert.Equal(Game.EState.Playing, Game.Instance.Current);
@@ -71,6 +72,20 @@ public class GeneratorTests
 				drawn[System.Array.FindIndex(level3.WaveLayers, l => Lanes(l).SequenceEqual(Lanes(layer)))]++;
 		}
 		Assert.DoesNotContain(0, drawn);
+
+		Level generatedAgain = LevelController.Instance.CurrentLevel;
+		GameScene.Generator.WaveCount = level3.WaveLayers.Length;
+		System.Threading.Thread generating = new System.Threading.Thread(() => GameScene.Generator.GenerateLevel(generatedAgain, LevelController.Instance.CurrentInfo, 0F)) { IsBackground = true };
+		generating.Start();
+		Assert.True(generating.Join(5000));
+		Assert.All(generatedAgain.WaveLayers, layer => Assert.Contains(level3.WaveLayers, l => Lanes(l).SequenceEqual(Lanes(layer))));
+		GameScene.Generator.GenerateWave(generatedAgain, 0, true);
+		Assert.Contains(level3.WaveLayers.Concat(DataStorage.GetLevel(4).WaveLayers), l => Lanes(l).SequenceEqual(Lanes(generatedAgain.WaveLayers[0])));
+
+		GameScene.Generator.Patterns = FFJson.Json.Deserialize<PatternCollection[]>("[ { \"_interval\": { \"_fromWorldId\": 1, \"_fromLevelId\": 3, \"_toWorldId\": 2, \"_toLevelId\": 1 } }, { \"_interval\": { \"_fromWorldId\": 2, \"_fromLevelId\": 2, \"_toWorldId\": 2, \"_toLevelId\": 2 } } ]");
+		GameScene.Generator.GetPatternsFromSettings();
+		Assert.Equal(8, GameScene.Generator.Patterns[0].Patterns.Count);
+		Assert.Empty(GameScene.Generator.Patterns[1].Patterns);
 	}
 
 	private static System.Collections.Generic.IEnumerable<(int, float)> Lanes(WaveLayer layer)

@@ -43,8 +43,14 @@ public class LevelTests
 		Assert.Single(play.Find("Leaderboard").GetComponentsInChildren<UILeaderboardPlayer>());
 
 		float bar = 0F;
+		bool late = false;
 		while (screen.gameObject.activeSelf)
 		{
+			if (!late && LevelController.Instance != null && LevelController.Instance.Progress == 0.5F)
+			{
+				late = true;
+				new GameObject("Late").AddComponent<PostLoadObject>();
+			}
 			float width = screen.transform.Find("SimpleProgress").GetComponent<Image>().rectTransform.sizeDelta.x;
 			Assert.True(width >= bar);
 			bar = width;
@@ -66,6 +72,10 @@ public class LevelTests
 		Assert.Equal("Axe", player.WeaponPrefab.name);
 		WaveLoader waves = GameScene.Waves;
 		Assert.Equal(2, waves.WaveCount);
+		Assert.Equal(WaveLoader.State.Preloading, waves.Current);
+		waves.Pause();
+		waves.Unpause();
+		Assert.Equal(WaveLoader.State.Preloading, waves.Current);
 		Assert.True(EngineLoop.RunUntil(() => waves.GetWave(0).State == WaveLoaded.EState.Running, 0.05F, 100));
 		AiControls[] units = Object.FindObjectsOfType<AiControls>();
 		Assert.Equal(new[] { -5.5F, -1.1F }, units.Select(u => u.transform.position.y).OrderBy(y => y).Select(y => (float)System.Math.Round(y, 1)));
