@@ -6,16 +6,15 @@ using System;
 public static class ArrayUtility
 {
 	/// <summary>
-	/// Copies the items into the array from the index on, over what stands there; the array grows
-	/// when they run past its end.
+	/// Inserts the items at the index; what stood from there on moves up behind them.
 	/// </summary>
 	public static void InsertRange<T>(ref T[] array, T[] items, int index)
 	{
-		if (index + items.Length > array.Length)
-		{
-			Array.Resize(ref array, index + items.Length);
-		}
-		Array.Copy(items, 0, array, index, items.Length);
+		T[] grown = new T[array.Length + items.Length];
+		Array.Copy(array, 0, grown, 0, index);
+		Array.Copy(items, 0, grown, index, items.Length);
+		Array.Copy(array, index, grown, index + items.Length, array.Length - index);
+		array = grown;
 	}
 
 	public static bool Exists<T>(T[] array, T item)

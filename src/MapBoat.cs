@@ -58,9 +58,9 @@ public class MapBoat : MonoBehaviour
         private void Construct(Transform transform = null)
         {
 			// HACK: Make spline with 2 points
-			Vector3[] controlPoints = new Vector3[points.Length + 2];
-			// Copies the authored points into slots 1..n, leaving the first and last slot free for
-			// the duplicated end points.
+			Vector3[] controlPoints = new Vector3[2];
+			// Inserts the authored points between the two slots, which are left for the duplicated
+			// end points.
 			ArrayUtility.InsertRange(ref controlPoints, points, 1);
 			// The spline needs an extra control point before the first and after the last, so each
 			// end is repeated. With 2 authored points this gives 4 control points, e.g. A,A,B,B.

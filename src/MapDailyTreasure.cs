@@ -150,7 +150,7 @@ public class MapDailyTreasure : MonoBehaviour {
             }
 
             if (!Localization.TryGet(textKey, out text)) {
-                text = pirateTextKeys[mcp.World];
+                text = textKey;
             }
 
             UIFormNarrator ui = MonoSingleton<UIManager>.Instance.GetForm<UIFormNarrator>();
@@ -187,6 +187,9 @@ public class MapDailyTreasure : MonoBehaviour {
 
         UIFormNarrator uiNpc = MonoSingleton<UIManager>.Instance.GetForm<UIFormNarrator>();
         uiNpc.Show(ENarrator.Quest, text, true, pirateTomorrowHideTime);
+        while (uiNpc.IsAnimating()) {
+            yield return null;
+        }
 
         MonoSingleton<UIManager>.Instance.SetInputEnabled(true);
         mapCamera.SetInputEnabled(true);
@@ -262,6 +265,8 @@ public class MapDailyTreasure : MonoBehaviour {
     private void OnClicked(InteractiveMapElement element) {
         chest.interactable = false;
         hasAppeared = false;
+        // The chest is found, so Update places it again once the cooldown has passed.
+        isSettingChest = false;
         // Time is stored in UTC and marked important so the cooldown survives restarts.
         lastActivationTime = DateTime.UtcNow;
         Prefs.SetDateTime(prefKey, lastActivationTime, CPlayerPrefs.EPriority.Important);

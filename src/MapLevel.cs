@@ -253,8 +253,7 @@ public class MapLevel : InteractiveMapElement, IEquatable<MapLevel>, IComparable
 
     public bool Equals(MapLevel other)
     {
-        // Returns false when other is this same instance, even though ids match.
-        return other != this && WorldId == other.WorldId && LevelId == other.LevelId;
+        return other != null && WorldId == other.WorldId && LevelId == other.LevelId;
     }
 
     /// <summary>

@@ -83,7 +83,7 @@ public class MapPlayerIcon : MapIcon
 		if (base.IsAnimating() == true) return true;
 		if (scaleUpModifier.IsAnimating == true) return true;
 		// A looping translate animation does not count as busy, or IsAnimating would never end.
-		if (translateModifier.IsAnimating == true && !translateModifier.IsLoopable) return true;
+		if (translateModifier != null && translateModifier.IsAnimating == true && !translateModifier.IsLoopable) return true;
 
 		return false;
 	}
@@ -182,6 +182,13 @@ public class MapPlayerIcon : MapIcon
         // Moves by initialOffset only, matching the gap made or freed by the player; index is not
         // used.
         Vector2 to = reverse ? from - initialOffset : from + initialOffset;
+
+        // Without a translate modifier the icon moves at once.
+        if (translateModifier == null)
+        {
+            transform.position = to;
+            return;
+        }
 
         translateModifier.Reset();
         translateModifier.SetFrom(from);

@@ -38,6 +38,7 @@ public class MapTests
 		Assert.True(Shows(locked, "Locked") && !Shows(locked, "Number") && !Shows(locked, "Unlocked"));
 		Assert.True(MapScene.PlayerIcon.gameObject.activeSelf);
 		Assert.Same(current, MapScene.PlayerIcon.CurrentLevel);
+		Assert.True(current.Equals(current) && !current.Equals(first) && !current.Equals(null));
 		Assert.Equal(current.transform.position, MapScene.PlayerIcon.transform.position);
 		Assert.Equal("MapAmbienceWorld1", MapScene.Ambience.clip.name);
 

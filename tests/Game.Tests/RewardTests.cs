@@ -149,6 +149,10 @@ public class RewardTests
 		Assert.True(narrator.IsVisible);
 		Assert.Equal("Come back tomorrow for more treasure!", Scene.TextOf(narrator.GetComponentInChildren<Narrator>(), "Line"));
 		Assert.True((DateTime.UtcNow - Prefs.GetDateTime("DailyTreasureTime")).TotalMinutes < 1);
+		EngineLoop.Run(80, 0.05F);
+		RewardsScene.DailyTreasure.ShowNarrator();
+		EngineLoop.Run(1, 0.05F);
+		Assert.Equal("Come back tomorrow for more treasure!", Scene.TextOf(narrator.GetComponentInChildren<Narrator>(), "Line"));
 
 		Prefs.SetDateTime("DailyTreasureTime", DateTime.UtcNow.AddHours(-1));
 		SceneChanger.Instance.ChangeTo(EScene.Main);
