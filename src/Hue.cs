@@ -26,7 +26,12 @@ public class Hue : MonoBehaviour {
 
     void Start() {
         // The material is built before the support checks so SetValue can push the initial angle;
-        // it is freed in OnDestroy because HideAndDontSave keeps it out of normal cleanup.
+        // it is freed in OnDestroy because HideAndDontSave keeps it out of normal cleanup. With no
+        // shader there is nothing to build.
+        if (shader == null) {
+            enabled = false;
+            return;
+        }
         material = new Material(shader);
         material.hideFlags = HideFlags.HideAndDontSave;
         SetValue(value);

@@ -185,6 +185,7 @@ public class UIAchievement : MonoBehaviour {
 
     private void Reset() {
         StopAllCoroutines();
+        IsAnimating = false;
 
         claimAnimationCount = 0;
 

@@ -88,6 +88,12 @@ public class UIButtonBehaviour : Button {
         // transitions.
         if (state == Selectable.SelectionState.Disabled) {
             if (previousState != Selectable.SelectionState.Disabled) {
+                // A press that is cut short by the disable lets go of its shrink.
+                rectTransform.localScale = Vector3.one;
+                if (textRectTransform != null) {
+                    textRectTransform.localScale = Vector3.one;
+                }
+
                 Set(disabledMaterial, disabledFontMaterial, Color.white);
             }
 

@@ -279,20 +279,28 @@ public class UIForm : MonoBehaviour {
             }
 
             // Activated before the animations start, since modifiers on an inactive object do not
-            // run.
+            // run. A hide still running no longer counts.
             gameObject.SetActive(true);
             modifiersAnimating = 0;
+            for (int i = 0; i < _hideModifiers.Length; i++)
+            {
+                _hideModifiers[i].modifier.onComplete = null;
+            }
             for (int i = 0; i < _showModifiers.Length; i++)
             {
                 VModifier modifier = _showModifiers[i];
                 // Inactive modifiers are skipped because they would never complete; if all are
-                // skipped the count stays 0 and input is never enabled.
+                // skipped the form is shown at once.
                 if (modifier.modifier.gameObject.activeSelf)
                 {
                     modifiersAnimating++;
                     modifier.modifier.onComplete = OnModifierComplete;
                     modifier.Go(false);
                 }
+            }
+            if (modifiersAnimating == 0)
+            {
+                OnAnimationCompleted(true);
             }
 
             //Play optional audio clip when this form is opened in a non-immediate state
@@ -322,9 +330,13 @@ public class UIForm : MonoBehaviour {
         }
         else
         {
-            // The count restarts, so completions from show modifiers still running can drive it
-            // below 0 and the form is never finished.
+            // The count restarts, and a show still running no longer counts; if every modifier
+            // is skipped the form is hidden at once.
             modifiersAnimating = 0;
+            for (int i = 0; i < _showModifiers.Length; i++)
+            {
+                _showModifiers[i].modifier.onComplete = null;
+            }
             for (int i = 0; i < _hideModifiers.Length; i++)
             {
                 VModifier modifier = _hideModifiers[i];
@@ -334,6 +346,10 @@ public class UIForm : MonoBehaviour {
                     modifier.modifier.onComplete = OnModifierComplete;
                     modifier.Go(false);
                 }
+            }
+            if (modifiersAnimating == 0)
+            {
+                OnAnimationCompleted(false);
             }
 
             //Play optional audio clip when this form is closed in a non-immediate state

@@ -90,9 +90,9 @@ public class UIFormEndGame : UIForm
         // Setup highscore
         subHighscore.Setup(objectives, points, success);
 
-        // With nothing to claim the end sound plays now; otherwise OnClaimRewardCompleted plays it
+        // With no reward page the end sound plays now; otherwise OnClaimRewardCompleted plays it
         // after claiming.
-        if(objectiveCount == 0 && UIAudioController.Instance != null)
+        if(!subClaimReward.IsVisible && UIAudioController.Instance != null)
         {
             UIAudioController.Instance.MultiStageMusicController.PlayEndSound(true);
         }

@@ -93,7 +93,7 @@ public class UIFormGift : UIForm
         else
         {
             chest.Open(false);
-            chestPingPong.SetPauseState(false);
+            chestPingPong.SetPauseState(true);
             isOpen = true;
 
             // Add soft currency

@@ -83,8 +83,8 @@ public class UIFormMain : UIForm
             return;
         }
 
-        // Hide main layout
-        Hide(false);
+        // Hide main layout; the start world is unloaded once the animation ends
+        base.SetVisibility(false);
         if (startWorld != null)
         {
             startWorld.Hide();
@@ -108,9 +108,9 @@ public class UIFormMain : UIForm
             MonoSingleton<AdsManager>.Instance.ShowInterstitial(Data.EAdPlacement.startup, false);
         }
 
-        // The map UI opens only for the show animation. The immediate SetVisibility(false) then
+        // The map UI opens once the hide animation ends. The immediate SetVisibility(false) then
         // unloads the start world.
-        if (visible)
+        if (!visible)
         {
             // Hide main overlay
             SetVisibility(false, true);

@@ -66,19 +66,22 @@ public class UIFormNarrator : UIForm
 		// stacking instances.
 		Unload();
 		// Returns false when the key has no entry in characters, the asset id is unknown, or the
-		// asset does not load as a GameObject.
+		// asset does not load as a GameObject; a form that was showing then hides.
 		if (!TryGet(key, out current))
 		{
+			Hide();
 			return false;
 		}
 		Data.Asset asset = DataStorage.Assets.Get(current.assetId);
 		if (asset == null)
 		{
+			Hide();
 			return false;
 		}
 		loadedObject = AssetLoader.Get(asset) as GameObject;
 		if (loadedObject == null)
 		{
+			Hide();
 			return false;
 		}
 		instantiatedObject = (GameObject)Instantiate(loadedObject);
@@ -109,6 +112,11 @@ public class UIFormNarrator : UIForm
 		if (currentNarrator != null)
 		{
 			currentNarrator.Hide();
+		}
+		else if (IsVisible)
+		{
+			// With no narrator there is no completion to wait for.
+			SetVisibility(false);
 		}
 		isShowing = false;
 	}

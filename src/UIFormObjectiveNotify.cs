@@ -178,8 +178,8 @@ public class UIFormObjectiveNotify : UIForm
     }
 
     /// <summary>
-    /// Only the showing notifications are destroyed; idle ones in availableNotifications stay alive
-    /// for the next level.
+    /// The notifications, showing and idle, are destroyed, since the next level creates its own,
+    /// and the level's objectives are no longer heard.
     /// </summary>
     private void OnLevelUnloaded()
     {
@@ -187,8 +187,22 @@ public class UIFormObjectiveNotify : UIForm
         {
             Destroy(notifications[i].gameObject);
         }
+        for (int i = 0; i < availableNotifications.Count; i++)
+        {
+            Destroy(availableNotifications[i].gameObject);
+        }
 
         notifications.Clear();
+        availableNotifications.Clear();
+
+        if (LevelController.Instance != null)
+        {
+            var currentLevel = LevelController.Instance.CurrentInfo;
+            for (int i = 0; i < currentLevel.Objectives.Length; i++)
+            {
+                currentLevel.Objectives[i].onValueChanged -= OnObjectiveValueChanged;
+            }
+        }
     }
 
     private void OnLevelRestarted()

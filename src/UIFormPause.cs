@@ -129,7 +129,9 @@ public class UIFormPause : UIForm
                 names.Add(unit.IconName);
         }
 
-        // Setup the spirtes used in the scroll view
+        // Setup the spirtes used in the scroll view, in place of those of an earlier setup
+        for (int i = 0; i < unitImages.Length; i++)
+            Destroy(unitImages[i].gameObject);
         unitImages = new Image[names.Count];
         for (int i = 0; i < unitImages.Length; i++)
         {
@@ -406,7 +408,8 @@ public class UIFormPause : UIForm
             Leaderboard.Instance.Fetch(currentLevelInfo.WorldId, currentLevelInfo.Id);
 
 		var facebookLoginHandler = FacebookLoginHandler.Instance;
-		Leaderboard.Instance.Fetch(currentLevelInfo.WorldId, currentLevelInfo.Id);
+		if (Leaderboard.Instance != null)
+			Leaderboard.Instance.Fetch(currentLevelInfo.WorldId, currentLevelInfo.Id);
 		if (facebookLoginHandler != null)
 		{
 			facebookLoginHandler.onAchievementsRecieved -= OnGetAllAchievementsCompleted;

@@ -53,8 +53,11 @@ public class UILargeObjective : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Only the last copy made is tracked, so only that one is destroyed here.
-        Destroy(copyMaterial);
+        // Each image holds its own copy.
+        for (int i = 0; i < toGreyscale.Length; i++)
+        {
+            Destroy(toGreyscale [i].material);
+        }
     }
 
     public void Set(Data.Objective objective, Data.ObjectiveInfo objectiveInfo)

@@ -110,7 +110,7 @@ public class UIOrb : MonoBehaviour {
 
 		// The glow starts once the slide ends, e.g. delay 0.2 plus duration 0.3 starts it at 0.5
 		// s. It plays once and does not loop.
-		delay += translateModifier.Duration;
+		if(translateModifier != null) delay += translateModifier.Duration;
 		runeBase.Play(delay, false);
 
 		yield return null;

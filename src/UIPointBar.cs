@@ -56,8 +56,7 @@ public class UIPointBar : MonoBehaviour {
 
 		// Get events
 		MonoSingleton<LevelController>.Instance.onLevelRestarted += OnLevelRestarted;
-		// Each Setup call adds these handlers again. OnLevelUnloaded removes the level and points
-		// handlers.
+		// Each Setup call adds these handlers again. OnLevelUnloaded removes them.
 		MonoSingleton<LevelController>.Instance.onLevelUnloaded += OnLevelUnloaded;
 		MonoSingleton<LevelController>.Instance.WaveLoader.onWaveStarted += OnWaveStarted;
 		MonoSingleton<Game>.Instance.Statistics.Points.onValueChanged += OnPointValueChanged;
@@ -128,10 +127,12 @@ public class UIPointBar : MonoBehaviour {
 		//*********************************************************
 
 		if(ps != null) ps.Stop();
+		particleCamera.enabled = false;
 
 		if(MonoSingleton<LevelController>.Instance != null) {
 			MonoSingleton<LevelController>.Instance.onLevelRestarted -= OnLevelRestarted;
 			MonoSingleton<LevelController>.Instance.onLevelUnloaded -= OnLevelUnloaded;
+			MonoSingleton<LevelController>.Instance.WaveLoader.onWaveStarted -= OnWaveStarted;
 		}
 		if(MonoSingleton<Game>.Instance != null) {
 			MonoSingleton<Game>.Instance.Statistics.Points.onValueChanged -= OnPointValueChanged;

@@ -135,6 +135,7 @@ public class UIRuneBase : MonoBehaviour {
 		// Reset also drops any pending delayed start.
 		delayTime = 0;
 		delayLoop = false;
+		currentProgress = 0;
 
 		for(int i = 0; i < modifierElements.Length; ++i) {
 			ModifierElement modifierElement = modifierElements[i];
@@ -191,6 +192,8 @@ public class UIRuneBase : MonoBehaviour {
 	public void Hide() {
 		//*********************************************************
 
+		// A hidden rune stays hidden.
+		if(state == EState.Off) return;
 		SetState(EState.Outro);
 		// The outro always starts from 1, so hiding mid-intro jumps to the fully shown look first.
 		currentProgress = 1;

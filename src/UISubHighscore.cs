@@ -238,8 +238,7 @@ public class UISubHighscore : MonoBehaviour
         // Wait for delay
         yield return new WaitForSeconds (delay);
 		
-		// Validate isVisible
-		if (isVisible)
+		// Fade toward the visibility asked for
 		{
 			// Time scale and speed
 			float time = 0f;
@@ -250,8 +249,6 @@ public class UISubHighscore : MonoBehaviour
 
 			// Set start and target values
 			float from = group.alpha;
-			// Inside this branch isVisible is always true, so the target is always 1; a hide
-			// request only waits out the delay and leaves alpha unchanged.
 			float target = isVisible ? 1f : 0f;
 
 			while (time < 1f)
@@ -265,6 +262,10 @@ public class UISubHighscore : MonoBehaviour
 				yield return null;
 			}
 		}
+
+		// A hidden page goes once it has faded out.
+		if (!isVisible)
+			gameObject.SetActive(false);
 	}
 
     // Animate Play button
@@ -326,8 +327,6 @@ public class UISubHighscore : MonoBehaviour
         // Start animation
         else
         {
-            // The non-forced path never calls SetActive(false), so a hidden page stays active and
-            // keeps IsVisible true.
             StartCoroutine(DoAnimation(visible, delay));
         }
 

@@ -30,6 +30,9 @@ public class TitleTests
 		Assert.False(overlay.gameObject.activeSelf);
 
 		Assert.True(EngineLoop.RunUntil(() => world.HasIntroPlayed, 0.05F, 100));
+		MainScene.Title.SetVisibility(true);
+		EngineLoop.Run(20, 0.05F);
+		Assert.True(MainScene.Title.IsInputEnabled && !map.gameObject.activeSelf);
 		MainScene.TapToStart.Click();
 		Assert.True(overlay.IsVisible);
 		Assert.False(MainScene.TapToStart.GetComponentInChildren<UnityEngine.UI.Text>().enabled);
