@@ -149,7 +149,9 @@ public class Leaderboard : MonoSingleton<Leaderboard> {
 		    li.LoadObjectives();
 	    }
 
-        ArrayUtility.Shuffle(fillNames, seed);
+        // A copy is shuffled, so each level's names come from the same order.
+        string[] names = (string[])fillNames.Clone();
+        ArrayUtility.Shuffle(names, seed);
 
         int minValue = 0;
         int maxValue = 0;
@@ -162,7 +164,7 @@ public class Leaderboard : MonoSingleton<Leaderboard> {
 
         for (int i = from; i < maximum; i++) {
             // Names wrap with modulo when maximum exceeds the number of filler names.
-            entries[i] = new WebDataLevelGet.Entry(i, fillNames[i % fillNames.Length], string.Empty, GetPoints(i - 1, maximum - 2, minValue, maxValue));
+            entries[i] = new WebDataLevelGet.Entry(i, names[i % names.Length], string.Empty, GetPoints(i - 1, maximum - 2, minValue, maxValue));
         }
 
 	    if (!wasLoaded) {

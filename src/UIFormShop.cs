@@ -53,10 +53,13 @@ public class UIFormShop : UIForm
 		for (int i = 0; i < products.Length; i++)
 		{
 			UIProduct uIProduct = products[i];
-			// Expects every entry to be non-null, unlike subscribing.
-			uIProduct.onClicked -= OnProductClicked;
-			uIProduct.onTransactionCompleted -= OnTransactionCompleted;
-			uIProduct.onAvailabilityChanged -= OnProductAvailabilityChanged;
+			// Unassigned entries are skipped, as in subscribing.
+			if (!(uIProduct == null))
+			{
+				uIProduct.onClicked -= OnProductClicked;
+				uIProduct.onTransactionCompleted -= OnTransactionCompleted;
+				uIProduct.onAvailabilityChanged -= OnProductAvailabilityChanged;
+			}
 		}
 	}
 

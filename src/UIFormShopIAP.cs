@@ -82,8 +82,8 @@ public class UIFormShopIAP : UIFormShop
 		base.SetVisibility(visible, immediately);
 		if (visible)
 		{
-			// Offline with no cached catalogue shows the unavailable message; the fetch below may
-			// still replace it with the fetching message.
+			// Offline with no cached catalogue shows the unavailable message; the fetch below shows
+			// the fetching message only when online.
 			if (Application.internetReachability == NetworkReachability.NotReachable && !MonoSingleton<IAPManager>.Instance.HasProducts)
 			{
 				SetProductsUnavailableMessage();
@@ -94,7 +94,10 @@ public class UIFormShopIAP : UIFormShop
 			}
 			if (!MonoSingleton<IAPManager>.Instance.HasProducts)
 			{
-				SetFetchingMessage();
+				if (Application.internetReachability != NetworkReachability.NotReachable)
+				{
+					SetFetchingMessage();
+				}
 				string[] productIds = DataStorage.Configuration.GetProductIds();
 				MonoSingleton<IAPManager>.Instance.FetchProducts(productIds);
 			}

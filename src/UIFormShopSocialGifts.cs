@@ -110,7 +110,8 @@ public class UIFormShopSocialGifts : UIFormShop
 			}
 		}
 		HideMessage();
-		// Resubscribes to all products, including ones added here.
+		// Resubscribes to all products, including ones added here, once each.
+		UnsubscribeFromProducts();
 		SubscribeToProducts();
 		scrollRect.SetTarget(0f);
 	}
@@ -149,7 +150,7 @@ public class UIFormShopSocialGifts : UIFormShop
 					{
 						continue;
 					}
-					UIProductSocialGiftClaim uIProductSocialGiftClaim2 = (UIProductSocialGiftClaim)products[i];
+					UIProductSocialGiftClaim uIProductSocialGiftClaim2 = (UIProductSocialGiftClaim)products[j];
 					if (uIProductSocialGiftClaim2.Gift.From != uIProductSocialGiftClaim.Gift.From)
 					{
 						continue;
@@ -205,7 +206,7 @@ public class UIFormShopSocialGifts : UIFormShop
 		{
 			ArrayUtility.Remove(ref products, product);
 		}
-		giftCollecting--;
+		giftCollecting = Mathf.Max(0, giftCollecting - 1);
 		if (giftCollecting < 1)
 		{
 			SetInputEnabled(true);

@@ -64,12 +64,13 @@ public class UILeaderboardContent : MonoBehaviour
 		{
 			array[k] = entry.Entries[k];
 		}
-		// When the player is not among the top rows, the last slot is swapped for the player's
-		// entry, so the player is always shown at the bottom.
+		// When the player is not among the top rows, the player's entry takes the last slot, or
+		// the slot after the rows when there are fewer, so the player is always shown at the bottom.
 		if (!ArrayUtility.Exists(array, player))
 		{
-			ArrayUtility.RemoveAt(ref array, amountOfEntries - 1);
-			ArrayUtility.Insert(ref array, player, amountOfEntries - 1);
+			if (array.Length == amountOfEntries)
+				ArrayUtility.RemoveAt(ref array, amountOfEntries - 1);
+			ArrayUtility.Insert(ref array, player, array.Length);
 		}
 		// Each shown friend id is appended to currentFriendIds, which is only reset by
 		// ClearLeaderboard.

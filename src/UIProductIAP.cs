@@ -171,8 +171,9 @@ public class UIProductIAP : UIProduct
 
 		if(adsEnabled)
 		{
-			// This runs on every SetProduct while ads are on, so each refresh adds the handler
-			// once more.
+			// This runs on every SetProduct while ads are on, so the handler is taken off first and
+			// stays on once.
+			Prefs.onAdsEnabled -= OnAdsEnabledChanged;
 			Prefs.onAdsEnabled += OnAdsEnabledChanged;
 		}
 
@@ -227,8 +228,14 @@ public class UIProductIAP : UIProduct
 	{
 		if(!enabled)
 		{
-			disablesAdsLeft.SetActive(false);
-			disablesAdsRight.SetActive(false);
+			if(disablesAdsLeft != null)
+			{
+				disablesAdsLeft.SetActive(false);
+			}
+			if(disablesAdsRight != null)
+			{
+				disablesAdsRight.SetActive(false);
+			}
 		}
 	}
 

@@ -118,13 +118,14 @@ public class UIProductRewardVideo : UIProduct {
     {
         Time.timeScale = 1f;
         // Fires for every completed video, even one for another placement or with no reward, and
-        // always reports success.
+        // reports whether it was watched.
         if (onTransactionCompleted != null)
         {
-            onTransactionCompleted(true, this);
+            onTransactionCompleted(success, this);
         }
 
-        if(reward == null)
+        // A video that was not watched to its end grants nothing.
+        if(!success || reward == null)
         {
             return;
         }

@@ -265,6 +265,12 @@ public class UIProductSocialGiftClaim : UIProduct {
             _isClaimed = true;
             Prefs.AddSoftCurrency(_gift.Product.GetSoftCurrency());
             MonoSingleton<Energy>.Instance.AddEnergy(_gift.Product.GetEnergy());
+            // The consumable shown on the chest, the gift's first.
+            DailyConsumable consumable = _gift.Product.GetConsumable();
+            if (consumable != null)
+            {
+                Prefs.AddInventoryItem(consumable.Id, consumable.GetAmount());
+            }
         }
         else if (respons == GiftReward.ERespons.AlreadyCollected)
         {

@@ -84,6 +84,11 @@ public class UIProductSocialGiftSend : UIProduct {
             MonoSingleton<GiftReward>.Instance.onSendCompleted -= OnSendComplete;
         }
 
+        if (buttonBehaviour != null)
+        {
+            buttonBehaviour.onClicked -= OnButtonBehaviourClicked;
+        }
+
         if (inviterUI != null)
         {
             inviterUI.onSendToFriends -= OnSendToFriendsClicked;

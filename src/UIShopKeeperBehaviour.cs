@@ -92,8 +92,7 @@ public class UIShopKeeperBehaviour : MonoBehaviour {
             }
         }
 
-        // A visible shopkeeper hides itself at hideTime. DoHide sets isVisible false a frame
-        // later, so Hide can be called twice in that gap.
+        // A visible shopkeeper hides itself at hideTime.
         if (isVisible && Time.time >= hideTime) {
             Hide();
         }
@@ -172,6 +171,8 @@ public class UIShopKeeperBehaviour : MonoBehaviour {
     }
 
     private void Hide() {
+        // No longer visible from now on, so the hide starts once.
+        isVisible = false;
         StartCoroutine(DoHide());
     }
 

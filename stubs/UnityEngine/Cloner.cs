@@ -107,6 +107,9 @@ namespace UnityEngine
 			if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum) return value;
 			if (value is Object obj) return map.TryGetValue(obj, out Object mapped) ? mapped : obj;
 			if (depth > 8 || value is Delegate) return value;
+			// Listeners added at run time are not copied, as in Unity: the copy's event starts empty.
+			if (value is Events.UnityEvent || value.GetType().BaseType is Type b && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>))
+				return Activator.CreateInstance(value.GetType());
 			if (value is Array array)
 			{
 				Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);

@@ -32,6 +32,7 @@ public class SocialTests
 		FacebookLoginHandler.Instance.Login();
 		Assert.True(WebBackendHandler.Instance.IsLoggedIn);
 		Assert.Equal(1001L, Prefs.GetFacebookId());
+		GameBackend.SendGifts(2002, new[] { 1001L }, 1);
 		MainScene.Forms[3].transform.Find("Gifts").GetComponent<Button>().onClick.Invoke();
 		EngineLoop.Run(20, 0.05F);
 		UIProductSocialGiftClaim claim = gifts.GetComponentInChildren<UIProductSocialGiftClaim>();
@@ -62,6 +63,10 @@ public class SocialTests
 		Assert.Equal(5, Energy.Instance.Value);
 		EngineLoop.Run(60, 0.05F);
 		Assert.True(claim == null);
+		UIProductSocialGiftClaim bjorn = gifts.GetComponentInChildren<UIProductSocialGiftClaim>();
+		Assert.Equal("BJORN SENT YOU A GIFT", Scene.TextOf(bjorn, "Line"));
+		bjorn.transform.Find("Claim").GetComponent<UIButtonBehaviour>().onClick.Invoke();
+		Assert.Equal(1, Prefs.GetInventoryItem(1));
 		GiftReward.ERespons second = GiftReward.ERespons.Success;
 		GiftReward.Instance.onCollected += (respons, id) => second = respons;
 		GiftReward.Instance.Collect(1);
