@@ -43,8 +43,9 @@ public class UILargeObjective : MonoBehaviour
     private void Awake()
     {
         // Each image gets its own material copy so the greyscale change below does not affect the
-        // shared material used by other images.
-        for (int i = 0; i < toGreyscale.Length; i++)
+        // shared material used by other images; a Set that ran first has made them.
+        bool hasCopies = copyMaterial != null;
+        for (int i = 0; i < toGreyscale.Length && !hasCopies; i++)
         {
             copyMaterial = new Material (toGreyscale [i].material);
             toGreyscale [i].material = copyMaterial;
@@ -62,9 +63,10 @@ public class UILargeObjective : MonoBehaviour
 
     public void Set(Data.Objective objective, Data.ObjectiveInfo objectiveInfo)
     {
-        for (int i = 0; i < toGreyscale.Length; i++)
+        bool hasCopies = copyMaterial != null;
+        for (int i = 0; i < toGreyscale.Length && !hasCopies; i++)
         {
-            // Makes a new copy each time Set is called, copying the copy already assigned.
+            // Makes the copies when Set runs before Awake; a later Set keeps them.
             copyMaterial = new Material (toGreyscale [i].material);
             toGreyscale [i].material = copyMaterial;
         }
