@@ -27,7 +27,7 @@ public class WaveLoader : ObjectLoader
 		[Header("State")]
 		[SerializeField]
 		private State _state = State.Preloading;
-	private State pausedState = State.Running;
+		private State pausedState = State.Running;
 
 		[SerializeField]
 		[Header("Spawn")]
