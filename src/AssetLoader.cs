@@ -81,7 +81,7 @@ public static class AssetLoader
     {
         for (int i = 0; i < locations.Length; i++)
         {
-            if(locations[i].Unload((EAssetLocation)(byte)i, obj))
+            if(locations[i].Unload((EAssetLocation)i, obj))
             {
                 break;
             }
@@ -114,7 +114,7 @@ public static class AssetLoader
     {
         for (int i = 0; i < locations.Length; i++)
         {
-            locations[i].Clear((EAssetLocation)(byte)i);
+            locations[i].Clear((EAssetLocation)i);
         }
     }
 

@@ -48,21 +48,21 @@ public class EffectCoinParticles : MonoBehaviour
 			for (int i = 0; i < particlesAlive; i++)
 			{
 				ParticleSystem.Particle particle = this.particles[i];
-				Vector3 a = this.target.position - particle.position;
+				Vector3 toTarget = this.target.position - particle.position;
 				// Rotates velocity toward the target by at most rotationSpeed radians per second,
 				// then adds a pull scaled by the curve value.
-				particle.velocity = Vector3.RotateTowards(particle.velocity, a, this.rotationSpeed * Time.deltaTime, 0f);
-				particle.velocity += a * curveDrift;
-				float num = Vector2.Distance(this.target.position, particle.position);
-				if (num < this.distanceToShrink)
+				particle.velocity = Vector3.RotateTowards(particle.velocity, toTarget, this.rotationSpeed * Time.deltaTime, 0f);
+				particle.velocity += toTarget * curveDrift;
+				float distance = Vector2.Distance(this.target.position, particle.position);
+				if (distance < this.distanceToShrink)
 				{
 					// Size falls linearly from roughParticleStartSize at distanceToShrink to 0 at
 					// the target. Example: distance 2.5 of 5 gives half size.
-					particle.size = Mathf.Lerp(0f, this.roughParticleStartSize, num / this.distanceToShrink);
+					particle.size = Mathf.Lerp(0f, this.roughParticleStartSize, distance / this.distanceToShrink);
 				}
 				// Particles within 1 unit, or past the target's x and y at once, are frozen and
 				// hidden, which assumes they approach from below and left.
-				if (num < 1f || (particle.position.x >= this.target.position.x && particle.position.y >= this.target.position.y))
+				if (distance < 1f || (particle.position.x >= this.target.position.x && particle.position.y >= this.target.position.y))
 				{
 					particle.velocity = Vector3.zero;
 					particle.size = 0f;
@@ -72,7 +72,6 @@ public class EffectCoinParticles : MonoBehaviour
 			this._particleSystem.SetParticles(this.particles, particlesAlive);
 			yield return null;
 		}
-		yield break;
 	}
 
 	[Header("Particle systems")]

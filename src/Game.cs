@@ -170,7 +170,7 @@ public class Game : MonoSingleton<Game>
 	private static void Save(LevelInfo info, int points, bool isWon)
 	{
 		int stars = 0;
-		for (int i = 0; i < info.Objectives.Length && i < 3; i++)
+		for (int i = 0; i < info.Objectives.Length && i < DataStorage.Configuration.MaxStars; i++)
 		{
 			if (info.Objectives[i].IsFulfilled())
 			{

@@ -167,10 +167,6 @@ public class LevelGenerator : MonoBehaviour
   /// </summary>
   public void GetPatternsFromSettings()
   {
-    // The count is summed but not used after the loop; each collection's own Patterns list is what
-    // later steps read.
-    int totalCount = 0;
-
     for (int i = 0; i < _patternCollections.Length; ++i)
     {
       Data.PatternCollection pCollection = _patternCollections[i];
@@ -190,8 +186,6 @@ public class LevelGenerator : MonoBehaviour
           _patterns.Add(pattern);
         }
       }
-
-      totalCount += pCollection.Patterns.Count;
     }
   }
 
@@ -258,10 +252,8 @@ public class LevelGenerator : MonoBehaviour
 
           for (int i = 0; i < layers.Length; i++)
           {
-            Data.WaveObjectLayer temp = layers[i];
-
             // Get all waveobjects in the layer.
-            Data.WaveObject[] waves = temp.Objects;
+            Data.WaveObject[] waves = layers[i].Objects;
 
             // Each object layer overwrites the previous result, so only the last object layer of a
             // wave layer forms the pattern.
@@ -676,8 +668,7 @@ public class LevelGenerator : MonoBehaviour
       }
 
       // Create and return.
-      Data.WaveObjectLayer wol = new Data.WaveObjectLayer(waveObjects);
-      return wol;
+      return new Data.WaveObjectLayer(waveObjects);
     }
   }
 }

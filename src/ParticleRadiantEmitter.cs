@@ -29,29 +29,29 @@ public class ParticleRadiantEmitter : MonoBehaviour
 		// Emits emission particles per second of elapsed time. lastSpawnTime only resets after at
 		// least one spawn, so fractional time builds up. Example: 10 per second over 0.25 s emits
 		// 2.
-		int num = Mathf.FloorToInt((Time.time - this.lastSpawnTime) * this.emission);
-		if (num != 0)
+		int spawnCount = Mathf.FloorToInt((Time.time - this.lastSpawnTime) * this.emission);
+		if (spawnCount != 0)
 		{
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < spawnCount; i++)
 			{
-				Vector2 v = UnityEngine.Random.insideUnitCircle.normalized * UnityEngine.Random.Range(this.minVelocity, this.maxVelocity);
+				Vector2 velocity = UnityEngine.Random.insideUnitCircle.normalized * UnityEngine.Random.Range(this.minVelocity, this.maxVelocity);
 				float startSize = UnityEngine.Random.Range(this.minSize, this.maxSize);
-				this.ps.Emit(Vector3.zero, v, startSize, this.ps.startLifetime, this.ps.startColor);
+				this.ps.Emit(Vector3.zero, velocity, startSize, this.ps.startLifetime, this.ps.startColor);
 			}
 			this.lastSpawnTime = Time.time;
 		}
-		ParticleSystem.Particle[] array = new ParticleSystem.Particle[this.ps.particleCount];
-		int particles = this.ps.GetParticles(array);
-		float num2 = Mathf.Lerp(this.hideRadius, this.showRadius, this.normalizedTime);
-		for (int j = 0; j < particles; j++)
+		ParticleSystem.Particle[] particles = new ParticleSystem.Particle[this.ps.particleCount];
+		int particleCount = this.ps.GetParticles(particles);
+		float radius = Mathf.Lerp(this.hideRadius, this.showRadius, this.normalizedTime);
+		for (int j = 0; j < particleCount; j++)
 		{
-			ParticleSystem.Particle particle = array[j];
+			ParticleSystem.Particle particle = particles[j];
 			// Position is recomputed from the origin each frame as velocity times age times
 			// radius, so the velocity acts only as a direction and spread.
-			particle.position = particle.velocity * (particle.startLifetime - particle.lifetime) * num2;
-			array[j] = particle;
+			particle.position = particle.velocity * (particle.startLifetime - particle.lifetime) * radius;
+			particles[j] = particle;
 		}
-		this.ps.SetParticles(array, particles);
+		this.ps.SetParticles(particles, particleCount);
 	}
 
 	public void Show()

@@ -33,7 +33,6 @@ public class PostPlayerObject : PostLoadObject
 		int outfitId = Prefs.GetPlayerEquipment(this._playerId, EEquipmentType.Outfit);
 		int weaponId = Prefs.GetPlayerEquipment(this._playerId, EEquipmentType.Weapon);
 		yield return base.StartCoroutine(this.Setup(unitId, outfitId, weaponId));
-		yield break;
 	}
 
 	public IEnumerator Setup(int unitId, int outfitId, int weaponId)
@@ -57,23 +56,22 @@ public class PostPlayerObject : PostLoadObject
 		// SkeletonAnimation it creates.
 		yield return base.StartCoroutine(this.DoSetOutfit(controller, outfit));
 		controller.Animator.DoReset();
-		SpineSpriteAttacher sa = controller.GetComponentInChildren<SpineSpriteAttacher>();
-		sa.Attach();
+		SpineSpriteAttacher attacher = controller.GetComponentInChildren<SpineSpriteAttacher>();
+		attacher.Attach();
 		this._isLoading = false;
-		yield break;
 	}
 
-	private IEnumerator DoSetOutfit(UnitController controller, Data.Equipment e)
+	private IEnumerator DoSetOutfit(UnitController controller, Data.Equipment equipment)
 	{
-		Data.Asset asset = DataStorage.Assets.Get(e.AssetId);
+		Data.Asset asset = DataStorage.Assets.Get(equipment.AssetId);
 		AsyncAssetRequest request = AssetLoader.GetAsync(asset);
 		while (!request.IsDone())
 		{
 			yield return null;
 		}
-		SkeletonAnimation sa = controller.GetComponentInChildren<SkeletonAnimation>();
+		SkeletonAnimation skeleton = controller.GetComponentInChildren<SkeletonAnimation>();
 		EIOutfit outfit = (request.Object as GameObject).GetComponent<EIOutfit>();
-		outfit.Setup(sa);
+		outfit.Setup(skeleton);
 		// Unloads the previously loaded outfit before keeping the new one, so only one outfit
 		// prefab stays loaded.
 		if (this.outfitPrefab != null)
@@ -81,7 +79,7 @@ public class PostPlayerObject : PostLoadObject
 			AssetLoader.Unload(this.outfitPrefab);
 		}
 		this.outfitPrefab = (request.Object as GameObject);
-		sa.GetComponent<SpineSpriteAttacher>().Attach();
+		skeleton.GetComponent<SpineSpriteAttacher>().Attach();
 		yield return null;
 	}
 

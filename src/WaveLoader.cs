@@ -101,10 +101,10 @@ public class WaveLoader : ObjectLoader
 			for(int i=0;i<waveLayers.Length;++i)
 			{
 					
-					WaveLayer wol = (WaveLayer)waveLayers[i];
-					LayerInformation li = information.GetLayer(wol.Id);
+					WaveLayer layer = (WaveLayer)waveLayers[i];
+					LayerInformation li = information.GetLayer(layer.Id);
 					// Only the final wave is marked last, which makes it ignore its timer.
-					waves[i] = new WaveLoaded(wol, li, i + 1 == waveLayers.Length, spawnTransform.position);
+					waves[i] = new WaveLoaded(layer, li, i + 1 == waveLayers.Length, spawnTransform.position);
 			}
 			
 			uniqueUnitIds.Clear();
@@ -136,8 +136,8 @@ public class WaveLoader : ObjectLoader
 			for(int i=0;i<layers.Length;++i)
 			{
 					
-					WaveLayer wol = layers[i];
-					waves[i] = new WaveLoaded(wol, (i + 1) == layers.Length, spawnTransform.position);
+					WaveLayer layer = layers[i];
+					waves[i] = new WaveLoaded(layer, (i + 1) == layers.Length, spawnTransform.position);
 			}
 
 			List<int> oldUniqueUnitIds = new List<int>(uniqueUnitIds);
@@ -234,19 +234,19 @@ public class WaveLoader : ObjectLoader
 							int count = wave.GetUnitCount(unitId);
 							
 							// Example: previous wave 5, this wave 3 gives 3 + ceil(2.5) = 6.
-							int temp = (count) + Mathf.CeilToInt(previous[j] * 0.5f);
+							int needed = count + Mathf.CeilToInt(previous[j] * 0.5f);
 							previous[j] = count;
 							
 							maxCounts[j]+= count;
 							
-							if(temp > counts[j])
+							if(needed > counts[j])
 							{
-									counts[j] = temp;
+									counts[j] = needed;
 							}
 					}
 			}
 			
-			UnitController[] ucs = new UnitController[counts.Length];
+			UnitController[] templates = new UnitController[counts.Length];
 			for(int i=0,iMax = counts.Length;i<iMax;++i)
 			{
 					Unit unit = DataStorage.Units.Get(uniqueUnitIds[i]);
@@ -255,15 +255,15 @@ public class WaveLoader : ObjectLoader
 					unitObject.transform.parent = transform;
 
 					UnitController controller = unitObject.AddComponent<UnitController>();
-					ucs[i] = controller;
+					templates[i] = controller;
 
 					StartCoroutine(controller.Setup(unit));
 			}
 
 			// All unit templates must finish setup before pools are built from them.
-			for(int i = 0;i<ucs.Length;++i)
+			for(int i = 0;i<templates.Length;++i)
 			{
-					while(ucs[i].IsLoading)
+					while(templates[i].IsLoading)
 					{
 							yield return null;
 					}
@@ -271,7 +271,7 @@ public class WaveLoader : ObjectLoader
 
 			for(int i=0,iMax = counts.Length;i<iMax;++i)
 			{
-					UnitController controller = ucs[i];
+					UnitController controller = templates[i];
 
 					Pool.Create
 					(

@@ -45,7 +45,7 @@ namespace Data
 		/// </summary>
 		public bool HasValue(EElementType type)
 		{
-			return ((byte)type & (byte)_elementType) == 0 ? false : true;
+			return (type & _elementType) != 0;
 		}
 		#endregion
 	}

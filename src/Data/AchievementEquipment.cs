@@ -35,13 +35,13 @@ namespace Data
 
             // Only weapons use the default weapon id; every other type is compared with the
             // default outfit id.
-            Equipment[] array = DataStorage.Equipment.GetArray(_type, true);
+            Equipment[] items = DataStorage.Equipment.GetArray(_type, true);
             int defaultItemId = (_type == EEquipmentType.Weapon) ? DataStorage.Configuration.DefaultWeaponId : DataStorage.Configuration.DefaultOutfitId;
 
             uint count = 0;
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < items.Length; i++)
             {
-                Equipment equipment = array[i];
+                Equipment equipment = items[i];
                 // The default item is unlocked from the start, so counting it would give progress
                 // for free.
                 if(equipment.IsUnlocked && equipment.Id != defaultItemId)

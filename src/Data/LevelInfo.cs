@@ -89,7 +89,7 @@ namespace Data
 		/// </summary>
 		public bool IsQuest(Objective objective)
 		{
-			return System.Array.IndexOf(objectives, objective) >= 3;
+			return System.Array.IndexOf(objectives, objective) >= DataStorage.Configuration.MaxStars;
 		}
 
 		/// <summary>
