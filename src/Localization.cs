@@ -160,10 +160,10 @@ public static class Localization
     {
       for (int i = 0; i < _languages.Count; i++)
       {
-        LanguageInformation temp = _languages.GetAt(i);
-        if (temp.Use && temp.Exists)
+        LanguageInformation entry = _languages.GetAt(i);
+        if (entry.Use && entry.Exists)
         {
-          information.Add(temp);
+          information.Add(entry);
         }
       }
     }
@@ -180,7 +180,7 @@ public static class Localization
     if (previous < 0)
     {
       // Wraps from 0 to 43, giving 44 values in the cycle, the same range as SetNextLanguage.
-      // After a step, 42 is skipped in this direction too.
+      // After a step, Unknown is skipped in this direction too.
       previous = 43;
     }
 
@@ -199,7 +199,7 @@ public static class Localization
         previous = 43;
       }
 
-      if (previous == 42)
+      if (previous == (int) ELanguage.Unknown)
         previous--;
     }
 
@@ -209,7 +209,7 @@ public static class Localization
   {
     int currentLanguage = (int) CurrentLanguage;
 
-    // Steps through values 0 to 43 and wraps to 0. After each failed step, 42 is skipped.
+    // Steps through values 0 to 43 and wraps to 0. After each failed step, Unknown is skipped.
     int next = (currentLanguage + 1) % 44;
     while (next != currentLanguage)
     {
@@ -219,7 +219,7 @@ public static class Localization
       }
 
       next = (next + 1) % 44;
-      if (next == 42)
+      if (next == (int) ELanguage.Unknown)
         next++;
     }
   }
@@ -248,11 +248,11 @@ public static class Localization
   /// <returns></returns>
   public static bool TryGet(string key, out string value, string defaultValue, bool toUpper = true)
   {
-    LVString temp = null;
+    LVString found = null;
 
-    if (language != null && language.TryGet(key, out temp))
+    if (language != null && language.TryGet(key, out found))
     {
-      value = temp.Value;
+      value = found.Value;
     }
     else
     {
@@ -266,7 +266,7 @@ public static class Localization
     }
 
     // True only when the key was found as a string value, even if the default text was used.
-    return (temp != null);
+    return (found != null);
   }
 
   /// <summary>
@@ -278,13 +278,13 @@ public static class Localization
   /// <returns></returns>
   public static bool TryGetInLanguage(string key, out string value, ELanguage language)
   {
-    LVString temp = null;
+    LVString found = null;
 
     // Load the file of the specified language.
     Language languageFile = DataStorage.LoadFile<Language>("Language/" + language.ToString());
-    if (languageFile != null && languageFile.TryGet(key, out temp))
+    if (languageFile != null && languageFile.TryGet(key, out found))
     {
-      value = temp.Value;
+      value = found.Value;
     }
     else
     {
@@ -293,6 +293,6 @@ public static class Localization
       Localization.TryGet(key, out value);
     }
 
-    return (temp != null);
+    return (found != null);
   }
 }

@@ -23,23 +23,23 @@ public class UIConsumableStoreNumber : MonoBehaviour
 	{
 		// Picks the modifier with the largest duration plus delay, e.g. 1+0.5 beats 1.2+0, so
 		// hiding waits for all to finish.
-		float num = 0f;
+		float longestTime = 0f;
 		for (int i = 0; i < modifiers.Length; i++)
 		{
-			float num2 = modifiers[i].Duration + modifiers[i].DelayLeft;
-			if (num2 > num)
+			float time = modifiers[i].Duration + modifiers[i].DelayLeft;
+			if (time > longestTime)
 			{
 				longestModifierIndex = i;
-				num = num2;
+				longestTime = time;
 			}
 		}
-		string s = string.Empty;
+		string postfix = string.Empty;
 		// An unknown localization key is shown as the raw key.
-		if (!Localization.TryGet(postfixKey, out s))
+		if (!Localization.TryGet(postfixKey, out postfix))
 		{
-			s = postfixKey;
+			postfix = postfixKey;
 		}
-		text.text = string.Format("{0}{1} {2}", prefix, amount.ToString(), s);
+		text.text = string.Format("{0}{1} {2}", prefix, amount.ToString(), postfix);
 	}
 
 	private void OnDisable()
@@ -52,9 +52,9 @@ public class UIConsumableStoreNumber : MonoBehaviour
 		base.gameObject.SetActive(true);
 		for (int i = 0; i < modifiers.Length; i++)
 		{
-			UIModifier uIModifier = modifiers[i];
-			uIModifier.Reset();
-			uIModifier.Go();
+			UIModifier modifier = modifiers[i];
+			modifier.Reset();
+			modifier.Go();
 		}
 		// Requires at least one modifier; an empty array fails here.
 		modifiers[longestModifierIndex].onComplete += OnComplete;

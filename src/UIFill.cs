@@ -23,9 +23,9 @@ public class UIFill : MonoBehaviour
 		RectTransform canvasRect = canvas.GetComponent<RectTransform>();
 		// Scales the original size so it covers the canvas. For example, 100x100 on a 200x100
 		// canvas has aspect 1, below 2, so it is scaled by 200/100 to 200x200.
-		float targetA = (size.x / size.y);
-		float exportA = (canvasRect.sizeDelta.x / canvasRect.sizeDelta.y);
-		if(targetA < exportA)
+		float targetAspect = (size.x / size.y);
+		float canvasAspect = (canvasRect.sizeDelta.x / canvasRect.sizeDelta.y);
+		if(targetAspect < canvasAspect)
 		{
 			rect.sizeDelta *= (canvasRect.sizeDelta.x / size.x);
 		}

@@ -87,7 +87,7 @@ public class UICustomFitter : MonoBehaviour {
                 font.GetCharacterInfo(text.text[i], out characterInfo);
                 // Static fonts are measured at their import size, so for example a 32 pt font
                 // drawn at 16 pt scales advances by 0.5.
-                scale = (float)(text.fontSize) / (float)font.fontSize;
+                scale = (float)text.fontSize / font.fontSize;
             }
 
             width += characterInfo.advance * scale;

@@ -220,18 +220,18 @@ public class UIFormObjectiveNotify : UIForm
 		notifications.Clear();
     }
 
-    private void OnObjectiveValueChanged(Objective o)
+    private void OnObjectiveValueChanged(Objective objective)
     {
 		// Fires only once per objective, at the moment it becomes fulfilled and before it is
 		// marked collected.
-		if (o.IsCollected || !o.IsFulfilled())
+		if (objective.IsCollected || !objective.IsFulfilled())
 			return;
 		
-		bool isQuest = LevelController.Instance.CurrentInfo.IsQuest(o);
+		bool isQuest = LevelController.Instance.CurrentInfo.IsQuest(objective);
 		// Point notifications are for non-quest objectives, so the flag passed is the inverse of
 		// IsQuest.
 		var notification = GetAvailable(!isQuest);
-        notification.Set(o, LevelController.Instance.CurrentInfo.IsQuest(o));
+        notification.Set(objective, LevelController.Instance.CurrentInfo.IsQuest(objective));
         notification.SetTargetPosition(yHiddenPosition, true);
 		notification.Show();
 

@@ -150,9 +150,7 @@ public class UIFormPause : UIForm
 
         if (unitImages.Length > 0)
         {
-            var tempImage = unitImages[0];
-
-            var layoutElement = tempImage.GetComponent<LayoutElement>();
+            var layoutElement = unitImages[0].GetComponent<LayoutElement>();
             // Width covers at most maxUnitCount icons plus the gaps between them, and the rest
             // scrolls; e.g. 7 icons, width 64, spacing 4, max 5: 4*5 + 64*5 = 340, plus 2*12 frame
             // = 364.

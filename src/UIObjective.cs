@@ -54,7 +54,7 @@ public class UIObjective : MonoBehaviour
     /// </summary>
     public bool IsReadyToHide { get { return this.isVisible && this.isDown && this.currentDelay <= 0f && this.decorationFinished; } }
 
-    public void Setup(int index, Data.Objective o)
+    public void Setup(int index, Data.Objective objective)
     {
         gameObject.SetActive(true);
 
@@ -85,10 +85,10 @@ public class UIObjective : MonoBehaviour
             this.axeModifiers[i].Reset();
         }
 
-        this.objectiveText.text = o.GetDescription(true);
+        this.objectiveText.text = objective.GetDescription(true);
 
         // Shows the sign when the objective becomes fulfilled. Setup never removes this handler.
-        o.onValueChanged += OnObjectiveValueChanged;
+        objective.onValueChanged += OnObjectiveValueChanged;
     }
 
     public void DoUpdate(float deltaTime)
@@ -121,10 +121,10 @@ public class UIObjective : MonoBehaviour
         }
     }
 
-    private void OnObjectiveValueChanged(Data.Objective o)
+    private void OnObjectiveValueChanged(Data.Objective objective)
     {
         // Only a fulfilled objective not yet collected shows the sign.
-        if (o.IsCollected || !o.IsFulfilled())
+        if (objective.IsCollected || !objective.IsFulfilled())
             return;
 
         Show();

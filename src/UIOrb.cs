@@ -105,7 +105,7 @@ public class UIOrb : MonoBehaviour {
 		}
 		if(canvasModifier != null) {
 			canvasModifier.SetDelay(delay);
-			((UIModifier) canvasModifier).Go(false);
+			canvasModifier.Go(false);
 		}
 
 		// The glow starts once the slide ends, e.g. delay 0.2 plus duration 0.3 starts it at 0.5

@@ -239,28 +239,26 @@ public class UISubHighscore : MonoBehaviour
         yield return new WaitForSeconds (delay);
 		
 		// Fade toward the visibility asked for
+		// Time scale and speed
+		float time = 0f;
+		// Time runs from 0 to 1 at 1/duration per second, so duration 1 fades in over one
+		// second; a zero duration gives an infinite speed and the fade completes in a single
+		// frame.
+		float speed = 1f / duration;
+
+		// Set start and target values
+		float from = group.alpha;
+		float target = isVisible ? 1f : 0f;
+
+		while (time < 1f)
 		{
-			// Time scale and speed
-			float time = 0f;
-			// Time runs from 0 to 1 at 1/duration per second, so duration 1 fades in over one
-			// second; a zero duration gives an infinite speed and the fade completes in a single
-			// frame.
-			float speed = 1f / duration;
+			// Clamp time
+			time = Mathf.Clamp01 (time + Time.deltaTime * speed);
 
-			// Set start and target values
-			float from = group.alpha;
-			float target = isVisible ? 1f : 0f;
+			// Animate alpha
+			group.alpha = Mathf.Lerp (from, target, time);
 
-			while (time < 1f)
-			{
-				// Clamp time
-				time = Mathf.Clamp01 (time + Time.deltaTime * speed);
-
-				// Animate alpha
-				group.alpha = Mathf.Lerp (from, target, time);
-
-				yield return null;
-			}
+			yield return null;
 		}
 
 		// A hidden page goes once it has faded out.
