@@ -9,24 +9,24 @@ public class DailyNotification : LocalNotificationElement
 	/// </summary>
 	public override bool PrepareNotification()
 	{
-		if (!this.activationSat || this.lastActivationTime == new DateTime(1970, 1, 1))
+		if (!this.activationSet || this.lastActivationTime == new DateTime(1970, 1, 1))
 		{
 			return false;
 		}
 		TimeSpan timeSpan = DailyReward.GetTimeTillNext();
 		timeSpan = timeSpan.Add(new TimeSpan(12, 0, 0));
-		int num = (int)timeSpan.TotalSeconds;
-		base.SetSecondsFromNow(num);
-		return num > 0;
+		int seconds = (int)timeSpan.TotalSeconds;
+		base.SetSecondsFromNow(seconds);
+		return seconds > 0;
 	}
 
 	public void SetLastActivationTime(DateTime activationTime)
 	{
 		this.lastActivationTime = activationTime;
-		this.activationSat = true;
+		this.activationSet = true;
 	}
 
-	private bool activationSat;
+	private bool activationSet;
 
 	private DateTime lastActivationTime;
 }

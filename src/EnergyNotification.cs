@@ -10,13 +10,12 @@ public class EnergyNotification : LocalNotificationElement
 	/// </summary>
 	public override bool PrepareNotification()
 	{
-		if (MonoSingleton<global::Energy>.Instance == null)
+		if (MonoSingleton<Energy>.Instance == null)
 		{
 			return false;
 		}
-		float num = MonoSingleton<global::Energy>.Instance.TimeUntilFullEnergy();
-		int num2 = Mathf.FloorToInt(num);
-		base.SetSecondsFromNow(num2);
-		return num > -1f;
+		float secondsUntilFull = MonoSingleton<Energy>.Instance.TimeUntilFullEnergy();
+		base.SetSecondsFromNow(Mathf.FloorToInt(secondsUntilFull));
+		return secondsUntilFull > -1f;
 	}
 }

@@ -156,9 +156,9 @@ public class LocalNotificationManager : MonoSingleton<LocalNotificationManager>
 		}
 	}
 
-	private void ScheduleAndroidNotification(LocalNotificationElement ln)
+	private void ScheduleAndroidNotification(LocalNotificationElement notification)
 	{
-		Prime31.AndroidNotificationConfiguration androidNotificationConfiguration = this.SetConfig(ln);
+		Prime31.AndroidNotificationConfiguration androidNotificationConfiguration = this.SetConfig(notification);
 		if (androidNotificationConfiguration != null)
 		{
 			Prime31.EtceteraAndroid.scheduleNotification(androidNotificationConfiguration);
@@ -172,7 +172,7 @@ public class LocalNotificationManager : MonoSingleton<LocalNotificationManager>
 		{
 			return null;
 		}
-		return new Prime31.AndroidNotificationConfiguration((long)notification.SecondsFromNow, notification.Title, notification.SubTitle, string.Empty)
+		return new Prime31.AndroidNotificationConfiguration(notification.SecondsFromNow, notification.Title, notification.SubTitle, string.Empty)
 		{
 			smallIcon = notification.SmallIcon,
 			largeIcon = notification.LargeIcon,
@@ -204,8 +204,7 @@ public class LocalNotificationManager : MonoSingleton<LocalNotificationManager>
 
 	public void RegisterNotifications()
 	{
-		bool hasAskedForNotificationPermission = Prefs.GetHasAskedForNotificationPermission();
-		if (hasAskedForNotificationPermission)
+		if (Prefs.GetHasAskedForNotificationPermission())
 		{
 			return;
 		}

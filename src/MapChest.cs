@@ -94,16 +94,16 @@ public class MapChest : InteractiveMapElement {
             Data.ConsumableContent[] consumables = content.consumables;
             UIChest.ConsumableContent[] uiConsumables = new UIChest.ConsumableContent[consumables.Length];
             for (int i = 0; i < uiConsumables.Length; i++) {
-                Data.ConsumableContent cc = consumables[i];
+                Data.ConsumableContent consumableContent = consumables[i];
 
-                Data.Consumable c = DataStorage.Consumables.Get(cc.consumableId);
+                Data.Consumable consumable = DataStorage.Consumables.Get(consumableContent.consumableId);
 
                 string name;
-                if (!Localization.TryGet(c.Name, out name)) {
-                    name = c.Name;
+                if (!Localization.TryGet(consumable.Name, out name)) {
+                    name = consumable.Name;
                 }
 
-                uiConsumables[i] = new UIChest.ConsumableContent(cc.consumableId, cc.consumableAmount, name);
+                uiConsumables[i] = new UIChest.ConsumableContent(consumableContent.consumableId, consumableContent.consumableAmount, name);
             }
 
             ui.Setup(content.currencySoftAmount, content.currencyHardAmount, content.energyAmount, content.energyIncreaseAmount, uiConsumables, OnGiftCollected);

@@ -212,12 +212,12 @@ public class MapDailyTreasure : MonoBehaviour {
         // is available; otherwise soft currency is given.
         if (UnityEngine.Random.value <= DataStorage.Configuration.DailyConsumableDropChance && consumables.Length != 0) {
             Data.Consumable consumable = consumables[UnityEngine.Random.Range(0, consumables.Length)];
-            string budgetAssetName;
-            if (!Localization.TryGet(consumable.Name, out budgetAssetName)) {
-                budgetAssetName = consumable.Name;
+            string consumableName;
+            if (!Localization.TryGet(consumable.Name, out consumableName)) {
+                consumableName = consumable.Name;
             }
 
-            ui.Setup(0, 0, 0, 0, new UIChest.ConsumableContent[] { new UIChest.ConsumableContent(consumable.Id, DataStorage.Configuration.DailyConsumableAmount, budgetAssetName) }, null);
+            ui.Setup(0, 0, 0, 0, new UIChest.ConsumableContent[] { new UIChest.ConsumableContent(consumable.Id, DataStorage.Configuration.DailyConsumableAmount, consumableName) }, null);
         } else {
             ui.Setup(DataStorage.Configuration.DailySoftCurrency, 0, 0, 0, new UIChest.ConsumableContent[0], null);
         }

@@ -216,9 +216,9 @@ public class MapLevel : InteractiveMapElement, IEquatable<MapLevel>, IComparable
 		    // the centre.
 		    for (int i = 0; i < icons.Count; i++)
 		    {
-		        MapPlayerIcon rIcon = icons[i];
+		        MapPlayerIcon friendIcon = icons[i];
 
-		        rIcon.MoveIcon(i);
+		        friendIcon.MoveIcon(i);
 		    }
 
 		    return 0;
@@ -239,9 +239,9 @@ public class MapLevel : InteractiveMapElement, IEquatable<MapLevel>, IComparable
 		    // When the player leaves, the friend icons shift back by the same offset.
 		    for (int i = 0; i < icons.Count; i++)
 		    {
-		        MapPlayerIcon rIcon = icons[i];
+		        MapPlayerIcon friendIcon = icons[i];
 
-		        rIcon.MoveIcon(i, true);
+		        friendIcon.MoveIcon(i, true);
 		    }
 		}
 

@@ -92,8 +92,8 @@ public class MapPlayerIcon : MapIcon
 	{
 		if (texture != null)
 		{
-			Vector2 maskScale = new Vector2(1.0f, 1.0f);
-			Vector4 maskOffset = new Vector2(0.0f, 0.0f);
+			Vector2 maskScale;
+			Vector4 maskOffset;
 
 			// Builds a square sprite and gives back the mask offset and scale so the round mask
 			// lines up with the cropped picture.

@@ -78,10 +78,10 @@ public class MapRestrictions
 	/// </summary>
 	public Vector2 GetPoint(MapCamera mapCamera, Vector2 position)
 	{
-		Camera component = mapCamera.GetComponent<Camera>();
-		float num = component.orthographicSize * component.aspect * 2f;
-		float num2 = component.orthographicSize * 2f;
-		Bounds bounds = CalculateMovableArea(new Vector2(num, num2));
+		Camera camera = mapCamera.GetComponent<Camera>();
+		float width = camera.orthographicSize * camera.aspect * 2f;
+		float height = camera.orthographicSize * 2f;
+		Bounds bounds = CalculateMovableArea(new Vector2(width, height));
 		position.x = Mathf.Clamp(position.x, bounds.min.x, bounds.max.x);
 		position.y = Mathf.Clamp(position.y, bounds.min.y, bounds.max.y);
 		return position;
@@ -141,24 +141,24 @@ public class MapRestrictions
 	/// </summary>
 	public Bounds CalculateMovableArea(Vector2 size)
 	{
-		Vector2 size2 = new Vector2();
-		size2.x = Mathf.Clamp(viewableSize.x - size.x, 0f, viewableSize.x);
-		size2.y = Mathf.Clamp(viewableSize.y - size.y, 0f, viewableSize.y);
-		Vector2 vector = viewableCenter;
+		Vector2 movableSize = new Vector2();
+		movableSize.x = Mathf.Clamp(viewableSize.x - size.x, 0f, viewableSize.x);
+		movableSize.y = Mathf.Clamp(viewableSize.y - size.y, 0f, viewableSize.y);
+		Vector2 movableCenter = viewableCenter;
 		// When the view sticks out past the outer bottom or top, the centre is shifted by half the
 		// overflow. Only one of the two edges is corrected.
-		if (vector.y - size.y * 0.5f < YMin)
+		if (movableCenter.y - size.y * 0.5f < YMin)
 		{
-			vector.y += (size.y - viewableSize.y) * 0.5f;
+			movableCenter.y += (size.y - viewableSize.y) * 0.5f;
 		}
-		else if (vector.y + size.y * 0.5f > YMax)
+		else if (movableCenter.y + size.y * 0.5f > YMax)
 		{
-			vector.y -= (size.y - viewableSize.y) * 0.5f;
+			movableCenter.y -= (size.y - viewableSize.y) * 0.5f;
 		}
 		return new Bounds
 		{
-			center = vector,
-			size = size2
+			center = movableCenter,
+			size = movableSize
 		};
 	}
 
@@ -168,16 +168,14 @@ public class MapRestrictions
 	/// </summary>
 	public float GetMaxOrthographicSize(Camera camera)
 	{
-		float num = size.x * 0.5f / camera.aspect;
-		float num2 = size.y * 0.5f;
-		return Mathf.Min(num, num2);
+		return Mathf.Min(size.x * 0.5f / camera.aspect, size.y * 0.5f);
 	}
 
 	/// <summary>
 	/// Red marks the outer bounds, yellow the viewable area and blue the movable area for the given
 	/// camera, which may be null.
 	/// </summary>
-	public void OnDrawGizmos(MapCamera camera)
+	public void OnDrawGizmos(MapCamera mapCamera)
 	{
 		Gizmos.color = Color.red;
 		Gizmos.DrawLine(new Vector3(XMin, YMax), new Vector3(XMax, YMax));
@@ -189,14 +187,14 @@ public class MapRestrictions
 		Gizmos.DrawLine(new Vector3(ViewableXMin, ViewableYMin), new Vector3(ViewableXMax, ViewableYMin));
 		Gizmos.DrawLine(new Vector3(ViewableXMin, ViewableYMin), new Vector3(ViewableXMin, ViewableYMax));
 		Gizmos.DrawLine(new Vector3(ViewableXMax, ViewableYMin), new Vector3(ViewableXMax, ViewableYMax));
-		if (camera != null)
+		if (mapCamera != null)
 		{
-			Camera component = camera.GetComponent<Camera>();
-			if (component != null)
+			Camera camera = mapCamera.GetComponent<Camera>();
+			if (camera != null)
 			{
-				float num = component.orthographicSize * component.aspect * 2f;
-				float num2 = component.orthographicSize * 2f;
-				Bounds bounds = CalculateMovableArea(new Vector2(num, num2));
+				float width = camera.orthographicSize * camera.aspect * 2f;
+				float height = camera.orthographicSize * 2f;
+				Bounds bounds = CalculateMovableArea(new Vector2(width, height));
 				Gizmos.color = Color.blue;
 				Gizmos.DrawLine(new Vector3(bounds.min.x, bounds.max.y), new Vector3(bounds.max.x, bounds.max.y));
 				Gizmos.DrawLine(new Vector3(bounds.min.x, bounds.min.y), new Vector3(bounds.max.x, bounds.min.y));

@@ -61,7 +61,7 @@ public class Narrator : MonoBehaviour
 			TextColor textColor = colors[i];
 			if (text.Contains(textColor.key))
 			{
-				return text.Replace(textColor.key, "#" + ColorUtility.RGBAToHex(textColor.color));
+				return text.Replace(textColor.key, "#" + ColorUtility.ToHtmlStringRGBA(textColor.color));
 			}
 		}
 		return text;

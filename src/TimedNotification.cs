@@ -11,8 +11,7 @@ public class TimedNotification : LocalNotificationElement
 	public override bool PrepareNotification()
 	{
 		TimeSpan timeSpan = new TimeSpan(this.days, this.hours, this.minutes, this.seconds);
-		int num = (int)timeSpan.TotalSeconds;
-		base.SetSecondsFromNow(num);
+		base.SetSecondsFromNow((int)timeSpan.TotalSeconds);
 		return true;
 	}
 

@@ -132,17 +132,17 @@ public class UIChest : MonoBehaviour
         }
     }
 
-    public void Setup(int soft, int hard, int energy, int consumableId, int consumable, string consumableName)
+    public void Setup(int soft, int hard, int energy, int consumableId, int consumableAmount, string consumableName)
     {
         // Overload without max energy; the max energy line gets 0 and so stays hidden.
-        Setup(soft, hard, energy, 0, consumableId, consumable, consumableName);
+        Setup(soft, hard, energy, 0, consumableId, consumableAmount, consumableName);
     }
 
     /// <summary>
     /// Single-consumable overload. An id with no matching slot becomes an empty list, so the chest
     /// shows no consumable at all.
     /// </summary>
-    public void Setup(int soft, int hard, int energy, int maxEnergy, int consumableId, int consumable, string consumableName)
+    public void Setup(int soft, int hard, int energy, int maxEnergy, int consumableId, int consumableAmount, string consumableName)
     {
         Content info = GetConsumable(consumableId);
         ConsumableContent[] consumables = new ConsumableContent[0];
@@ -150,7 +150,7 @@ public class UIChest : MonoBehaviour
         {
             consumables = new ConsumableContent[]
             {
-                new ConsumableContent(consumableId, consumable, consumableName)
+                new ConsumableContent(consumableId, consumableAmount, consumableName)
             };
         }
         Setup(soft, hard, energy, maxEnergy, consumables);
@@ -223,7 +223,7 @@ public class UIChest : MonoBehaviour
         }
 
         // Text stays hidden until PostOpen, so the amounts only appear once the chest is open.
-        this.textRootObj.gameObject.SetActive(false);
+        this.textRootObj.SetActive(false);
 
         // Show the highest rewards
         if (this.contentSoft != null)

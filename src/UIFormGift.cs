@@ -125,8 +125,8 @@ public class UIFormGift : UIForm
             // Add consumables
             for (int i = 0; i < consumables.Length; i++)
             {
-                UIChest.ConsumableContent c = consumables[i];
-                Prefs.AddInventoryItem(c.consumableId, c.value);
+                UIChest.ConsumableContent consumable = consumables[i];
+                Prefs.AddInventoryItem(consumable.consumableId, consumable.value);
             }
 
             // Invoke callback

@@ -84,13 +84,13 @@ public class UIFormNarrator : UIForm
 			Hide();
 			return false;
 		}
-		instantiatedObject = (GameObject)Instantiate(loadedObject);
-		RectTransform component = instantiatedObject.GetComponent<RectTransform>();
+		instantiatedObject = Instantiate(loadedObject);
+		RectTransform narratorTransform = instantiatedObject.GetComponent<RectTransform>();
 		// Parenting to the pivot then resetting scale and position keeps the prefab's size and
 		// centres it on the pivot.
-		component.SetParent(pivotTransform);
-		component.localScale = Vector3.one;
-		component.localPosition = Vector3.zero;
+		narratorTransform.SetParent(pivotTransform);
+		narratorTransform.localScale = Vector3.one;
+		narratorTransform.localPosition = Vector3.zero;
 		currentNarrator = instantiatedObject.GetComponent<Narrator>();
 		// The completion handler unloads the instance once the hide animation ends; Unload removes
 		// this subscription.

@@ -242,7 +242,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Eight hex digits, two for each channel: red, green, blue, alpha.
 		/// </summary>
-		public static string RGBAToHex(Color c)
+		public static string ToHtmlStringRGBA(Color c)
 		{
 			Func<float, int> b = v => Mathf.RoundToInt(Mathf.Clamp01(v) * 255F);
 			return string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", b(c.r), b(c.g), b(c.b), b(c.a));
