@@ -357,16 +357,16 @@ public class Leaderboard : MonoSingleton<Leaderboard> {
             WebDataLevelGet.Entry[] data = new WebDataLevelGet.Entry[0];
             if (Prefs.TryGetLeaderboardEntry(_worldId, _levelId, out data)) {
                 if (!useFill) {
-                    System.Collections.ArrayList array = new System.Collections.ArrayList(data.Length);
+                    System.Collections.ArrayList kept = new System.Collections.ArrayList(data.Length);
                     for (int i = 0; i < data.Length; i++) {
                         WebDataLevelGet.Entry entry = data[i];
                         // Without fill, stored filler rows are dropped; ids 5 and below are
                         // treated as fillers, matching the small ids given to filler entries.
                         if (entry.Id == Prefs.GetFacebookId() || entry.Id > 5) {
-                            array.Add(entry);
+                            kept.Add(entry);
                         }
                     }
-                    data = (WebDataLevelGet.Entry[])array.ToArray(typeof(WebDataLevelGet.Entry));
+                    data = (WebDataLevelGet.Entry[])kept.ToArray(typeof(WebDataLevelGet.Entry));
                 }
 
                 _entries = data;

@@ -241,7 +241,7 @@ public class UIAchievement : MonoBehaviour {
             var rt = coin.GetComponent<RectTransform>();
             // Coins are placed on the enclosing canvas as the last child so they draw above the
             // card.
-            rt.SetParent((RectTransform)GetComponentInParent<Canvas>().GetComponent<RectTransform>());
+            rt.SetParent(GetComponentInParent<Canvas>().GetComponent<RectTransform>());
             rt.SetAsLastSibling();
             rt.position = coinDepartureTransform.position;
             rt.localScale = Vector3.one;
@@ -259,9 +259,9 @@ public class UIAchievement : MonoBehaviour {
             // Counts each started modifier; every completion decrements it, and the wait below
             // ends at zero.
             claimAnimationCount++;
-            var m = modifiers[i];
-            m.onComplete += OnClaimAnimationComplete;
-            m.Go();
+            var modifier = modifiers[i];
+            modifier.onComplete += OnClaimAnimationComplete;
+            modifier.Go();
         }
 
         // The level after collection indexes the next star to animate, if there is one.
@@ -313,13 +313,13 @@ public class UIAchievement : MonoBehaviour {
             float time = 0f;
             float speed = 1f / duration;
 
-            int v = reward;
+            int shown = reward;
             // Lerps the shown amount from reward down to 0 over duration seconds.
             while (time < 1f) {
                 time += Time.deltaTime * speed;
 
-                v = Mathf.RoundToInt(Mathf.Lerp(reward, 0, time));
-                rewardText.text = v.ToString("#,##0");
+                shown = Mathf.RoundToInt(Mathf.Lerp(reward, 0, time));
+                rewardText.text = shown.ToString("#,##0");
 
                 yield return null;
             }

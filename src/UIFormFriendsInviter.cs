@@ -132,16 +132,16 @@ public class UIFormFriendsInviter : UIForm
 
             // Only friends not already present get a new row, so calling this on every Show adds
             // no duplicate rows.
-            UISelectableFriend sel = Instantiate<UISelectableFriend>(selectableFriendsPrefab);
+            UISelectableFriend selectable = Instantiate<UISelectableFriend>(selectableFriendsPrefab);
 
             Friends.Friend friend = friendsAvailable[i];
-            bool isImageLoadedInMapIt = friend.Texture != null;
-            sel.Setup(friend.Id, friend.Name, isImageLoadedInMapIt);
-            sel.transform.SetParent(contentTransform);
-            sel.transform.localScale = Vector3.one;
-            sel.SelectedToggle.onValueChanged.AddListener(OnFriendToggled);
+            bool isImageLoadedInMap = friend.Texture != null;
+            selectable.Setup(friend.Id, friend.Name, isImageLoadedInMap);
+            selectable.transform.SetParent(contentTransform);
+            selectable.transform.localScale = Vector3.one;
+            selectable.SelectedToggle.onValueChanged.AddListener(OnFriendToggled);
 
-            ArrayUtility.Add(ref selectableFriends, sel);
+            ArrayUtility.Add(ref selectableFriends, selectable);
         }
     }
 
@@ -250,12 +250,12 @@ public class UIFormFriendsInviter : UIForm
 
         for (int i = 0; i < selectableFriends.Length; i++)
         {            
-            UISelectableFriend sel = selectableFriends[i];
+            UISelectableFriend selectable = selectableFriends[i];
             // GetFriend is assumed to find every listed id; a friend that has been removed since
-            // would make f.Texture fail.
-            Friends.Friend f = MonoSingleton<Friends>.Instance.List.GetFriend(sel.Id);
-            sel.ImageLoadedInMap = f.Texture != null;
-            sel.SetVisible();
+            // would make friend.Texture fail.
+            Friends.Friend friend = MonoSingleton<Friends>.Instance.List.GetFriend(selectable.Id);
+            selectable.ImageLoadedInMap = friend.Texture != null;
+            selectable.SetVisible();
         }
 
         UpdateFriendsIcons();
@@ -281,8 +281,8 @@ public class UIFormFriendsInviter : UIForm
         {
             for (int i = 0; i < selectableFriends.Length; i++)
             {
-                UISelectableFriend sel = selectableFriends[i];
-                sel.SetInvisible();
+                UISelectableFriend selectable = selectableFriends[i];
+                selectable.SetInvisible();
             }
         }
     }

@@ -37,13 +37,13 @@ public class UIFormShop : UIForm
 	{
 		for (int i = 0; i < products.Length; i++)
 		{
-			UIProduct uIProduct = products[i];
+			UIProduct product = products[i];
 			// Unassigned entries in products are skipped here and in SetVisibility.
-			if (!(uIProduct == null))
+			if (product != null)
 			{
-				uIProduct.onClicked += OnProductClicked;
-				uIProduct.onTransactionCompleted += OnTransactionCompleted;
-				uIProduct.onAvailabilityChanged += OnProductAvailabilityChanged;
+				product.onClicked += OnProductClicked;
+				product.onTransactionCompleted += OnTransactionCompleted;
+				product.onAvailabilityChanged += OnProductAvailabilityChanged;
 			}
 		}
 	}
@@ -52,13 +52,13 @@ public class UIFormShop : UIForm
 	{
 		for (int i = 0; i < products.Length; i++)
 		{
-			UIProduct uIProduct = products[i];
+			UIProduct product = products[i];
 			// Unassigned entries are skipped, as in subscribing.
-			if (!(uIProduct == null))
+			if (product != null)
 			{
-				uIProduct.onClicked -= OnProductClicked;
-				uIProduct.onTransactionCompleted -= OnTransactionCompleted;
-				uIProduct.onAvailabilityChanged -= OnProductAvailabilityChanged;
+				product.onClicked -= OnProductClicked;
+				product.onTransactionCompleted -= OnTransactionCompleted;
+				product.onAvailabilityChanged -= OnProductAvailabilityChanged;
 			}
 		}
 	}

@@ -33,20 +33,20 @@ public class UIFormShopIAP : UIFormShop
 	protected override void OnProductAvailabilityChanged(bool availability, UIProduct product)
 	{
 		base.OnProductAvailabilityChanged(availability, product);
-		bool flag = true;
+		bool allAvailable = true;
 		// The overlay is hidden only once every product reports available; one unavailable product
 		// keeps it up.
 		for (int i = 0; i < products.Length; i++)
 		{
 			// Direct cast: every entry in products must be a UIProductIAP.
-			UIProductIAP uIProductIAP = (UIProductIAP)products[i];
-			if (!uIProductIAP.IsAvailable())
+			UIProductIAP iapProduct = (UIProductIAP)products[i];
+			if (!iapProduct.IsAvailable())
 			{
-				flag = false;
+				allAvailable = false;
 				break;
 			}
 		}
-		if (flag)
+		if (allAvailable)
 		{
 			HideMessage();
 			HighlightProduct();

@@ -28,11 +28,11 @@ public class UIFormShopSocialGifts : UIFormShop
 	protected override void Awake()
 	{
 		base.Awake();
-		GiftReward instance = MonoSingleton<GiftReward>.Instance;
-		if (instance != null)
+		GiftReward giftReward = MonoSingleton<GiftReward>.Instance;
+		if (giftReward != null)
 		{
-			instance.onReceivedList += OnReceivedList;
-			instance.FetchGifts();
+			giftReward.onReceivedList += OnReceivedList;
+			giftReward.FetchGifts();
 		}
 		scrollRect.onValueChanged.AddListener(OnScrollRectValueChanged);
 	}
@@ -40,10 +40,10 @@ public class UIFormShopSocialGifts : UIFormShop
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
-		GiftReward instance = MonoSingleton<GiftReward>.Instance;
-		if (instance != null)
+		GiftReward giftReward = MonoSingleton<GiftReward>.Instance;
+		if (giftReward != null)
 		{
-			instance.onReceivedList -= OnReceivedList;
+			giftReward.onReceivedList -= OnReceivedList;
 		}
 	}
 
@@ -83,7 +83,7 @@ public class UIFormShopSocialGifts : UIFormShop
 		GiftProduct[] gifts = MonoSingleton<GiftReward>.Instance.Gifts;
 		for (int i = 0; i < gifts.Length; i++)
 		{
-			bool flag = false;
+			bool isShown = false;
 			for (int j = 0; j < products.Length; j++)
 			{
 				// Exact type check, so subclasses of UIProductSocialGiftClaim are skipped.
@@ -91,22 +91,22 @@ public class UIFormShopSocialGifts : UIFormShop
 				{
 					continue;
 				}
-				UIProductSocialGiftClaim uIProductSocialGiftClaim = (UIProductSocialGiftClaim)products[j];
+				UIProductSocialGiftClaim claim = (UIProductSocialGiftClaim)products[j];
 				// Matches on gift Id so a gift already shown is not added twice.
-				if (uIProductSocialGiftClaim.Gift.Id == gifts[i].Id)
+				if (claim.Gift.Id == gifts[i].Id)
 				{
-					flag = true;
+					isShown = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!isShown)
 			{
-				UIProductSocialGiftClaim uIProductSocialGiftClaim2 = Object.Instantiate(_acceptGiftPrefab);
-				ArrayUtility.Add(ref products, uIProductSocialGiftClaim2);
-				uIProductSocialGiftClaim2.SetProduct(gifts[i]);
-				uIProductSocialGiftClaim2.transform.SetParent(contentTransform);
-				uIProductSocialGiftClaim2.transform.localScale = Vector3.one;
-				uIProductSocialGiftClaim2.onGiftCollecting += OnGiftCollecting;
+				UIProductSocialGiftClaim newClaim = Object.Instantiate(_acceptGiftPrefab);
+				ArrayUtility.Add(ref products, newClaim);
+				newClaim.SetProduct(gifts[i]);
+				newClaim.transform.SetParent(contentTransform);
+				newClaim.transform.localScale = Vector3.one;
+				newClaim.onGiftCollecting += OnGiftCollecting;
 			}
 		}
 		HideMessage();
@@ -137,21 +137,21 @@ public class UIFormShopSocialGifts : UIFormShop
 			{
 				continue;
 			}
-			UIProductSocialGiftClaim uIProductSocialGiftClaim = (UIProductSocialGiftClaim)products[i];
-			RectTransform rtTransform = uIProductSocialGiftClaim.RtTransform;
+			UIProductSocialGiftClaim claim = (UIProductSocialGiftClaim)products[i];
+			RectTransform rtTransform = claim.RtTransform;
 			// Treats a view as off screen when its x lies outside the content offset range widened
 			// by its own width and the mask width.
 			if (Mathf.Abs(contentTransform.rect.width * 0.5f - contentTransform.anchoredPosition.x) > Mathf.Abs(rtTransform.anchoredPosition.x) + rtTransform.rect.width || Mathf.Abs(rtTransform.anchoredPosition.x) > Mathf.Abs(contentTransform.rect.width * 0.5f - contentTransform.anchoredPosition.x) + maskTransform.rect.width)
 			{
-				bool flag = false;
+				bool isSenderShown = false;
 				for (int j = 0; j < products.Length; j++)
 				{
 					if (products[j].GetType() != typeof(UIProductSocialGiftClaim))
 					{
 						continue;
 					}
-					UIProductSocialGiftClaim uIProductSocialGiftClaim2 = (UIProductSocialGiftClaim)products[j];
-					if (uIProductSocialGiftClaim2.Gift.From != uIProductSocialGiftClaim.Gift.From)
+					UIProductSocialGiftClaim other = (UIProductSocialGiftClaim)products[j];
+					if (other.Gift.From != claim.Gift.From)
 					{
 						continue;
 					}
@@ -162,17 +162,17 @@ public class UIFormShopSocialGifts : UIFormShop
 							continue;
 						}
 					}
-					flag = true;
+					isSenderShown = true;
 					break;
 				}
-				if (!flag)
+				if (!isSenderShown)
 				{
-					uIProductSocialGiftClaim.SetInvisible();
+					claim.SetInvisible();
 				}
 			}
 			else
 			{
-				uIProductSocialGiftClaim.SetVisible();
+				claim.SetVisible();
 			}
 		}
 	}
@@ -222,8 +222,8 @@ public class UIFormShopSocialGifts : UIFormShop
 			{
 				if (products[i].GetType() == typeof(UIProductSocialGiftClaim))
 				{
-					UIProductSocialGiftClaim uIProductSocialGiftClaim = (UIProductSocialGiftClaim)products[i];
-					uIProductSocialGiftClaim.SetInvisible();
+					UIProductSocialGiftClaim claim = (UIProductSocialGiftClaim)products[i];
+					claim.SetInvisible();
 				}
 			}
 			UnsubscribeFromProducts();
@@ -248,12 +248,12 @@ public class UIFormShopSocialGifts : UIFormShop
 				{
 					continue;
 				}
-				UIProductSocialGiftClaim uIProductSocialGiftClaim = (UIProductSocialGiftClaim)products[i];
-				Friends.Friend friend = MonoSingleton<Friends>.Instance.List.GetFriend(uIProductSocialGiftClaim.Gift.From);
+				UIProductSocialGiftClaim claim = (UIProductSocialGiftClaim)products[i];
+				Friends.Friend friend = MonoSingleton<Friends>.Instance.List.GetFriend(claim.Gift.From);
 				// Flags gifts whose sender picture is already loaded.
 				if (friend.Texture != null)
 				{
-					uIProductSocialGiftClaim.ImageLoadedInMap = true;
+					claim.ImageLoadedInMap = true;
 				}
 			}
 			SetFetchingMessage();

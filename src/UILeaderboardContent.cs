@@ -50,48 +50,48 @@ public class UILeaderboardContent : MonoBehaviour
 		// scores.
 		entry.Sort();
 		WebDataLevelGet.Entry player = new WebDataLevelGet.Entry();
-		for (int j = 0; j < entry.Entries.Length; j++)
+		for (int i = 0; i < entry.Entries.Length; i++)
 		{
-			if (entry.Entries[j].Id == facebookId)
+			if (entry.Entries[i].Id == facebookId)
 			{
-				player = entry.Entries[j];
+				player = entry.Entries[i];
 				break;
 			}
 		}
 		// Takes at most amountOfEntries rows; fewer entries give a shorter array.
-		WebDataLevelGet.Entry[] array = new WebDataLevelGet.Entry[Mathf.Min(amountOfEntries, entry.Entries.Length)];
-		for (int k = 0; k < array.Length; k++)
+		WebDataLevelGet.Entry[] rows = new WebDataLevelGet.Entry[Mathf.Min(amountOfEntries, entry.Entries.Length)];
+		for (int i = 0; i < rows.Length; i++)
 		{
-			array[k] = entry.Entries[k];
+			rows[i] = entry.Entries[i];
 		}
 		// When the player is not among the top rows, the player's entry takes the last slot, or
 		// the slot after the rows when there are fewer, so the player is always shown at the bottom.
-		if (!ArrayUtility.Exists(array, player))
+		if (!ArrayUtility.Exists(rows, player))
 		{
-			if (array.Length == amountOfEntries)
-				ArrayUtility.RemoveAt(ref array, amountOfEntries - 1);
-			ArrayUtility.Insert(ref array, player, array.Length);
+			if (rows.Length == amountOfEntries)
+				ArrayUtility.RemoveAt(ref rows, amountOfEntries - 1);
+			ArrayUtility.Insert(ref rows, player, rows.Length);
 		}
 		// Each shown friend id is appended to currentFriendIds, which is only reset by
 		// ClearLeaderboard.
-		leaderboardPlayers = new UILeaderboardPlayer[Mathf.Min(array.Length, amountOfEntries)];
-		for (int l = 0; l < array.Length; l++)
+		leaderboardPlayers = new UILeaderboardPlayer[Mathf.Min(rows.Length, amountOfEntries)];
+		for (int i = 0; i < rows.Length; i++)
 		{
-			WebDataLevelGet.Entry pl = array[l];
-			UILeaderboardPlayer uILeaderboardPlayer = Object.Instantiate(leaderboardPrefab);
-			bool flag = pl.Id.Equals(facebookId);
-			uILeaderboardPlayer.Set(l, pl.Name, pl.Points, flag, false, pl.Id);
-			uILeaderboardPlayer.SetVisibility(true);
-			if (!flag)
+			WebDataLevelGet.Entry row = rows[i];
+			UILeaderboardPlayer leaderboardPlayer = Object.Instantiate(leaderboardPrefab);
+			bool isPlayer = row.Id.Equals(facebookId);
+			leaderboardPlayer.Set(i, row.Name, row.Points, isPlayer, false, row.Id);
+			leaderboardPlayer.SetVisibility(true);
+			if (!isPlayer)
 			{
-				ArrayUtility.Add(ref currentFriendIds, pl.Id);
+				ArrayUtility.Add(ref currentFriendIds, row.Id);
 			}
-			RectTransform component = uILeaderboardPlayer.GetComponent<RectTransform>();
-			component.SetParent(contentTransform);
-			component.localScale = Vector3.one;
+			RectTransform rowTransform = leaderboardPlayer.GetComponent<RectTransform>();
+			rowTransform.SetParent(contentTransform);
+			rowTransform.localScale = Vector3.one;
 			// Rows appear after 1.25 seconds plus 0.1 per rank, so they show top to bottom.
-			uILeaderboardPlayer.Show(1.25f + (float)l * 0.1f, l, isImmediate);
-			leaderboardPlayers[l] = uILeaderboardPlayer;
+			leaderboardPlayer.Show(1.25f + i * 0.1f, i, isImmediate);
+			leaderboardPlayers[i] = leaderboardPlayer;
 		}
 	}
 
@@ -104,25 +104,25 @@ public class UILeaderboardContent : MonoBehaviour
 		long facebookId = Prefs.GetFacebookId();
 		Leaderboard.Entry entry = MonoSingleton<Leaderboard>.Instance.GetEntry(li.WorldId, li.Id);
 		leaderboardPlayers = new UILeaderboardPlayer[1];
-		WebDataLevelGet.Entry entry2 = new WebDataLevelGet.Entry();
-		// If the player is not found, entry2 stays a default entry.
-		for (int j = 0; j < entry.Entries.Length; j++)
+		WebDataLevelGet.Entry player = new WebDataLevelGet.Entry();
+		// If the player is not found, player stays a default entry.
+		for (int i = 0; i < entry.Entries.Length; i++)
 		{
-			WebDataLevelGet.Entry entry3 = entry.Entries[j];
-			if (entry3.Id.Equals(facebookId))
+			WebDataLevelGet.Entry row = entry.Entries[i];
+			if (row.Id.Equals(facebookId))
 			{
-				entry2 = entry3;
+				player = row;
 			}
 		}
-		UILeaderboardPlayer uILeaderboardPlayer = Object.Instantiate(leaderboardPrefab);
+		UILeaderboardPlayer leaderboardPlayer = Object.Instantiate(leaderboardPrefab);
 		// Passes -1 as the id so the single logged-out row is not tied to a friend.
-		uILeaderboardPlayer.Set(0, entry2.Name, entry2.Points, entry2.Id.Equals(facebookId), true, -1L);
-		uILeaderboardPlayer.SetVisibility(true);
-		RectTransform component = uILeaderboardPlayer.GetComponent<RectTransform>();
-		component.SetParent(contentTransform);
-		component.localScale = Vector3.one;
-		uILeaderboardPlayer.Show(0f, 0, true);
-		leaderboardPlayers[0] = uILeaderboardPlayer;
+		leaderboardPlayer.Set(0, player.Name, player.Points, player.Id.Equals(facebookId), true, -1L);
+		leaderboardPlayer.SetVisibility(true);
+		RectTransform rowTransform = leaderboardPlayer.GetComponent<RectTransform>();
+		rowTransform.SetParent(contentTransform);
+		rowTransform.localScale = Vector3.one;
+		leaderboardPlayer.Show(0f, 0, true);
+		leaderboardPlayers[0] = leaderboardPlayer;
 	}
 
 	/// <summary>

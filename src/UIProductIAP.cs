@@ -250,13 +250,13 @@ public class UIProductIAP : UIProduct
 
 		if(titleText != null)
 		{
-			string str;
-			if(!Localization.TryGet(titleKey, out str))
+			string title;
+			if(!Localization.TryGet(titleKey, out title))
 			{
-				str = titleKey;
+				title = titleKey;
 			}
 
-			titleText.text = str;
+			titleText.text = title;
 		}
 	}
 

@@ -15,21 +15,21 @@ public class UIProductIAPCoins : UIProductIAP
 			return;
 		}
 
-		string str;
-		if(!Localization.TryGet(titleKey, out str))
+		string title;
+		if(!Localization.TryGet(titleKey, out title))
 		{
-			str = titleKey;
+			title = titleKey;
 		}
 
 		if(linebreakInText)
 		{
 			// Puts the soft-currency amount before the title, for example "500\nCoins" or "500
 			// Coins".
-			titleText.text = string.Format("{0}\n{1}", _content.currencySoftAmount, str);
+			titleText.text = string.Format("{0}\n{1}", _content.currencySoftAmount, title);
 		}
 		else
 		{
-			titleText.text = string.Format("{0} {1}", _content.currencySoftAmount, str);
+			titleText.text = string.Format("{0} {1}", _content.currencySoftAmount, title);
 		}
 	}
 }

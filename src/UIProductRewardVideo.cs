@@ -187,21 +187,21 @@ public class UIProductRewardVideo : UIProduct {
 
         RewardVideo rewardVideo = MonoSingleton<AdsManager>.Instance.GetRewardVideoByPlacement(placement);
 
-        string key;
-        if (!Localization.TryGet(incentiveKey, out key))
+        string text;
+        if (!Localization.TryGet(incentiveKey, out text))
         {
-            key = incentiveKey;
+            text = incentiveKey;
         }
 
         // "$1" in the localized text is replaced by the energy amount, so "Get $1 energy" with 5
         // energy reads "Get 5 energy".
-        if (key.Contains("$1"))
+        if (text.Contains("$1"))
         {
-            key = key.Replace("$1", rewardVideo.energyAmount.ToString());
+            text = text.Replace("$1", rewardVideo.energyAmount.ToString());
         }
 
         if(incentiveText != null) {
-            incentiveText.text = key;
+            incentiveText.text = text;
         }
     }
 }

@@ -105,9 +105,9 @@ public class UIProductSocialGiftClaim : UIProduct {
     /// <summary>
     /// Must run before Update, SetVisible or a click, since they all read _gift.
     /// </summary>
-    public void SetProduct(GiftProduct content)
+    public void SetProduct(GiftProduct gift)
     {
-        _gift = content;
+        _gift = gift;
         DailyProduct giftItem = DataStorage.Configuration.GetGift(_gift.ItemId);
 
         _content = new ProductContent();
@@ -234,15 +234,15 @@ public class UIProductSocialGiftClaim : UIProduct {
     {
         if (texture != null)
         {
-            Vector2 originalResolution = Vector2.one;
-            Vector4 padding = Vector4.zero;
-            Sprite image = SpriteUtility.CreateSquare(texture, unitSize, out padding, out originalResolution);
+            Vector2 scale;
+            Vector4 offset;
+            Sprite image = SpriteUtility.CreateSquare(texture, unitSize, out offset, out scale);
             profilePicture.sprite = image;
             RectTransform rt = profilePicture.GetComponent<RectTransform>();
             // Scale and offset from CreateSquare keep a non-square picture at its aspect ratio
             // inside the square frame.
-            rt.localScale = new Vector3(originalResolution.x, originalResolution.y, 1f);
-            rt.localPosition = new Vector3(padding.x, padding.y, 0f);
+            rt.localScale = new Vector3(scale.x, scale.y, 1f);
+            rt.localPosition = new Vector3(offset.x, offset.y, 0f);
         }
         else
         {

@@ -141,7 +141,7 @@ public class UIProductSocialGiftSend : UIProduct {
 
     void SetTimeTextEnabled(bool isEnabled)
     {
-        timeParent.gameObject.SetActive(isEnabled);
+        timeParent.SetActive(isEnabled);
     }
 
     void SetButtonTextEnabled(bool isEnabled)

@@ -76,10 +76,10 @@ public class UIShopBackground : MonoBehaviour {
 
             // Shop content is told its new resting position so later animations return there;
             // UIAxeContent is excluded by exact type, so subclasses of it are still updated.
-            var comps = transform.GetComponents<UIShopContent>();
-            foreach (var comp in comps) {
-                if (comp.GetType() != typeof(UIAxeContent)) {
-                    comp.SetOriginalPosition(transform.localPosition);
+            var contents = transform.GetComponents<UIShopContent>();
+            foreach (var content in contents) {
+                if (content.GetType() != typeof(UIAxeContent)) {
+                    content.SetOriginalPosition(transform.localPosition);
                 }
             }
         }

@@ -117,19 +117,19 @@ public class UIShopKeeperBehaviour : MonoBehaviour {
 
         hideTime = (Time.time + hideDelay);
 
-        string text = newItemsKey;
+        string key = newItemsKey;
 
         // The first appearance ever uses the introductory line instead of the new-items line, and
         // the flag is saved at once.
         if (!Prefs.GetHasShownShopCharacter()) {
             Prefs.SetHasShownShopCharacter(true);
-            text = firstShowKey;
+            key = firstShowKey;
         }
 
         string localizedText;
         // Falls back to the raw key when no translation exists.
-        if (!Localization.TryGet(text, out localizedText)) {
-            localizedText = text;
+        if (!Localization.TryGet(key, out localizedText)) {
+            localizedText = key;
         }
 
         speechText.text = localizedText;
