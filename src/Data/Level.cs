@@ -156,7 +156,7 @@ namespace Data
 		/// </summary>
 		public int[] GetUniqueUnits()
 		{
-			ArrayList array = new ArrayList();
+			ArrayList unitIds = new ArrayList();
 
 			for (int index0 = 0; index0 < _waveLayers.Length; index0++)
 			{
@@ -169,18 +169,18 @@ namespace Data
 						WaveObject waveObject = objects.Objects[index2];
 						// ArrayList.Contains boxes each id and is linear, so the cost grows with
 						// the square of the unique unit count.
-						if (!array.Contains((waveObject.UnitId)))
-							array.Add((waveObject.UnitId));
+						if (!unitIds.Contains((waveObject.UnitId)))
+							unitIds.Add((waveObject.UnitId));
 					}
 				}
 			}
 
-			return (int[])array.ToArray(typeof(int));
+			return (int[])unitIds.ToArray(typeof(int));
 		}
 
 		public int[] GetUniqueUnits(WaveLayerInformation information)
 		{
-			ArrayList array = new ArrayList();
+			ArrayList unitIds = new ArrayList();
 
 			Layer<WaveObjectLayer>[] layers0 = LayerUtility.GetAvailableLayers(_waveLayers, information.Information);
 			for (int index0 = 0; index0 < layers0.Length; index0++)
@@ -195,13 +195,13 @@ namespace Data
 					for (int index2 = 0; index2 < objects.Count; index2++)
 					{
 						WaveObject waveObject = objects.Objects[index2];
-						if (!array.Contains((waveObject.UnitId)))
-							array.Add((waveObject.UnitId));
+						if (!unitIds.Contains((waveObject.UnitId)))
+							unitIds.Add((waveObject.UnitId));
 					}
 				}
 			}
 
-			return (int[])array.ToArray(typeof(int));
+			return (int[])unitIds.ToArray(typeof(int));
 		}
 
 		public void SetWaves(WaveLayer[] waves)
