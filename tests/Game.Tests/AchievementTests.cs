@@ -7,9 +7,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 14: achievements rise with a game's power kills and with equipment unlocks, notify, and
-/// are claimed; the game services sign in and show them. Job 15: local notifications are
-/// scheduled when the application pauses or quits, and cancelled when it resumes.
+/// Achievements rise with a game's power kills and with equipment unlocks, notify, and are
+/// claimed; the game services sign in and show them. Local notifications are scheduled when the
+/// application pauses or quits, and cancelled when it resumes.
 /// </summary>
 public class AchievementTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 4: AssetLoader and AsyncAssetRequest load, cache and unload the assets the data lists.
+/// AssetLoader and AsyncAssetRequest load, cache and unload the assets the data lists.
 /// </summary>
 public class AssetLoadingTests
 {

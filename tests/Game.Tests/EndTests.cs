@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 21: the pause menu. Job 22: the revive offer. Job 23: the end of a level.
+/// The pause menu, the revive offer and the end of a level.
 /// </summary>
 public class EndTests
 {

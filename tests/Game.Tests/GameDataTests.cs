@@ -2,7 +2,7 @@ using Data;
 using Xunit;
 
 /// <summary>
-/// Job 2: the game data loads from the shipped files and its look-ups answer.
+/// The game data loads from the shipped files and its look-ups answer.
 /// </summary>
 public class GameDataTests
 {

@@ -5,10 +5,9 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 18: the endless level's waves come from the patterns of the levels its collections name,
-/// harder as the waves go on; a selection of units that cannot all be killed is fixed or refused.
-/// Job 19: kills drop items: every Nth kill, within a range of kills, at random, and once in the
-/// entire game.
+/// The endless level's waves come from the patterns of the levels its collections name, harder as
+/// the waves go on; a selection of units that cannot all be killed is fixed or refused. Kills drop
+/// items: every Nth kill, within a range of kills, at random, and once in the entire game.
 /// </summary>
 public class GeneratorTests
 {

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 20: the countdown, the goals' counters, signs and notifications, the point bar, the
-/// consumable orbs and their powers, and the panels of the target and unit-drag game modes.
+/// The countdown, the goals' counters, signs and notifications, the point bar, the consumable orbs
+/// and their powers, and the panels of the target and unit-drag game modes.
 /// </summary>
 public class HudTests
 {

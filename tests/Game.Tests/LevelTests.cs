@@ -4,9 +4,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 16: a tap on a level's marker takes an energy and loads the level behind its loading
-/// screen. Job 17: the level's waves and the player play until it is won or lost. Job 7, chest
-/// part: back on the map after the chest's level, the chest opens.
+/// A tap on a level's marker takes an energy and loads the level behind its loading screen; the
+/// level's waves and the player play until it is won or lost; back on the map after a chest's
+/// level, the chest opens.
 /// </summary>
 public class LevelTests
 {

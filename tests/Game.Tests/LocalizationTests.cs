@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 3: the languages load, switch, and texts on screen follow.
+/// The languages load, switch, and texts on screen follow.
 /// </summary>
 public class LocalizationTests
 {

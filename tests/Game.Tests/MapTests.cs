@@ -2,9 +2,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 5, map part: the markers show the saved progress, the player's icon stands at the last
-/// unlocked level, the camera drags within its restrictions, the ambience follows the world in
-/// view, and taps press and click markers. Job 6: the boat sails to a newly unlocked world.
+/// The map's markers show the saved progress, the player's icon stands at the last unlocked level,
+/// the camera drags within its restrictions, the ambience follows the world in view, and taps press
+/// and click markers; the boat sails to a newly unlocked world.
 /// </summary>
 public class MapTests
 {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 7 to 10: the daily treasure and its narrator, the gift form, the narrator's lines and the
+/// The daily treasure and its narrator, the gift form, the narrator's lines and the
 /// daily reward calendar. (The level chest opens back from its level: see LevelTests.)
 /// </summary>
 public class RewardTests

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 11: the in-app shop lists the store's products and buys through the store, unpaid unless a
-/// test says so; the energy shop refills energy for coins, or once for free; a reward video gives
+/// The in-app shop lists the store's products and buys through the store, unpaid unless a test
+/// says so; the energy shop refills energy for coins, or once for free; a reward video gives
 /// its reward; the shopkeeper tells of new items back from a level.
 /// </summary>
 public class ShopTests

@@ -5,9 +5,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 12: sign-in, the friend picker, sending gifts, claiming a gift received, and the friends'
-/// icons on the map. Job 13: a level's leaderboard, padded with rivals, and merged with the
-/// friends' points once signed in.
+/// Sign-in, the friend picker, sending gifts, claiming a gift received, and the friends' icons on
+/// the map; a level's leaderboard, padded with rivals, and merged with the friends' points once
+/// signed in.
 /// </summary>
 public class SocialTests
 {

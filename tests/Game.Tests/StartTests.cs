@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 1: the start command loads the Start scene, shows the loading progress and downloads, and
-/// opens Main with the title screen. Job 5, title part: tapping to start opens the map.
+/// The start command loads the Start scene, shows the loading progress and downloads, and opens
+/// Main with the title screen; tapping to start opens the map.
 /// </summary>
 public class StartTests
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 5, title part: tapping to start after the intro opens the map and the currency bar; the
+/// Tapping to start after the intro opens the map and the currency bar; the
 /// developer buttons work in a debug build only.
 /// </summary>
 public class TitleTests

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 24: forms show and hide through their modifiers, buttons click, and the small UI parts set
+/// Forms show and hide through their modifiers, buttons click, and the small UI parts set
 /// what they set.
 /// </summary>
 public class WidgetTests
