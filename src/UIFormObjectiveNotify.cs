@@ -172,7 +172,7 @@ public class UIFormObjectiveNotify : UIForm
 			{
 				// The first three objectives get point notifications, the rest quest
 				// notifications; already collected ones get none.
-				Create(i, i < 3);
+				Create(i, i < DataStorage.Configuration.MaxStars);
 			}
         }
     }

@@ -38,9 +38,9 @@ public class UISubClaimReward : MonoBehaviour
 		claimable = Array.FindAll(objectives, o => o.IsFulfilled() && !o.IsCollected && o.IsUnlocked);
 		for (int i = 0; i < _objectives.Length; i++)
 		{
-			bool shown = i < objectives.Length;
-			_objectives[i].gameObject.SetActive(shown);
-			if (shown)
+			bool isShown = i < objectives.Length;
+			_objectives[i].gameObject.SetActive(isShown);
+			if (isShown)
 			{
 				_objectives[i].Setup(objectives[i], true, Array.IndexOf(claimable, objectives[i]) >= 0);
 			}
